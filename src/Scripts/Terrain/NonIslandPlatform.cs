@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class NonIslandPlatform : MonoBehaviour {
+    public int step = -1;
+}
