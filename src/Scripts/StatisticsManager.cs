@@ -396,7 +396,7 @@ public class StatisticsManager : MonoBehaviour
 
     void LandingStatistic(LandingJudger.LandingType landing)
     {
-        if (landing == LandingJudger.LandingType.Good)
+        if (landing == LandingJudger.LandingType.Success)
         {
             GoodLandingTotal();
             GoodLandingPerArea(areaData.name);

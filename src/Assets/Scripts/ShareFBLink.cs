@@ -8,7 +8,7 @@ public class ShareFBLink : MonoBehaviour
 {
     public bool canShare;
 
-    Button shareButton;
+    public Button shareButton;
 
     public void FacebookLogin()
     {

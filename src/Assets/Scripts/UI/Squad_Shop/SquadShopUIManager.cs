@@ -8,7 +8,7 @@ using MEC;
 public class SquadShopUIManager : MonoBehaviour
 {
     public delegate void OnPurchaseCharacterEvent();
-    public static event OnPurchaseCharacterEvent OnPurchaseCharacter;
+    public static OnPurchaseCharacterEvent OnPurchaseCharacter;
     public delegate void OnRandomizeEvent();
     public static event OnRandomizeEvent OnRandomize;
 
@@ -346,7 +346,7 @@ public class SquadShopUIManager : MonoBehaviour
         else
         {
             selectDogeName.text = "???";
-            if (dogeDataManager.dogeList[curSelectDoge].unlockType == DogeData.UnlockType.Coins)
+            if (dogeDataManager.dogeList[curSelectDoge].unlockType == DogeData.UnlockType.None)
             {
                 selectDogeName.text = "<size=-20>Buy to unlock!</size>";
             }

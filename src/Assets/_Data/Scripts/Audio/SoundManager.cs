@@ -270,7 +270,7 @@ public class SoundManager : MonoBehaviour
 
     private void Land(LandingJudger.LandingType landType)
     {
-        if (landType == LandingJudger.LandingType.Good)
+        if (landType == LandingJudger.LandingType.Success)
         {
             PlaySFX("Land");
         }

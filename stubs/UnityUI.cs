@@ -1,0 +1,72 @@
+// Stand-in for Unity's UI (UnityEngine.UI: Image, Button, Slider, InputField) and its pointer events (UnityEngine.EventSystems).
+namespace UnityEngine.UI
+{
+	public class Image : Behaviour
+	{
+		public Sprite sprite;
+		public Color color = Color.white;
+		public bool raycastTarget = true;
+	}
+
+	public class Button : Behaviour
+	{
+		public bool interactable = true;
+		Image targetImage;
+
+		// The Image on the button's own object unless another was set.
+		public Image image
+		{
+			get { return targetImage != null ? targetImage : GetComponent<Image>(); }
+			set { targetImage = value; }
+		}
+	}
+
+	public class Slider : Behaviour
+	{
+		float current;
+
+		// Kept within the default range 0..1.
+		public float value
+		{
+			get { return current; }
+			set { current = Mathf.Clamp(value, 0f, 1f); }
+		}
+	}
+
+	public class InputField : Behaviour
+	{
+		public string text = string.Empty;
+	}
+}
+
+namespace UnityEngine.EventSystems
+{
+	public class PointerEventData
+	{
+	}
+
+	public interface IPointerDownHandler
+	{
+		void OnPointerDown(PointerEventData eventData);
+	}
+
+	public interface IPointerUpHandler
+	{
+		void OnPointerUp(PointerEventData eventData);
+	}
+
+	public interface IPointerClickHandler
+	{
+		void OnPointerClick(PointerEventData eventData);
+	}
+
+	public interface IPointerEnterHandler
+	{
+		void OnPointerEnter(PointerEventData eventData);
+	}
+
+	public interface IPointerExitHandler
+	{
+		void OnPointerExit(PointerEventData eventData);
+	}
+}
