@@ -29,6 +29,7 @@ public partial class SceneBuilder {
 		scene.BuildData();
 		scene.BuildWorld();
 		scene.BuildMenus();
+		scene.BuildShops();
 		Engine.Activate();
 		return scene;
 	}
