@@ -24,6 +24,7 @@ namespace MEC
 			public string tag;
 			public float resumeAt = float.NegativeInfinity;	// local time of its segment to resume at
 			public int heldUntilTick;	// runs only in a tick numbered above this
+			public int lastRunTick = -1;
 			public Routine waitingOn;	// WaitUntilDone target
 			public List<Routine> waiters;
 			public bool done, running;
@@ -34,7 +35,7 @@ namespace MEC
 		static readonly int[] ticks = new int[3];
 		static readonly Dictionary<int, Routine> live = new Dictionary<int, Routine>();
 		static Routine current;
-		static int nextId, generation;
+		static int nextId, generation, ticking = -1;	// ticking: the segment in Tick, or -1
 
 		// The time step of the segment being ticked (scaled by Time.timeScale).
 		public static float DeltaTime { get; private set; }
@@ -90,13 +91,18 @@ namespace MEC
 			ticks[s]++;
 			localTimes[s] += deltaTime;
 			DeltaTime = deltaTime;
-			foreach (Routine r in lists[s].ToArray())
+			ticking = s;
+			try
 			{
-				if (gen != generation) return;
-				if (r.done || r.waitingOn != null || r.heldUntilTick >= ticks[s] || r.resumeAt > localTimes[s]) continue;
-				Step(r);
+				foreach (Routine r in lists[s].ToArray())
+				{
+					if (gen != generation) return;
+					if (r.done || r.waitingOn != null || r.heldUntilTick >= ticks[s] || r.resumeAt > localTimes[s]) continue;
+					Step(r);
+				}
+				lists[s].RemoveAll(r => r.done);
 			}
-			lists[s].RemoveAll(r => r.done);
+			finally { ticking = -1; }
 		}
 
 		// Drops every coroutine and restarts the clocks (new scene).
@@ -120,7 +126,8 @@ namespace MEC
 			Routine prev = current;
 			current = r;
 			r.running = true;
-			bool more = false;
+			r.lastRunTick = ticks[(int)r.segment];
+			bool more = false, threw = false;
 			float value = 0f;
 			try
 			{
@@ -130,19 +137,20 @@ namespace MEC
 			catch (Exception e)
 			{
 				Console.Error.WriteLine("MEC: coroutine " + (r.tag ?? "(untagged)") + " threw, dropped: " + e);
-				more = false;
+				threw = true;
 			}
 			finally
 			{
 				r.running = false;
 				current = prev;
 			}
-			if (!more || r.done) { End(r); return; }
+			if (!more || r.done) { End(r, !more && !threw); return; }
 			r.heldUntilTick = ticks[(int)r.segment];
 			r.resumeAt = float.IsNaN(value) ? float.NegativeInfinity : value;
 		}
 
-		static void End(Routine r)
+		// finished: it ran to its end (not killed), so a waiter of its segment that has not run in this tick goes on at once.
+		static void End(Routine r, bool finished = false)
 		{
 			if (!r.running) r.it.Dispose();
 			if (r.done) return;
@@ -150,12 +158,14 @@ namespace MEC
 			live.Remove(r.id);
 			if (r.waitingOn != null && r.waitingOn.waiters != null) r.waitingOn.waiters.Remove(r);
 			if (r.waiters == null) return;
-			foreach (Routine w in r.waiters)
+			int gen = generation;
+			foreach (Routine w in r.waiters.ToArray())
 			{
-				if (w.waitingOn != r) continue;
+				if (w.waitingOn != r || gen != generation) continue;
 				w.waitingOn = null;
 				w.resumeAt = float.NegativeInfinity;
-				w.heldUntilTick = ticks[(int)w.segment];	// resumes at its segment's next tick
+				w.heldUntilTick = ticks[(int)w.segment];	// otherwise it resumes at its segment's next tick
+				if (finished && ticking == (int)w.segment && w.lastRunTick != ticks[ticking] && !w.done) Step(w);
 			}
 		}
 	}

@@ -570,6 +570,9 @@ namespace UnityEngine {
 			PlayerPrefs.UseFile(null);
 			MEC.Timing.ResetAll();
 			Physics2D.ResetAll();
+			UnityEngine.Advertisements.Advertisement.ResetAll();
+			Facebook.Unity.FB.ResetAll();
+			Social.ResetAll();
 			Loading = false;
 		}
 
@@ -723,7 +726,7 @@ namespace UnityEngine {
 					if (Serialized(f)) f.SetValue(dst, Remap(f.GetValue(src), map));
 		}
 		static bool Serialized(FieldInfo f) {
-			if (f.IsInitOnly || f.IsNotSerialized) return false;
+			if (f.IsInitOnly) return false;
 			return f.DeclaringType.Assembly == typeof(Engine).Assembly || f.IsPublic || f.IsDefined(typeof(SerializeField), false);
 		}
 		static object Remap(object v, Dictionary<object, object> map) {
