@@ -19,7 +19,7 @@ public static class Program {
 		}
 		SceneBuilder.Load(seed, prefs);
 		Engine.Step(Engine.FrameTime);
-		Console.WriteLine("Jump Squad is running. Commands: call <Component> <Method> [args], press, release, tap, wait <seconds>, show, prefs [prefix], quit");
+		Console.WriteLine("Jump Squad is running. Commands: call <Component> <Method> [args], type <text>, press, release, tap, wait <seconds>, show, prefs [prefix], quit");
 		string line;
 		while ((line = Console.ReadLine()) != null) {
 			if (line.Trim() == "quit") break;
@@ -37,6 +37,7 @@ public static class Program {
 			case "press": Press(); Engine.Step(Engine.FrameTime); return "";
 			case "release": Release(); Engine.Step(Engine.FrameTime); return "";
 			case "tap": Press(); Input.mouseDown = true; Engine.Step(Engine.FrameTime); Release(); Engine.Step(Engine.FrameTime); return "";
+			case "type": Components<InputField>().First(f => f.enabled).text = line.Trim().Substring(5); return "";
 			case "wait": Engine.Run(float.Parse(w[1], CultureInfo.InvariantCulture)); return "";
 			case "show": return Show();
 			case "prefs": return string.Concat(PlayerPrefs.All.Where(kv => w.Length < 2 || kv.Key.StartsWith(w[1])).Select(kv => kv.Key + " = " + kv.Value + "\n"));
