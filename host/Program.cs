@@ -98,11 +98,11 @@ public static class Program {
 			if (!go.activeInHierarchy || go.GetComponent<Canvas>() != null) continue;
 			List<string> parts = new List<string>();
 			Button b = go.GetComponent<Button>();
-			if (b != null && b.enabled) parts.Add("button" + (b.interactable ? "" : " (not interactable)"));
+			if (b != null && b.enabled && (b.image == null || b.image.color.a > 0)) parts.Add("button" + (b.interactable ? "" : " (not interactable)"));
 			TMP_Text text = go.GetComponent<TMP_Text>();
-			if (text != null && text.enabled && text.text != "") parts.Add("\"" + text.text.Replace("\n", " ") + "\"");
+			if (text != null && text.enabled && text.color.a > 0 && text.text != "") parts.Add("\"" + text.text.Replace("\n", " ") + "\"");
 			Image img = go.GetComponent<Image>();
-			if (img != null && img.enabled && img.sprite != null && b == null) parts.Add("image " + img.sprite.name);
+			if (img != null && img.enabled && img.color.a > 0 && img.sprite != null && b == null) parts.Add("image " + img.sprite.name);
 			Slider s = go.GetComponent<Slider>();
 			if (s != null) parts.Add("slider " + s.value.ToString("0.00", CultureInfo.InvariantCulture));
 			if (parts.Count > 0) lines.Add(indent + go.name + ": " + string.Join(", ", parts));

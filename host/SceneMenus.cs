@@ -1,4 +1,187 @@
-// The scene's menus: filled by its own part of the scene builder.
+// The scene's menus: every canvas of GameStateManager, the start menu, in-game HUD, end screen, first character, rate, share, photo, settings, cash store and Google Play UIs.
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using TMPro;
+
 public partial class SceneBuilder {
-	void BuildMenus() {}
+	void BuildMenus() {
+		GameStateManager gsm = gameScripts.GetComponent<GameStateManager>();
+		AreaManager areaManager = gameScripts.GetComponent<AreaManager>();
+		APICaller api = gameScripts.GetComponent<APICaller>();
+		Camera cam = mainCamera.GetComponent<Camera>();
+		Canvas C(string name, bool on = false) { Canvas c = Canvas(name); c.enabled = on; return c; }
+		Button MenuBtn(string name, Transform p, string label) { Button b = Btn(name, p, label); Add<MenuChangeBtnDisable>(b.gameObject); return b; }
+		T On<T>(Component c) where T : Component { return Add<T>(c.gameObject); }
+		TMP_Text At(TMP_Text t, float x, float y) { ((RectTransform)t.transform).anchoredPosition = new Vector2(x, y); return t; }
+
+		// The canvases, back to front; GameStateManager switches them (the shops' contents come from BuildShops).
+		Canvas background = C("Background Canvas", true); background.worldCamera = cam;
+		gsm.menuSSMenuBG = C("Menu Screenshot BG Canvas");
+		gsm.start = C("Start Canvas");
+		gsm.ingame = C("In Game Canvas");
+		gsm.end = C("End Canvas");
+		gsm.firstChar = C("First Char Canvas");
+		gsm.genericShop = C("Generic Shop Canvas");
+		gsm.shopSubmenu = C("Shop Submenu Canvas");
+		gsm.statsSubmenu = C("Stats Submenu Canvas");
+		gsm.areaShop = C("Area Shop Canvas");
+		gsm.squadShop = C("Squad Shop Canvas");
+		gsm.powerUpShop = C("Power-up Shop Canvas");
+		gsm.cashStore = C("Cash Store Canvas");
+		gsm.reward = C("Reward Canvas");
+		gsm.mission = C("Mission Canvas");
+		gsm.achievement = C("Achievement Canvas");
+		gsm.leaderboard = C("Leaderboard Canvas");
+		gsm.settings = C("Settings Canvas");
+		gsm.menuSSMenu = C("Menu Screenshot Canvas");
+		gsm.rate = C("Rate Canvas");
+		gsm.shareToFB = C("Share To FB Canvas");
+		Canvas pause = C("Pause Canvas");
+		Canvas googlePlay = C("Google Play Canvas", true);
+		Canvas tapCanvas = C("Tap Feedback Canvas", true);
+
+		// Area background and foreground (AreaManager sets the area's art).
+		areaManager.areaBackground = Img("Area Background", background.transform);
+		areaManager.areaForeground = Img("Area Foreground", background.transform);
+
+		// Start menu: logo, jumping doges, the menu buttons with their notifications, daily reward.
+		Transform st = gsm.start.transform;
+		On<LogoBounceScale>(Img("Logo", st, "Jump Squad Logo"));
+		StartMenuJumpingDoges jd = Add<StartMenuJumpingDoges>(st.gameObject);
+		jd.maxTop = UI("Jump Max Top", st).transform; ((RectTransform)jd.maxTop).anchoredPosition = new Vector2(0, 350);
+		jd.maxBottom = UI("Jump Max Bottom", st).transform; ((RectTransform)jd.maxBottom).anchoredPosition = new Vector2(0, -250);
+		jd.centerPoint = UI("Jump Center Point", st).transform;
+		jd.arcMarginToBottom = 150; jd.arcMarginToSide = 200;
+		jd.doge = Enumerable.Range(1, 3).Select(i => Img("Jumping Doge " + i, st)).ToArray();
+		Add<ButtonTransitionPause>(Btn("Play", st, "Play").gameObject);
+		MenuBtn("Squad", st, "Squad");
+		MenuBtn("Shop", st, "Shop");
+		Button stats = MenuBtn("Stats", st, "Stats");
+		On<MissionNotif>(Img("Mission Notif", stats.transform, "Notif"));
+		MenuBtn("Settings", st, "Settings");
+		Button photo = MenuBtn("Photo", st, "Photo");
+		BonusNotif notif = On<BonusNotif>(Img("Photo Bonus Notif", photo.transform, "Notif"));
+		notif.forOneTimeReward = true; notif.rewardIcon = Img("Photo Bonus Coin", photo.transform, "Coin");
+		On<BonusNotif>(Img("Daily Photo Bonus Notif", photo.transform, "Notif")).forDailyReward = true;
+		MenuBtn("Share", st, "Share");
+		Button rateBtn = MenuBtn("Rate", st, "Rate us");
+		DailyReward daily = Add<DailyReward>(Btn("Daily Reward", st).gameObject);
+		daily.btnIcon = Img("Daily Reward Gift", daily.transform, "Gift"); daily.canClaim = true;
+		On<ImageBounce>(daily.btnIcon);
+
+		// Google Play: an icon shown on the start menu and its panel.
+		GooglePlayInOut gp = Add<GooglePlayInOut>(googlePlay.gameObject);
+		gp.icon = Btn("Google Play", googlePlay.transform).gameObject; Add<HideOnIOS>(gp.icon); gp.icon.SetActive(false);
+		gp.panel = Img("Google Play Panel", googlePlay.transform, "Panel").gameObject; gp.panel.SetActive(false);
+		Text("Google Play Title", gp.panel.transform, "Google Play Games");
+		api.SignInGPS = Btn("Sign In", gp.panel.transform, "Sign in").gameObject;
+		Btn("Sign Out", gp.panel.transform, "Sign out"); Btn("Achievements", gp.panel.transform, "Achievements");
+		Btn("Leaderboards", gp.panel.transform, "Leaderboards"); Btn("Close", gp.panel.transform, "Close");
+
+		// First character choice.
+		Transform fc = gsm.firstChar.transform;
+		Text("Title", fc, "Choose your first buddy!");
+		Btn("Dog", fc, "Dog"); Btn("Cat", fc, "Cat");
+
+		// In-game HUD: the play field, counters, reporters, tutorials, event clocks, pause.
+		Transform ig = gsm.ingame.transform;
+		Image field = Img("Input Receiver", ig); field.color = Color.clear; On<InputReceiver>(field);
+		On<InputCanceler>(Img("Input Canceler", ig, "Cancel Zone"));
+		On<ScoreCounter>(At(Text("Score Counter", ig), 0, 800));
+		ScoreReporter reporter = On<ScoreReporter>(At(Text("Score Reporter", ig), 0, 300));
+		reporter.defaultTextColor = Color.white; reporter.goalTextColor = Color.yellow; reporter.checkpointTextColor = new Color(0.4f, 0.85f, 1f);
+		reporter.samePlatformTextColor = new Color(0.7f, 0.7f, 0.7f); reporter.bonkTextColor = new Color(1f, 0.3f, 0.3f);
+		On<StepCounter>(At(Text("Step Counter", ig), -400, 850));
+		Img("Coin Icon", ig, "Coin").transform.localPosition = new Vector3(300, 850, 0);
+		On<CoinCounter>(At(Text("Coin Counter", ig), 400, 850));
+		On<ChargeMeter>(At(Text("Charge Meter", ig), 0, -700));
+		On<MiniTutorialJump>(At(Text("Mini Tutorial Jump", ig, "Hold to charge, release to jump!"), 0, 150)).tellDogeName = true;
+		On<MiniTutorialSpin>(At(Text("Mini Tutorial Spin", ig, "Tap while in the air to spin!"), 0, 150));
+		On<ChristmasTimer>(At(Text("Christmas Timer", ig), 0, 700));
+		On<NewYearTimer>(At(Text("New Year Timer", ig), 0, 700));
+		SpecialEventTimer eventTimer = On<SpecialEventTimer>(At(Text("Special Event Timer", ig), 0, 700));
+		eventTimer.areaName = "chinese new year"; eventTimer.startHour = 19; eventTimer.endHour = 23;
+		On<MiniTutorialChristmas>(At(Text("Mini Tutorial Christmas", ig, "Land on the houses to deliver gifts before midnight!"), 0, 50));
+		On<MiniTutorialNewYear>(At(Text("Mini Tutorial New Year", ig, "Hit the firecrackers before midnight!"), 0, 50));
+		SpecialEventTutorial eventTutorial = On<SpecialEventTutorial>(At(Text("Special Event Tutorial", ig), 0, -50));
+		eventTutorial.areaName = "chinese new year"; eventTutorial.tutorialContent = "Celebrate the new year until the clock strikes midnight!";
+		Button pauseBtn = Btn("Pause", ig); On<Pauser>(pauseBtn).pausePopup = pause; On<ButtonTransitionPause>(pauseBtn);
+		Text("Paused", pause.transform, "Paused"); Btn("Resume", pause.transform, "Resume");
+
+		// End screen: result, progress bar with the party and goal, revive or restart.
+		Transform en = gsm.end.transform;
+		gsm.gameStateText = Text("Game State Text", en);
+		Text("Score Label", en, "Score"); gsm.scoreText = Text("Score Text", en);
+		gsm.highScoreLabel = Text("High Score Label", en, "New High Score!").gameObject; gsm.highScoreLabel.SetActive(false);
+		gsm.progressBar = UI("Progress Bar", en, typeof(Slider)).GetComponent<Slider>();
+		Transform bar = gsm.progressBar.transform;
+		gsm.checkpointProgressIcon = Enumerable.Range(1, 3).Select(i => Img("Checkpoint Progress Icon " + i, bar)).ToArray();
+		gsm.goalProgressIcon = Img("Goal Progress Icon", bar);
+		gsm.memberDogeProgressIcon = Enumerable.Range(1, 2).Select(i => Img("Member Doge Progress Icon " + i, bar)).ToArray();
+		gsm.mainDogeProgressIcon = Img("Main Doge Progress Icon", bar);
+		gsm.continueText = Text("Continue Text", en);
+		Button revive = Btn("Revive", en, "Revive");
+		Text("Revive Price", revive.transform, gsm.revivePrice.ToString());
+		ButtonCoinRequirement reviveReq = On<ButtonCoinRequirement>(revive);
+		reviveReq.coinReq = gsm.revivePrice; reviveReq.notHigherLower = true; reviveReq.alphaChange = Arr(Img("Revive Coin", revive.transform, "Coin"));
+		gsm.reviveObjects = Arr(revive.gameObject, Btn("Ad Revive", en, "Free revive (ad)").gameObject);
+		Button again = Btn("Play Again", en, "Play again"); On<ButtonTransitionPause>(again);
+		gsm.restartObjects = Arr(again.gameObject);
+		foreach (GameObject o in gsm.reviveObjects.Concat(gsm.restartObjects)) o.SetActive(false);
+		Button close = Btn("Close", en, "Menu"); On<ButtonTransitionPause>(close);
+		gsm.closeGameEndBtn = close.gameObject; gsm.ssEndBtn = Btn("Share Score", en, "Share").gameObject;
+
+		// Rate prompt; the start menu's Rate button goes away once rated.
+		Transform ra = gsm.rate.transform;
+		Add<RateUIManager>(ra.gameObject).RateObject = rateBtn.gameObject;
+		Text("Rate Message", ra, "Enjoying Jump Squad? Rate us!");
+		Btn("Rate Now", ra, "Rate"); Btn("Rate Later", ra, "Later"); Btn("Rate Never", ra, "No thanks");
+
+		// Share to Facebook.
+		Transform fb = gsm.shareToFB.transform;
+		ShareFBLink share = Add<ShareFBLink>(fb.gameObject);
+		Text("Share Message", fb, "Share Jump Squad with your friends!");
+		Btn("Facebook Login", fb, "Log in"); share.shareButton = Btn("Share On Facebook", fb, "Share"); share.canShare = true;
+		Btn("Facebook Logout", fb, "Log out"); Btn("Close Share", fb, "Close");
+
+		// Menu screenshot: the party posed on the area's backdrop, the photo button and the photo rewards.
+		Transform sb = gsm.menuSSMenuBG.transform;
+		MenuScreenshotUI ss = Add<MenuScreenshotUI>(gsm.menuSSMenu.gameObject);
+		ss.bgLeft = Img("Photo Background Left", sb); ss.bgRight = Img("Photo Background Right", sb); ss.bgLand = Img("Photo Land", sb);
+		Transform sm = gsm.menuSSMenu.transform;
+		Text("Photo Title", sm, "Strike a pose!");
+		ss.ssDoge = Enumerable.Range(0, 3).Select(i => { Image spot = Img("Photo Spot " + (i + 1), sm); spot.transform.localPosition = new Vector3(540 + (i == 0 ? 0 : i == 1 ? -270 : 270), 760 - i * 60, 0); return spot; }).ToArray();
+		ss.ssDogeName = Enumerable.Range(0, 3).Select(i => Text("Photo Name " + (i + 1), sm)).ToArray();
+		ss.takeShotBtn = Btn("Take Photo", sm, "Take photo");
+		ss.backCanvas = gsm.genericShop; ss.cam = cam;
+		BonusNotif info = On<BonusNotif>(Text("Photo Bonus Info", sm, "First photo: +50 coins!")); info.forOneTimeReward = true;
+		api.photoSharingBonusInfo = info.gameObject;
+		info = On<BonusNotif>(Text("Daily Photo Bonus Info", sm, "Share a photo today: +20 coins!")); info.forDailyReward = true;
+		api.dailyPhotoSharingBonusInfo = info.gameObject;
+
+		// Settings: music, sounds, Facebook, delete data.
+		Transform se = gsm.settings.transform;
+		SettingsUIManager settings = Add<SettingsUIManager>(se.gameObject);
+		Text("Settings Title", se, "Settings");
+		Text("Music Label", se, "Music"); settings.musicToggle = Text("Music Toggle Text", Btn("Music Toggle", se).transform, "On");
+		Text("SFX Label", se, "SFX"); settings.sfxToggle = Text("SFX Toggle Text", Btn("SFX Toggle", se).transform, "On");
+		Text("Facebook Label", se, "Facebook"); Btn("Facebook Log In", se, "Log in"); Btn("Facebook Log Out", se, "Log out");
+		settings.deleteData = Btn("Delete Data", se, "Delete data");
+		settings.deleteDataYes = Btn("Delete Data Yes", se, "Yes, delete everything"); settings.deleteDataYes.gameObject.SetActive(false);
+		settings.deleteDataNo = Btn("Delete Data No", se, "No"); settings.deleteDataNo.gameObject.SetActive(false);
+		MenuBtn("Settings Back", se, "Back");
+
+		// Cash store: coin packs, removing pop-up ads, coins for an ad.
+		Transform cs = gsm.cashStore.transform;
+		CashShopUIManager cash = Add<CashShopUIManager>(cs.gameObject);
+		Text("Cash Shop Title", cs, "Cash Shop");
+		Btn("Coins 500", cs, "500 coins - $0.99"); Btn("Coins 1500", cs, "1500 coins - $1.99"); Btn("Coins 5000", cs, "5000 coins - $4.99");
+		cash.removePopupAds = Btn("Remove Ads", cs, "Remove pop-up ads - $1.99").gameObject;
+		Btn("Coins For Ad", cs, "Watch an ad: free coins");
+
+		// Tap feedback: a tap mark under each button press.
+		PhoneTapFeedback tap = Add<PhoneTapFeedback>(tapCanvas.gameObject);
+		tap.tapObject = tapObjectPrefab; tap.feedbackCanvas = tapCanvas; tap.cam = cam;
+	}
 }
