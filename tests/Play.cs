@@ -1,0 +1,24 @@
+// Test helper: loads the host's scene afresh (statics reset, Random seeded) and plays the host's commands in it.
+using System.IO;
+using System.Linq;
+using UnityEngine;
+
+public abstract class Play {
+	protected SceneBuilder scene;
+	protected string prefsFile = Path.Combine(Path.GetTempPath(), "jumpsquad-test-" + System.Guid.NewGuid() + ".prefs");
+
+	// A new scene; progress kept in this test's prefs file survives a reload.
+	protected SceneBuilder Load(int seed = 1) {
+		scene = SceneBuilder.Load(seed, prefsFile);
+		Engine.Step(Engine.FrameTime);
+		return scene;
+	}
+
+	// Host commands ("call GameStateManager StartGame", "press", "wait 1", "show", ...); returns what they print.
+	protected string Do(params string[] commands) { return string.Concat(commands.Select(Program.Command)); }
+
+	protected T Get<T>() where T : Component { return scene.Find<T>(); }
+
+	// J2: the first character picked and the menu shown.
+	protected void FirstChar() { Do("call DogeDataManager UnlockDogDoge", "call GameStateManager PickFirstChar", "call GameStateManager StartStart"); }
+}
