@@ -12,7 +12,7 @@ using TMPro;
 public static class Program {
 	public static int Main(string[] args) {
 		string prefs = null;
-		int seed = Environment.TickCount;
+		int seed = 2;
 		for (int a = 0; a + 1 < args.Length; a++) {
 			if (args[a] == "--prefs") prefs = args[++a];
 			else if (args[a] == "--seed") seed = int.Parse(args[++a]);
