@@ -328,7 +328,7 @@ public class SquadShopUIManager : MonoBehaviour
             bool forceSet = true;
             for (int i = 0; i < dogeParty.GetMaxMembers(); i++)
             {
-                if (i == curSelectDoge)
+                if (i == curPartyDoge)
                     continue;
 
                 if (PlayerPrefs.HasKey("Party_" + i))

@@ -1,0 +1,163 @@
+// One test per job J21-J27, J29 (leaderboards, settings, higher or lower, daily reward, rate, photos, sound, Google Play and Facebook), played through the host's scene.
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class MenuJobTests2 : Play {
+	// The scene with a first character on the start menu; the reports so far cleared.
+	protected void Menu(int seed = 1) { Load(seed); FirstChar(); Do("wait 1", "show"); }
+
+	static int Pref(string key) { return PlayerPrefs.GetInt(key, -1); }
+
+	// The sounds played since the last call, "player: clip".
+	protected static string[] Sounds() {
+		string[] s = Engine.Reports.Where(r => r.StartsWith("Sound: ")).Select(r => r.Substring(7, r.IndexOf(" at volume") - 7).Replace(" Player plays", ":")).ToArray();
+		Engine.Reports.Clear();
+		return s;
+	}
+
+	[Fact]
+	public void J21_Leaderboards_ShowTheAreasTopScoresWithTheParty() {
+		Menu();
+		PlayerPrefs.SetInt("Score", 120);
+		Do("call GameStateManager SaveHighscore", "call GameStateManager StatsMenu Leaderboards", "call LeaderboardsUIManager Prepare");
+		LeaderboardsUIManager boards = Get<LeaderboardsUIManager>();
+		LeaderboardInfoUI first = boards.topScore[0];
+		Assert.Equal(("Spring", "#1", "120", "---"), (boards.leaderboardTitle.text, first.name.text, first.score.text, boards.topScore[1].name.text));
+		Assert.Same(scene.doges[Pref("Party_0")].icon, first.partyIcon[0].sprite);
+		Assert.False(boards.back.interactable);
+		Do("call LeaderboardsUIManager Navigate 1");
+		Assert.Equal(("Summer", "---", true), (boards.leaderboardTitle.text, first.name.text, boards.back.interactable));
+		Do("call APICaller Leaderboards", "call APICaller GooglePlayIcon", "wait 1");
+		Assert.Contains("GooglePlay: ShowLeaderboardUI", Engine.Reports);
+		Assert.Contains("GooglePlay: ShowAchievementsUI", Engine.Reports);
+	}
+
+	[Fact]
+	public void J22_Settings_ToggleTheVolumesAndDeleteAllProgress() {
+		Menu();
+		SoundManager sound = Get<SoundManager>();
+		SettingsUIManager settings = Get<SettingsUIManager>();
+		Do("call GameStateManager Settings", "call SettingsUIManager Prepare", "call SettingsUIManager Toggle Music");
+		Assert.Equal(("Off", "On", 0f, 1f), (settings.musicToggle.text, settings.sfxToggle.text, sound.bgmPlayer.volume, sound.sfxPlayer.volume));
+		Do("call SettingsUIManager Toggle Music", "call SettingsUIManager Toggle SFX");
+		Assert.Equal(("On", "Off", 0.7f, 0f), (settings.musicToggle.text, settings.sfxToggle.text, sound.bgmPlayer.volume, sound.sfxPlayer.volume));
+		Do("call SettingsUIManager DeleteDataStart");
+		Assert.Equal((false, true, true), (settings.deleteData.gameObject.activeSelf, settings.deleteDataYes.gameObject.activeSelf, settings.deleteDataNo.gameObject.activeSelf));
+		Do("call SettingsUIManager DeleteDataConfirm", "wait 1");
+		Assert.Empty(PlayerPrefs.All);
+		Assert.True(GameStateManager.i.firstChar.enabled);
+	}
+
+	[Fact]
+	public void J23_HigherOrLower_PaysATryAndCountsTheStreak() {
+		Menu();
+		PlayerPrefs.SetInt("Coins", 100);
+		Do("call ToHigherLower Go", "call HigherLowerGameController StartHigherLowerGame true");
+		HigherLowerGameController game = HigherLowerGameController.i;
+		HigherLowerGameTween cards = HigherLowerGameTween.Instance;
+		Assert.Equal((true, false, 80, 9), (game.gameObject.activeSelf, GameStateManager.i.start.gameObject.activeSelf, Pref("Coins"), Pref("HigherLowerTries")));
+		Assert.Equal((true, false), (cards.playerCardNumber[0].enabled, cards.enemyCardNumber[0].enabled));
+		Do("call HigherLowerGameController PlayerBet " + game.PlayerCardHigher);
+		Assert.Equal((2, 2, true), (game.WinningsMultiplier, Pref("MaxStreak"), cards.enemyCardNumber[0].enabled));
+		Do("call HigherLowerGameController ClaimWinnings");
+		Assert.Equal(120, Pref("Coins"));
+		Do("call HigherLowerGameController StartHigherLowerGame true", "call HigherLowerGameController PlayerBet " + !game.PlayerCardHigher);
+		Assert.Equal((1, 2, 100), (game.WinningsMultiplier, Pref("MaxStreak"), Pref("Coins")));
+		Do("call HigherLowerGameController ClaimLosses true");
+		Assert.Equal((105, false, true), (Pref("Coins"), game.gameObject.activeSelf, GameStateManager.i.start.gameObject.activeSelf));
+	}
+
+	[Fact]
+	public void J24_DailyReward_PaysOnceThenTheButtonIsOff() {
+		Menu();
+		PlayerPrefs.SetInt("Coins", 5);
+		Button button = Get<DailyReward>().GetComponent<Button>();
+		Assert.True(button.interactable);
+		Do("call DailyReward ClaimDailyReward");
+		Assert.Equal((35, 1, false, 0f), (Pref("Coins"), Pref("Total_DailyRewardCollect"), button.interactable, button.image.color.a));
+	}
+
+	[Fact]
+	public void J25_Rate_OpensTheStoreAndIsNotOfferedAgain() {
+		Menu();
+		Do("call GameStateManager Rate", "call RateUIManager Rate");
+		Assert.Contains("URL: market://details?id=com.example.JumpSquad", Engine.Reports);
+		RateUIManager rate = Get<RateUIManager>();
+		Assert.Equal((0, 1, false, false), (Pref("Rate"), Pref("Total_Rate"), GameStateManager.i.canRate, rate.RateObject.activeSelf));
+		Do("show", "call RateUIManager Rate");
+		Assert.Contains("URL: market://details?id=com.example.JumpSquad", Engine.Reports);
+	}
+
+	[Fact]
+	public void J26_Screenshots_SharedWithThePhotoRewards_AndTakenInGame() {
+		Menu();
+		DateTime before = DateTime.UtcNow.AddSeconds(-1);
+		// In a run on seed 1 an enemy walks into the lone doge: the last hit is photographed, not shared.
+		Do("call GameStateManager StartGame", "wait 3");
+		Assert.Contains("Sound: SFX Player plays Hit at volume 1", Engine.Reports);
+		Assert.True(File.GetLastWriteTimeUtc(Path.Combine(Application.temporaryCachePath, "Jump Squad Game Image.png")) >= before);
+		Assert.Equal(1, Pref("Total_Screenshot"));
+		Assert.DoesNotContain(Engine.Reports, r => r.StartsWith("NativeShare"));
+		// The menu photo: the party of three posed, shared, both rewards paid once.
+		Do("call GameStateManager BackToStart", "call DogeDataManager UnlockCatDoge", "call DogeDataManager UnlockCatDoge", "call GameStateManager MenuSS", "call MenuScreenshotUI Prepare", "wait 0.1");
+		MenuScreenshotUI ss = Get<MenuScreenshotUI>();
+		Assert.Equal(PlayerPrefs.GetString(scene.doges[Pref("Party_2")].name + "_GivenName"), ss.ssDogeName[2].text);
+		Assert.Equal(3, GameObject.All.Count(g => g.transform.parent == null && g.transform.position.z == 801));
+		PlayerPrefs.SetInt("Coins", 0);
+		string png = Path.Combine(Application.temporaryCachePath, "Jump Squad Share Image.png");
+		Do("show", "call APICaller TakeScreenshot false");
+		Assert.False(ss.takeShotBtn.gameObject.activeSelf);
+		Do("wait 1");
+		Assert.True(File.GetLastWriteTimeUtc(png) >= before);
+		Assert.Contains(Engine.Reports, r => r.StartsWith("NativeShare: Share") && r.Contains("Create your team of cats and dogs") && r.Contains(png));
+		Assert.Equal((70, 2, true), (Pref("Coins"), Pref("Total_Screenshot"), ss.takeShotBtn.gameObject.activeSelf));
+		Do("call APICaller TakeScreenshot false", "wait 1");
+		Assert.Equal(70, Pref("Coins"));
+	}
+
+	[Fact]
+	public void J27_Sound_ThemesPerStateAndArea_EffectsByName_VolumesFromSettings() {
+		File.WriteAllText(prefsFile, "SFX\t0\n");
+		Load(4);
+		Assert.Equal(new[] { "BGM: Main Theme" }, Sounds());
+		FirstChar();
+		Do("call SoundManager ButtonSound", "wait 1");
+		Assert.Contains("Sound: SFX Player plays Button at volume 0", Engine.Reports);
+		Do("call SettingsUIManager Toggle SFX");
+		Sounds();
+		Do("call AreaShopUIManager Navigate 2", "call AreaShopUIManager Select false");
+		Assert.Equal(new[] { "BGM: Christmas Main Theme" }, Sounds());
+		Do("call GameStateManager StartGame", "wait 2", "press", "wait 0.5", "release", "wait 2");
+		Assert.Equal(new[] { "BGM: Christmas In Game Theme", "SFX: Transition Wind", "SFX: Charge", "SFX: Jump", "SFX: Land" }, Sounds());
+		Do("call GameStateManager BackToStart", "call ToHigherLower Go");
+		Assert.Equal(new[] { "BGM: Christmas Main Theme", "SFX: Transition Wind", "BGM: Higher Lower Theme" }, Sounds());
+	}
+
+	[Fact]
+	public void J29_GooglePlayAndFacebook_ReachTheirStandIns() {
+		Menu();
+		GooglePlayInOut gp = Get<GooglePlayInOut>();
+		Do("call GooglePlayInOut GooglePlayMenu");
+		Assert.Equal((true, true), (gp.icon.activeSelf, gp.panel.activeSelf));
+		Do("call GooglePlayInOut SignIn", "call GooglePlayInOut SignOut", "call GooglePlayInOut GooglePlayMenu", "call GooglePlayInOut Close",
+			"call APICaller ReportScore 120 LEADERBOARD_ID_SPRING");
+		Assert.False(gp.panel.activeSelf);
+		Do("call FacebookScript FacebookLogin", "call FacebookScript ShareFB", "call ShareFBLink FacebookLogout");
+		Assert.Equal(new[] { "GooglePlay: Activate", "GooglePlay: SignOut", "GooglePlay: ReportScore 120 LEADERBOARD ID SPRING",
+			"Facebook: LogInWithReadPermissions public_profile, email, user_friends",
+			"Facebook: ShareLink https://play.google.com/store/apps/details?id=com.ElmeTra.JumpSquad \"\" \"\" ", "Facebook: LogOut" },
+			Engine.Reports.Where(r => r.StartsWith("GooglePlay") || r.StartsWith("Facebook")));
+		ShareFBLink share = Get<ShareFBLink>();
+		Do("call GameStateManager ShareToFB", "call ShareFBLink UpdateUI");
+		Assert.True(share.shareButton.interactable);
+		Do("call ShareFBLink HideShareFB", "call ShareFBLink UpdateUI");
+		Assert.Equal((false, 0f), (share.shareButton.interactable, share.shareButton.image.color.a));
+		PlayerPrefs.SetInt("Coins", 100);
+		Do("show", "call AreaShopUIManager Navigate 1", "call AreaShopUIManager Buy");
+		Assert.Contains(Engine.Reports, r => r.StartsWith("Facebook: LogAppEvent fb_mobile_level_achieved") && r.Contains("Area Name: Summer"));
+	}
+}
