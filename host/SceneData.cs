@@ -176,7 +176,7 @@ public partial class SceneBuilder {
 		a.preview = Spr(name + " Preview"); a.endRewardIcon = Spr("Coin Reward");
 		a.background = Spr(name + " Background"); a.foreground = Spr(name + " Foreground");
 		a.ss_bgLeft = Spr(name + " Screenshot Left"); a.ss_bgRight = Spr(name + " Screenshot Right"); a.ss_bgLand = Spr(name + " Screenshot Land");
-		a.islands = Arr(SpawnObj(DataIsland(name, 5), 25), SpawnObj(DataIsland(name, 4), 35), SpawnObj(DataIsland(name, 3), 30), SpawnObj(DataIsland(name, 1), 10));
+		a.islands = Arr(SpawnObj(DataIsland(name, 5), 25), SpawnObj(DataIsland(name, 4), 35), SpawnObj(DataIsland(name, 3), 30), SpawnObj(DataIsland(name, 1, 1), 10));
 		a.pitfalls = Arr(SpawnObj(DataPitfall(name, "Start Pitfall", 4, true), 0), SpawnObj(DataPitfall(name, "End Pitfall", 3), 0),
 			SpawnObj(DataPitfall(name, "Pitfall", 1.5f), 60, true), SpawnObj(DataPitfall(name, "Wide Pitfall", 2.5f), 40, true));
 		a.eyecandies = Arr("Flower", "Bush").Select(n => SpawnObj(DataDecor(name + " " + n, -0.5f, 0.5f, true, 0, 0, -5, 5), 50)).ToArray();
@@ -198,11 +198,12 @@ public partial class SceneBuilder {
 	}
 
 	// An island: "Start Point", n sub-islands 1.5 wide side by side (pivot at the left end of the walking surface), "End Point".
-	GameObject DataIsland(string area, int n) {
+	// A raised one (y > 0) is a block whose side is a wall to bounce off (WallChecker).
+	GameObject DataIsland(string area, int n, float y = 0) {
 		GameObject island = Prefab(area + " Island " + n);
 		Obj("Start Point", island);
 		for (int i = 0; i < n; i++) {
-			GameObject s = DataAt(Obj("Sub-Island " + i, island, typeof(SpriteRenderer), typeof(BoxCollider2D), typeof(SubIslandManager)), 1.5f * i, 0);
+			GameObject s = DataAt(Obj("Sub-Island " + i, island, typeof(SpriteRenderer), typeof(BoxCollider2D), typeof(SubIslandManager)), 1.5f * i, y);
 			s.layer = LayerMask.NameToLayer("Platform");
 			SprR(s, area + " Ground");
 			BoxCollider2D b = s.GetComponent<BoxCollider2D>();
