@@ -227,9 +227,13 @@ namespace UnityEngine
 				else solid.Add(ShapeOf(cols[i]));
 			}
 			float dx = vx * dt, dy = vy * dt;
+			// A rising body moves up first, so a ledge lower than the step's rise beside it doesn't stop it sideways.
+			bool up = dy > 0f;
+			if (up && Sweep(own, solid, ref dy, false)) vy = 0f;
+			for (int i = 0; up && i < own.Count; i++) { Shape s = own[i]; s.minY += dy; s.maxY += dy; own[i] = s; }
 			if (Sweep(own, solid, ref dx, true)) vx = 0f;
 			for (int i = 0; i < own.Count; i++) { Shape s = own[i]; s.minX += dx; s.maxX += dx; own[i] = s; }
-			if (Sweep(own, solid, ref dy, false)) vy = 0f;
+			if (!up && Sweep(own, solid, ref dy, false)) vy = 0f;
 			rb.velocity = new Vector2(vx, vy);
 			if (dx == 0f && dy == 0f) return;
 			Vector3 p = rb.transform.position;

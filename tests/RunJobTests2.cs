@@ -1,0 +1,187 @@
+// Job tests of the run's end and extras: checkpoints and goal, end screen, revive, power-ups, pause, seasonal areas, visuals (J11-J13, J17, J28, J30, J31).
+using System.Linq;
+using UnityEngine;
+using TMPro;
+using Xunit;
+
+public class RunJobTests2 : RunPlay {
+	// Hops towards the step, each time onto the furthest sub-island in reach that holds nothing to touch (the step itself may).
+	protected void RunTo(int step) { for (int hops = 0; landedStep < step && hops < 12; hops++) Hop(step); }
+	protected void Hop(int step = int.MaxValue) {
+		float x = scene.mainDoge.transform.position.x;
+		JumpTo(Grounds().Where(m => m.step <= step && m.transform.position.x - x < 6 && (m.step == step || Bare(m))).Max(m => m.step));
+	}
+	protected SubIslandManager[] Grounds() { return scene.terrain.GetComponentsInChildren<SubIslandManager>().Where(m => m.GetComponent<BoxCollider2D>() != null).ToArray(); }
+	protected static bool Bare(SubIslandManager m) { return m.GetComponentsInChildren<Collider2D>().Length == 1; }
+
+	// Jumps into the next pitfall, spinning so that its far side bonks rather than bounces the doge back: a doge lost.
+	// Waits for Lakitu's return, or for the end screen's buttons after the last doge. Returns the take-off spot.
+	protected Vector3 FallInPit() {
+		Vector3 spot = scene.mainDoge.transform.position;
+		Transform pit = scene.terrain.GetComponentsInChildren<Transform>().Where(t => t.CompareTag("Pitfall") && t.position.x > spot.x + 1).OrderBy(t => t.position.x).First();
+		Jump(Strength(pit.position.x - spot.x), 0.35f, 0);
+		GameStateManager gsm = Get<GameStateManager>();
+		for (float t = 0; t < 8 && !canJump && !(gsm.end.enabled && gsm.closeGameEndBtn.activeSelf); t += 0.1f) Do("wait 0.1");
+		return spot;
+	}
+
+	// The next area in the area shop picked for a new run (the seasonal ones are endless: no goal, no checkpoints).
+	protected void NextAreaRun(int by = 1) {
+		landedStep = -1;
+		Do("call GameStateManager BackToStart", "call AreaShopUIManager Navigate " + by, "call AreaShopUIManager Select false", "call GameStateManager StartGame", "wait 1.5");
+	}
+
+	// Lands on the nearest sub-island holding a T (hopping on till one comes up) and returns its step.
+	protected int LandOn<T>() where T : Component {
+		int[] steps = { };
+		for (int hops = 0; hops < 12 && steps.Length == 0; hops++) {
+			steps = scene.terrain.GetComponentsInChildren<T>().Select(c => c.transform.parent.GetComponent<SubIslandManager>()).Where(m => m.GetComponent<BoxCollider2D>() != null).Select(m => m.step).ToArray();
+			if (steps.Length == 0) Hop();
+		}
+		RunTo(steps.Min());
+		return steps.Min();
+	}
+
+	protected string Text(string name) { return GameObject.Find(name).GetComponent<TMP_Text>().text; }
+
+	[Fact]
+	public void J11_CheckpointThenGoal_CompletesSpringAndUnlocksItsReward() {
+		StartRun();
+		RunTo(10);
+		Assert.Contains("Checkpoint 1", Get<ScoreReporter>().GetComponent<TMP_Text>().text);
+		Assert.True(PlayerPrefs.HasKey("Checkpoint_CanPurchase"));
+		RunTo(20);
+		Assert.Contains("Goal", Get<ScoreReporter>().GetComponent<TMP_Text>().text);
+		Assert.Equal("Obtained!", GameObject.Find("Goal").GetComponentInChildren<TMP_Text>().text);
+		Do("wait 3");
+		Assert.True(Get<GameEndConfetti>().GetComponent<ParticleSystem>().isPlaying);
+		Assert.True(new[] { "Spring_Completed", "Summer_Unlocked", "Golden Doge_Unlocked" }.All(PlayerPrefs.HasKey));
+		Assert.True(Get<GameStateManager>().end.enabled);
+		Assert.Equal("Area Complete!", Text("Game State Text"));
+	}
+
+	[Fact]
+	public void J12_RunEnds_EndScreenCountsTheScoreAndTheTop10KeepsIt() {
+		StartRun();
+		RunTo(5);
+		int score = PlayerPrefs.GetInt("Score");
+		FallInPit();
+		GameStateManager gsm = Get<GameStateManager>();
+		Assert.True(gsm.end.enabled);
+		Assert.Equal("Game Over!", Text("Game State Text"));
+		Assert.Equal(score.ToString(), Text("Score Text"));
+		Assert.Equal(5 / 20f, gsm.progressBar.value, 3);
+		Assert.True(gsm.highScoreLabel.activeSelf && gsm.reviveObjects.All(o => o.activeSelf));
+		Assert.Contains("GooglePlay: ReportScore " + score + " LEADERBOARD_ID_SPRING", Engine.Reports);
+		Do("call GameStateManager SaveHighscore");
+		Assert.Equal(score, PlayerPrefs.GetInt("HighScore_Spring_0"));
+		Assert.Equal(PlayerPrefs.GetInt("Party_0"), PlayerPrefs.GetInt("HighScore_Spring_0_Party_0", -1));
+		// Every 6th end shows a pop-up ad.
+		for (int i = 0; i < 5; i++) Do("call GameStateManager LoseGame", "wait 1");
+		Assert.Contains("Ads: Show video", Engine.Reports);
+	}
+
+	[Fact]
+	public void J13_ReviveOncePerRun_ThenBackToTheMenuWithTheRatePrompt() {
+		StartRun();
+		RunTo(3);
+		Vector3 spot = FallInPit();
+		PlayerPrefs.SetInt("Coins", 40);
+		Do("call GameStateManager DelayRevive false", "wait 3");
+		GameStateManager gsm = Get<GameStateManager>();
+		Assert.True(gsm.ingame.enabled && !gsm.end.enabled);
+		Assert.Equal(spot, scene.mainDoge.transform.position);
+		Assert.Equal(1, PlayerPrefs.GetInt("Total_Revive"));
+		FallInPit();
+		Assert.Equal("Play again?", Text("Continue Text"));
+		Assert.True(gsm.restartObjects.All(o => o.activeSelf) && gsm.reviveObjects.All(o => !o.activeSelf));
+		Do("call GameStateManager DelayRevive true", "wait 3");
+		Assert.Equal(1, PlayerPrefs.GetInt("Total_AdRevive"));
+		Assert.Contains("Ads: Show rewardedVideo", Engine.Reports);
+		for (int i = 0; i < 3; i++) Do("call DogeDataManager UnlockCatDoge");
+		Do("call GameStateManager BackToStart");
+		Assert.True(gsm.start.enabled && gsm.rate.enabled && !gsm.ingame.enabled);
+	}
+
+	[Fact]
+	public void J17_PowerUpsActInTheNextRun_CheckpointRestartsThere_AllResetAfterIt() {
+		StartRun();
+		RunTo(10);
+		FallInPit();
+		Assert.Equal("Game Over!", Text("Game State Text"));
+		PlayerPrefs.SetInt("Coins", 300);
+		Do("call GameStateManager BackToStart", "call GameStateManager ShopMenu Power-ups");
+		for (int i = 0; i < 4; i++) Do("call PowerUpUIManager NavigatePowerUp " + i, "call PowerUpUIManager Buy");
+		Assert.Equal(80, PlayerPrefs.GetInt("Coins"));
+		Do("call GameStateManager StartStart", "call GameStateManager StartGame", "wait 1.5");
+		Assert.True(GameObject.Find("Shield").GetComponent<SpriteRenderer>().enabled && GameObject.Find("Sunglasses 0").GetComponent<SpriteRenderer>().enabled);
+		Assert.True(GameObject.Find("Coin Magnet").GetComponent<CircleCollider2D>().enabled);
+		// The run goes on from the checkpoint: its terrain, its steps, and scores counted from there.
+		Assert.Equal(10, Grounds().First(m => Mathf.Abs(m.transform.position.x + 0.75f - scene.mainDoge.transform.position.x) < 0.75f).step);
+		Assert.Equal("0010", Text("Step Counter"));
+		int next = Grounds().Where(m => m.step > 10).Min(m => m.step);
+		RunTo(next);
+		Assert.Equal((next - 10) * 10 + PlayerPrefs.GetInt("Run_CoinCollect"), PlayerPrefs.GetInt("Score"));
+		// The shield takes one hit; the last doge lost ends the run and the power-ups with it.
+		FallInPit();
+		Assert.True(canJump && !PlayerPrefs.HasKey("PowerUp_Shield"));
+		FallInPit();
+		Assert.DoesNotContain(PlayerPrefs.All, kv => kv.Key.StartsWith("PowerUp_"));
+	}
+
+	[Fact]
+	public void J28_PauseStopsTimeOnlyBetweenJumps() {
+		StartRun();
+		JumpTo(1);
+		Pauser pauser = Get<Pauser>();
+		TMP_Text report = Get<ScoreReporter>().GetComponent<TMP_Text>();
+		Do("call Pauser TogglePause", "wait 3");
+		Assert.True(Time.timeScale == 0 && pauser.pausePopup.enabled);
+		Assert.Contains("Good Landing", report.text);	// frozen: the landing's report stays up
+		Do("call Pauser TogglePause", "wait 2");
+		Assert.True(Time.timeScale == 1 && !pauser.pausePopup.enabled && report.text == "");
+		Do("press", "wait 0.3", "release", "wait 0.1", "call Pauser TogglePause");
+		Assert.True(Time.timeScale == 1 && !pauser.pausePopup.enabled);	// not during a jump
+	}
+
+	[Fact]
+	public void J30_SeasonalAreas_ClocksGiftsFirecrackersAndFireworks() {
+		StartRun();
+		foreach (AreaData area in scene.areas) area.enemyChance = area.hazardChance = 0;	// nothing in the way but coins, houses and firecrackers
+		NextAreaRun(2);	// Christmas: clock from 19:00, its music, costume and tutorial; a house gives a gift
+		Assert.Equal("07:00", Text("Christmas Timer"));
+		Assert.Equal("Christmas In Game Theme", Get<SoundManager>().bgmPlayer.clip.name);
+		Assert.True(GameObject.Find("Costume 0").GetComponent<SpriteRenderer>().enabled && Get<MiniTutorialChristmas>().GetComponent<TMP_Text>().enabled);
+		int step = LandOn<ChristmasHouse>();
+		Assert.Equal(step * 10 + 100 + PlayerPrefs.GetInt("Run_CoinCollect"), PlayerPrefs.GetInt("Score"));
+		GameStateManager gsm = Get<GameStateManager>();
+		for (int t = 0; t < 100 && !gsm.end.enabled; t++) Do("wait 1");	// midnight ends the run
+		Assert.Equal("Area Complete!", Text("Game State Text"));
+		int fireworks = 0;
+		BGFireworkSpawner.OnFireworkSpawn += () => fireworks++;
+		NextAreaRun();	// New Year: clock, particles, firecrackers and fireworks
+		Assert.Equal("07:00", Text("New Year Timer"));
+		Assert.True(GameObject.Find("New Year Particles").GetComponent<ParticleSystem>().isPlaying && Get<MiniTutorialNewYear>().GetComponent<TMP_Text>().enabled);
+		step = LandOn<NewYearFirecracker>();
+		Do("wait 0.5");
+		Assert.Equal(step * 10 + 100 + PlayerPrefs.GetInt("Run_CoinCollect"), PlayerPrefs.GetInt("Score"));
+		Assert.True(fireworks > 0);
+		NextAreaRun();	// Chinese New Year: its own clock and particles
+		Assert.Equal("07:00", Text("Special Event Timer"));
+		Assert.True(GameObject.Find("Chinese New Year Particles").GetComponent<ParticleSystem>().isPlaying);
+	}
+
+	[Fact]
+	public void J31_RunVisuals_CameraAndFollowersCatchUp_TrajectoryWhileCharging() {
+		StartRun(1, 3);
+		JumpTo(2);
+		Transform doge = scene.mainDoge.transform, cam = scene.mainCamera.transform;
+		Assert.Equal(doge.position.x + Get<PlayerTracker>().camToDogXMargin, cam.position.x, 2);	// the camera followed the doge and refocused on it
+		Assert.All(Get<DogeParty>().GetParty().Skip(1).Select((d, i) => GameObject.Find("Follower " + (i + 1)).transform), f => Assert.True(Vector3.Distance(f.position, doge.position) < 1));
+		Camera view = scene.mainCamera.GetComponent<Camera>();
+		float size = view.orthographicSize;
+		Do("press", "wait 0.3");
+		Assert.Contains(scene.playArea.GetComponentsInChildren<SpriteRenderer>(), r => r.name.StartsWith("Trajectory Point") && r.gameObject.activeInHierarchy);
+		Assert.True(view.orthographicSize < size);	// zooms in while charging
+	}
+}
