@@ -39,7 +39,7 @@ public class StepCounter : MonoBehaviour
 
     private void UpdateText(int newSteps, int a, int b)
     {
-        totalSteps = Mathf.Clamp(totalSteps + newSteps, 0, 9999);
+        totalSteps = Mathf.Clamp(newSteps, 0, 9999);
     }
 
     private IEnumerator<float> StepCount()
