@@ -62,7 +62,7 @@ public static class Auto
 	{
 		return Tween(transform, duration, EaseType.Linear, tag, () => {
 			Quaternion from = transform.localRotation;
-			return p => transform.localRotation = p >= 1f ? target : Slerp(from, target, p);
+			return p => transform.localRotation = p >= 1f ? target : Quaternion.Slerp(from, target, p);
 		});
 	}
 
@@ -122,22 +122,4 @@ public static class Auto
 	}
 
 	static float Near360(float angle) { return Math.Abs(angle - 360f) < 0.001f ? 0f : angle; }
-
-	static Quaternion Slerp(Quaternion a, Quaternion b, float p)
-	{
-		double dot = a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
-		float sign = dot < 0 ? -1f : 1f;	// take the short way round
-		dot = Math.Abs(dot);
-		double wa = 1 - p, wb = p;
-		if (dot < 0.9995)
-		{
-			double angle = Math.Acos(dot), sin = Math.Sin(angle);
-			wa = Math.Sin((1 - p) * angle) / sin;
-			wb = Math.Sin(p * angle) / sin;
-		}
-		float fa = (float)wa, fb = (float)wb * sign;
-		Quaternion q = new Quaternion(a.x * fa + b.x * fb, a.y * fa + b.y * fb, a.z * fa + b.z * fb, a.w * fa + b.w * fb);
-		float n = (float)Math.Sqrt(q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w);
-		return new Quaternion(q.x / n, q.y / n, q.z / n, q.w / n);
-	}
 }
