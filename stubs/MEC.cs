@@ -11,7 +11,6 @@ namespace MEC
 	{
 		internal readonly int id;
 		internal CoroutineHandle(int id) { this.id = id; }
-		public bool IsRunning { get { return Timing.IsLive(id); } }
 	}
 
 	public static class Timing
@@ -119,7 +118,6 @@ namespace MEC
 			DeltaTime = 0f;
 		}
 
-		internal static bool IsLive(int id) { return id != 0 && live.ContainsKey(id); }
 
 		static void Step(Routine r)
 		{

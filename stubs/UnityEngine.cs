@@ -520,7 +520,6 @@ namespace UnityEngine {
 	// The frame loop and the lifecycle that Unity runs around the scripts.
 	public static class Engine {
 		public static readonly List<string> Reports = new List<string>();
-		public static bool Echo;
 		public static bool Loading;
 		internal static List<KeyValuePair<Object, float>> destroyQueue = new List<KeyValuePair<Object, float>>();
 		internal static List<Coroutine> coroutines = new List<Coroutine>();
@@ -528,7 +527,7 @@ namespace UnityEngine {
 		static float fixedTime;
 		public static float FrameTime = 0.02f;
 
-		public static void Report(string line) { Reports.Add(line); if (Echo) Console.WriteLine(line); }
+		public static void Report(string line) { Reports.Add(line); }
 
 		// Everything built while Loading stays asleep until Activate wakes the scene, object by object.
 		public static void BeginScene() { Reset(); Loading = true; }
