@@ -12,14 +12,15 @@ using TMPro;
 public static class Program {
 	public static int Main(string[] args) {
 		string prefs = null;
-		int seed = 2;
+		int seed = 2, eventArea = -1;
 		for (int a = 0; a + 1 < args.Length; a++) {
 			if (args[a] == "--prefs") prefs = args[++a];
 			else if (args[a] == "--seed") seed = int.Parse(args[++a]);
+			else if (args[a] == "--event") eventArea = int.Parse(args[++a]);
 		}
-		SceneBuilder.Load(seed, prefs);
+		SceneBuilder.Load(seed, prefs, eventArea);
 		Engine.Step(Engine.FrameTime);
-		Console.WriteLine("Jump Squad is running. Commands: call <Component> <Method> [args], type <text>, press, release, tap, wait <seconds>, show, prefs [prefix], quit");
+		Console.WriteLine("Jump Squad is running. Commands: click <button name>, call <Component> <Method> [args], type <text>, press, release, tap, wait <seconds>, show, prefs [prefix], quit");
 		string line;
 		while ((line = Console.ReadLine()) != null) {
 			if (line.Trim() == "quit") break;
@@ -33,11 +34,12 @@ public static class Program {
 		string[] w = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 		if (w.Length == 0) return "";
 		switch (w[0]) {
+			case "click": return Click(line.Trim().Substring(5).Trim());
 			case "call": Call(w[1], w[2], w.Skip(3).ToArray()); Engine.Step(Engine.FrameTime); return "";
 			case "press": Press(); Engine.Step(Engine.FrameTime); return "";
 			case "release": Release(); Engine.Step(Engine.FrameTime); return "";
 			case "tap": Press(); Input.mouseDown = true; Engine.Step(Engine.FrameTime); Release(); Engine.Step(Engine.FrameTime); return "";
-			case "type": Components<InputField>().First(f => f.enabled).text = line.Trim().Substring(5); return "";
+			case "type": Components<InputField>().First(f => f.enabled).text = line.Trim().Length > 5 ? line.Trim().Substring(5) : ""; return "";
 			case "wait": Engine.Run(float.Parse(w[1], CultureInfo.InvariantCulture)); return "";
 			case "show": return Show();
 			case "prefs": return string.Concat(PlayerPrefs.All.Where(kv => w.Length < 2 || kv.Key.StartsWith(w[1])).Select(kv => kv.Key + " = " + kv.Value + "\n"));
@@ -55,6 +57,23 @@ public static class Program {
 		if (m == null) throw new ArgumentException(component + " has no public " + method + " taking " + args.Length + " arguments");
 		object[] values = m.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray();
 		return m.Invoke(target, values);
+	}
+
+	// A tap on a button, as in the game: the first active one of that name, pressed only when shown and interactable; then one frame.
+	public static string Click(string name) {
+		Button b = Components<Button>().Where(x => x.name == name).OrderBy(x => Shown(x) ? (x.interactable ? 0 : 1) : 2).FirstOrDefault();
+		string why = b == null ? "no such button" : !Shown(b) ? "not shown" : !b.interactable ? "not interactable" : null;
+		if (why != null) return name + ": " + why + "\n";
+		b.onClick.Invoke();
+		Engine.Step(Engine.FrameTime);
+		return "";
+	}
+
+	// Shown: enabled, its image not see-through, on an enabled canvas.
+	static bool Shown(Button b) {
+		Transform t = b.transform;
+		while (t != null && t.GetComponent<Canvas>() == null) t = t.parent;
+		return b.enabled && (b.image == null || b.image.color.a > 0) && (t == null || t.GetComponent<Canvas>().enabled);
 	}
 
 	static object Convert(string s, Type t) {

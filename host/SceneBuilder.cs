@@ -3,11 +3,13 @@ using System;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 using TMPro;
 
 public partial class SceneBuilder {
 	public GameObject prefabs;
+	public int eventArea;	// the live event's area (AreaShopUIManager.curEventArea), -1 when none is on
 	// Data (SceneData.cs): the ScriptableObjects and prefab templates.
 	public AreaData[] areas;
 	public DogeData[] doges;
@@ -18,12 +20,12 @@ public partial class SceneBuilder {
 	public GameObject gameScripts, playArea, mainDoge, terrain, mainCamera;
 
 	// Builds the whole scene asleep, then wakes it as Unity does when a scene loads.
-	public static SceneBuilder Load(int seed, string prefsFile) {
+	public static SceneBuilder Load(int seed, string prefsFile, int eventArea = -1) {
 		Engine.BeginScene();
 		ResetStatics();
 		UnityEngine.Random.InitState(seed);
 		PlayerPrefs.UseFile(prefsFile);
-		SceneBuilder scene = new SceneBuilder();
+		SceneBuilder scene = new SceneBuilder { eventArea = eventArea };
 		scene.prefabs = new GameObject("Prefabs");
 		scene.prefabs.SetActive(false);
 		scene.BuildData();
@@ -71,9 +73,12 @@ public partial class SceneBuilder {
 		if (sprite != null) img.sprite = Spr(sprite);
 		return img;
 	}
-	public Button Btn(string name, Transform parent, string label = null) {
+	// A button; a click plays the generic button sound, then does what the given actions do.
+	public Button Btn(string name, Transform parent, string label = null, params UnityAction[] clicks) {
 		Button b = UI(name, parent, typeof(Image), typeof(Button)).GetComponent<Button>();
 		b.image.sprite = Spr(name);
+		if (clicks.Length > 0) b.onClick.AddListener(gameScripts.GetComponent<SoundManager>().ButtonSound);
+		foreach (UnityAction click in clicks) b.onClick.AddListener(click);
 		if (label != null) Text(name + " Text", b.transform, label);
 		return b;
 	}

@@ -24,6 +24,7 @@ public partial class SceneBuilder {
 		// Area shop.
 		Transform ap = Panel("Area Shop", gsm.areaShop.transform);
 		AreaShopUIManager area = Add<AreaShopUIManager>(ap.gameObject);
+		area.curEventArea = eventArea;
 		area.areaName = Text("Area Name", ap); area.areaPreview = Img("Area Preview", ap);
 		area.back = Btn("Previous Area", ap, "<"); area.next = Btn("Next Area", ap, ">");
 		area.areaPrice = Text("Area Price", ap); area.areaPriceIcon = Img("Area Price Coin", ap, "Coin");

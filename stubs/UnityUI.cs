@@ -1,4 +1,20 @@
-// Stand-in for Unity's UI (UnityEngine.UI: Image, Button, Slider, InputField) and its pointer events (UnityEngine.EventSystems).
+// Stand-in for Unity's UI (UnityEngine.UI: Image, Button, Slider, InputField), its pointer events (UnityEngine.EventSystems) and a button's click listeners (UnityEngine.Events).
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+	public delegate void UnityAction();
+
+	// The listeners a button calls when clicked, in the order they were added.
+	public class UnityEvent
+	{
+		List<UnityAction> listeners = new List<UnityAction>();
+
+		public void AddListener(UnityAction call) { listeners.Add(call); }
+		public void Invoke() { foreach (UnityAction call in listeners.ToArray()) call(); }
+	}
+}
+
 namespace UnityEngine.UI
 {
 	public class Image : Behaviour
@@ -11,6 +27,7 @@ namespace UnityEngine.UI
 	public class Button : Behaviour
 	{
 		public bool interactable = true;
+		public Events.UnityEvent onClick = new Events.UnityEvent();
 		Image targetImage;
 
 		// The Image on the button's own object unless another was set.
