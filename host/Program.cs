@@ -59,9 +59,9 @@ public static class Program {
 		return m.Invoke(target, values);
 	}
 
-	// A tap on a button, as in the game: the first active one of that name, pressed only when shown and interactable; then one frame.
+	// A tap on a button, as in the game: the first of that name that is shown, pressed only when interactable; then one frame.
 	public static string Click(string name) {
-		Button b = Components<Button>().Where(x => x.name == name).OrderBy(x => Shown(x) ? (x.interactable ? 0 : 1) : 2).FirstOrDefault();
+		Button b = GameObject.All.SelectMany(g => g.GetComponents<Button>()).Where(x => x.name == name).OrderBy(x => Shown(x) ? (x.interactable ? 0 : 1) : 2).FirstOrDefault();
 		string why = b == null ? "no such button" : !Shown(b) ? "not shown" : !b.interactable ? "not interactable" : null;
 		if (why != null) return name + ": " + why + "\n";
 		b.onClick.Invoke();
@@ -69,11 +69,11 @@ public static class Program {
 		return "";
 	}
 
-	// Shown: enabled, its image not see-through, on an enabled canvas.
+	// Shown: active and enabled, its image not see-through, on an enabled canvas.
 	static bool Shown(Button b) {
 		Transform t = b.transform;
 		while (t != null && t.GetComponent<Canvas>() == null) t = t.parent;
-		return b.enabled && (b.image == null || b.image.color.a > 0) && (t == null || t.GetComponent<Canvas>().enabled);
+		return b.gameObject.activeInHierarchy && b.enabled && (b.image == null || b.image.color.a > 0) && (t == null || t.GetComponent<Canvas>().enabled);
 	}
 
 	static object Convert(string s, Type t) {

@@ -77,9 +77,13 @@ public partial class SceneBuilder {
 	public Button Btn(string name, Transform parent, string label = null, params UnityAction[] clicks) {
 		Button b = UI(name, parent, typeof(Image), typeof(Button)).GetComponent<Button>();
 		b.image.sprite = Spr(name);
+		if (label != null) Text(name + " Text", b.transform, label);
+		return Click(b, clicks);
+	}
+	// What a click on the button does in the game: the generic button sound, then the given actions in order.
+	public Button Click(Button b, params UnityAction[] clicks) {
 		if (clicks.Length > 0) b.onClick.AddListener(gameScripts.GetComponent<SoundManager>().ButtonSound);
 		foreach (UnityAction click in clicks) b.onClick.AddListener(click);
-		if (label != null) Text(name + " Text", b.transform, label);
 		return b;
 	}
 	// Missing art: a blank placeholder sprite that only has its name.

@@ -65,11 +65,12 @@ public partial class SceneBuilder {
 		DataTrigger(firecrackerPrefab, 0.6f, 1, 0);
 		firecrackerPrefab.GetComponent<NewYearFirecracker>().firecrackerPoof = firecrackerPoofPrefab;
 
-		// Areas: Spring (free, its goal gives Golden Doge), Summer (bought), and the seasonal event areas.
+		// Areas: Spring (free, its goal gives Golden Doge), Summer (bought), and the seasonal event areas. A goal pays its end coins
+		// once the area's character reward is unlocked (CoinCounter.GetGoalCoins).
 		AreaData spring = DataArea("Spring", 0, 20, 10);
-		spring.charaUnlockReward = doges[7];
+		spring.charaUnlockReward = doges[7]; spring.endCoinReward = 50;
 		AreaData summer = DataArea("Summer", 100, 30, 10, 20);
-		summer.endCoinReward = 100;
+		summer.charaUnlockReward = doges[7]; summer.endCoinReward = 100;
 		AreaData christmas = DataArea("Christmas", 0, 30);
 		AreaData newYear = DataArea("New Year", 0, 30);
 		AreaData chineseNewYear = DataArea("Chinese New Year", 0, 30);

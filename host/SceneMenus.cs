@@ -1,6 +1,7 @@
 // The scene's menus: every canvas of GameStateManager, the start menu, in-game HUD, end screen, first character, rate, share, photo, settings, cash store and Google Play UIs.
 using System.Linq;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 using TMPro;
 
@@ -11,7 +12,7 @@ public partial class SceneBuilder {
 		APICaller api = gameScripts.GetComponent<APICaller>();
 		Camera cam = mainCamera.GetComponent<Camera>();
 		Canvas C(string name, bool on = false) { Canvas c = Canvas(name); c.enabled = on; return c; }
-		Button MenuBtn(string name, Transform p, string label) { Button b = Btn(name, p, label); Add<MenuChangeBtnDisable>(b.gameObject); return b; }
+		Button MenuBtn(string name, Transform p, string label, params UnityAction[] clicks) { Button b = Btn(name, p, label, clicks); Add<MenuChangeBtnDisable>(b.gameObject); return b; }
 		T On<T>(Component c) where T : Component { return Add<T>(c.gameObject); }
 		TMP_Text At(TMP_Text t, float x, float y) { ((RectTransform)t.transform).anchoredPosition = new Vector2(x, y); return t; }
 
@@ -54,35 +55,38 @@ public partial class SceneBuilder {
 		jd.centerPoint = UI("Jump Center Point", st).transform;
 		jd.arcMarginToBottom = 150; jd.arcMarginToSide = 200;
 		jd.doge = Enumerable.Range(1, 3).Select(i => Img("Jumping Doge " + i, st)).ToArray();
-		Add<ButtonTransitionPause>(Btn("Play", st, "Play").gameObject);
+		Add<ButtonTransitionPause>(Btn("Play", st, "Play", gsm.StartGame).gameObject);
 		MenuBtn("Squad", st, "Squad");
 		MenuBtn("Shop", st, "Shop");
 		Button stats = MenuBtn("Stats", st, "Stats");
 		On<MissionNotif>(Img("Mission Notif", stats.transform, "Notif"));
-		MenuBtn("Settings", st, "Settings");
-		Button photo = MenuBtn("Photo", st, "Photo");
+		MenuBtn("Settings", st, "Settings", gsm.Settings);
+		Button photo = MenuBtn("Photo", st, "Photo", gsm.MenuSS);
 		BonusNotif notif = On<BonusNotif>(Img("Photo Bonus Notif", photo.transform, "Notif"));
 		notif.forOneTimeReward = true; notif.rewardIcon = Img("Photo Bonus Coin", photo.transform, "Coin");
 		On<BonusNotif>(Img("Daily Photo Bonus Notif", photo.transform, "Notif")).forDailyReward = true;
-		MenuBtn("Share", st, "Share");
-		Button rateBtn = MenuBtn("Rate", st, "Rate us");
-		DailyReward daily = Add<DailyReward>(Btn("Daily Reward", st).gameObject);
+		MenuBtn("Share", st, "Share", gsm.ShareToFB);
+		Button rateBtn = MenuBtn("Rate", st, "Rate us", gsm.Rate);
+		Button dailyBtn = Btn("Daily Reward", st);
+		DailyReward daily = Add<DailyReward>(dailyBtn.gameObject);
+		Click(dailyBtn, daily.ClaimDailyReward);
 		daily.btnIcon = Img("Daily Reward Gift", daily.transform, "Gift"); daily.canClaim = true;
 		On<ImageBounce>(daily.btnIcon);
 
 		// Google Play: an icon shown on the start menu and its panel.
 		GooglePlayInOut gp = Add<GooglePlayInOut>(googlePlay.gameObject);
-		gp.icon = Btn("Google Play", googlePlay.transform).gameObject; Add<HideOnIOS>(gp.icon); gp.icon.SetActive(false);
+		gp.icon = Btn("Google Play", googlePlay.transform, null, gp.GooglePlayMenu).gameObject; Add<HideOnIOS>(gp.icon); gp.icon.SetActive(false);
 		gp.panel = Img("Google Play Panel", googlePlay.transform, "Panel").gameObject; gp.panel.SetActive(false);
 		Text("Google Play Title", gp.panel.transform, "Google Play Games");
-		api.SignInGPS = Btn("Sign In", gp.panel.transform, "Sign in").gameObject;
-		Btn("Sign Out", gp.panel.transform, "Sign out"); Btn("Achievements", gp.panel.transform, "Achievements");
-		Btn("Leaderboards", gp.panel.transform, "Leaderboards"); Btn("Close", gp.panel.transform, "Close");
+		api.SignInGPS = Btn("Sign In", gp.panel.transform, "Sign in", gp.SignIn).gameObject;
+		Btn("Sign Out", gp.panel.transform, "Sign out", gp.SignOut); Btn("Achievements", gp.panel.transform, "Achievements", api.GooglePlayIcon);
+		Btn("Leaderboards", gp.panel.transform, "Leaderboards", api.Leaderboards); Btn("Close", gp.panel.transform, "Close", gp.Close);
 
 		// First character choice.
 		Transform fc = gsm.firstChar.transform;
 		Text("Title", fc, "Choose your first buddy!");
-		Btn("Dog", fc, "Dog"); Btn("Cat", fc, "Cat");
+		DogeDataManager doges = gameScripts.GetComponent<DogeDataManager>();
+		Btn("Dog", fc, "Dog", doges.UnlockDogDoge, gsm.PickFirstChar, gsm.StartStart); Btn("Cat", fc, "Cat", doges.UnlockCatDoge, gsm.PickFirstChar, gsm.StartStart);
 
 		// In-game HUD: the play field, counters, reporters, tutorials, event clocks, pause.
 		Transform ig = gsm.ingame.transform;
@@ -94,7 +98,7 @@ public partial class SceneBuilder {
 		reporter.samePlatformTextColor = new Color(0.7f, 0.7f, 0.7f); reporter.bonkTextColor = new Color(1f, 0.3f, 0.3f);
 		On<StepCounter>(At(Text("Step Counter", ig), -400, 850));
 		Img("Coin Icon", ig, "Coin").transform.localPosition = new Vector3(300, 850, 0);
-		On<CoinCounter>(At(Text("Coin Counter", ig), 400, 850));
+		CoinCounter coins = On<CoinCounter>(At(Text("Coin Counter", ig), 400, 850));
 		On<ChargeMeter>(At(Text("Charge Meter", ig), 0, -700));
 		On<MiniTutorialJump>(At(Text("Mini Tutorial Jump", ig, "Hold to charge, release to jump!"), 0, 150)).tellDogeName = true;
 		On<MiniTutorialSpin>(At(Text("Mini Tutorial Spin", ig, "Tap while in the air to spin!"), 0, 150));
@@ -106,8 +110,9 @@ public partial class SceneBuilder {
 		On<MiniTutorialNewYear>(At(Text("Mini Tutorial New Year", ig, "Hit the firecrackers before midnight!"), 0, 50));
 		SpecialEventTutorial eventTutorial = On<SpecialEventTutorial>(At(Text("Special Event Tutorial", ig), 0, -50));
 		eventTutorial.areaName = "chinese new year"; eventTutorial.tutorialContent = "Celebrate the new year until the clock strikes midnight!";
-		Button pauseBtn = Btn("Pause", ig); On<Pauser>(pauseBtn).pausePopup = pause; On<ButtonTransitionPause>(pauseBtn);
-		Text("Paused", pause.transform, "Paused"); Btn("Resume", pause.transform, "Resume");
+		Button pauseBtn = Btn("Pause", ig); Pauser pauser = On<Pauser>(pauseBtn); pauser.pausePopup = pause; On<ButtonTransitionPause>(pauseBtn);
+		Click(pauseBtn, pauser.TogglePause);
+		Text("Paused", pause.transform, "Paused"); Btn("Resume", pause.transform, "Resume", pauser.TogglePause);
 
 		// End screen: result, progress bar with the party and goal, revive or restart.
 		Transform en = gsm.end.transform;
@@ -121,29 +126,29 @@ public partial class SceneBuilder {
 		gsm.memberDogeProgressIcon = Enumerable.Range(1, 2).Select(i => Img("Member Doge Progress Icon " + i, bar)).ToArray();
 		gsm.mainDogeProgressIcon = Img("Main Doge Progress Icon", bar);
 		gsm.continueText = Text("Continue Text", en);
-		Button revive = Btn("Revive", en, "Revive");
+		Button revive = Btn("Revive", en, "Revive", () => gsm.DelayRevive(false), () => coins.UpdateText(-gsm.revivePrice));
 		Text("Revive Price", revive.transform, gsm.revivePrice.ToString());
 		ButtonCoinRequirement reviveReq = On<ButtonCoinRequirement>(revive);
 		reviveReq.coinReq = gsm.revivePrice; reviveReq.notHigherLower = true; reviveReq.alphaChange = Arr(Img("Revive Coin", revive.transform, "Coin"));
-		gsm.reviveObjects = Arr(revive.gameObject, Btn("Ad Revive", en, "Free revive (ad)").gameObject);
-		Button again = Btn("Play Again", en, "Play again"); On<ButtonTransitionPause>(again);
+		gsm.reviveObjects = Arr(revive.gameObject, Btn("Ad Revive", en, "Free revive (ad)", () => gsm.DelayRevive(true)).gameObject);
+		Button again = Btn("Play Again", en, "Play again", gsm.SaveHighscore, gsm.StartGame); On<ButtonTransitionPause>(again);
 		gsm.restartObjects = Arr(again.gameObject);
 		foreach (GameObject o in gsm.reviveObjects.Concat(gsm.restartObjects)) o.SetActive(false);
-		Button close = Btn("Close", en, "Menu"); On<ButtonTransitionPause>(close);
-		gsm.closeGameEndBtn = close.gameObject; gsm.ssEndBtn = Btn("Share Score", en, "Share").gameObject;
+		Button close = Btn("Close", en, "Menu", gsm.SaveHighscore, gsm.BackToStart); On<ButtonTransitionPause>(close);
+		gsm.closeGameEndBtn = close.gameObject; gsm.ssEndBtn = Btn("Share Score", en, "Share", () => api.ShareScreenshot(true)).gameObject;
 
 		// Rate prompt; the start menu's Rate button goes away once rated.
 		Transform ra = gsm.rate.transform;
-		Add<RateUIManager>(ra.gameObject).RateObject = rateBtn.gameObject;
+		RateUIManager rate = Add<RateUIManager>(ra.gameObject); rate.RateObject = rateBtn.gameObject;
 		Text("Rate Message", ra, "Enjoying Jump Squad? Rate us!");
-		Btn("Rate Now", ra, "Rate"); Btn("Rate Later", ra, "Later"); Btn("Rate Never", ra, "No thanks");
+		Btn("Rate Now", ra, "Rate", rate.Rate, gsm.ExitRate); Btn("Rate Later", ra, "Later", rate.RateLater, gsm.ExitRate); Btn("Rate Never", ra, "No thanks", rate.RateNever, gsm.ExitRate);
 
 		// Share to Facebook.
 		Transform fb = gsm.shareToFB.transform;
 		ShareFBLink share = Add<ShareFBLink>(fb.gameObject);
 		Text("Share Message", fb, "Share Jump Squad with your friends!");
-		Btn("Facebook Login", fb, "Log in"); share.shareButton = Btn("Share On Facebook", fb, "Share"); share.canShare = true;
-		Btn("Facebook Logout", fb, "Log out"); Btn("Close Share", fb, "Close");
+		Btn("Facebook Login", fb, "Log in", share.FacebookLogin); share.shareButton = Btn("Share On Facebook", fb, "Share", share.ShareFB); share.canShare = true;
+		Btn("Facebook Logout", fb, "Log out", share.FacebookLogout); Btn("Close Share", fb, "Close", gsm.ExitShareToFB);
 
 		// Menu screenshot: the party posed on the area's backdrop, the photo button and the photo rewards.
 		Transform sb = gsm.menuSSMenuBG.transform;
@@ -153,7 +158,7 @@ public partial class SceneBuilder {
 		Text("Photo Title", sm, "Strike a pose!");
 		ss.ssDoge = Enumerable.Range(0, 3).Select(i => { Image spot = Img("Photo Spot " + (i + 1), sm); spot.transform.localPosition = new Vector3(540 + (i == 0 ? 0 : i == 1 ? -270 : 270), 760 - i * 60, 0); return spot; }).ToArray();
 		ss.ssDogeName = Enumerable.Range(0, 3).Select(i => Text("Photo Name " + (i + 1), sm)).ToArray();
-		ss.takeShotBtn = Btn("Take Photo", sm, "Take photo");
+		ss.takeShotBtn = Btn("Take Photo", sm, "Take photo", () => api.TakeScreenshot(false));
 		ss.backCanvas = gsm.genericShop; ss.cam = cam;
 		BonusNotif info = On<BonusNotif>(Text("Photo Bonus Info", sm, "First photo: +50 coins!")); info.forOneTimeReward = true;
 		api.photoSharingBonusInfo = info.gameObject;
@@ -164,21 +169,24 @@ public partial class SceneBuilder {
 		Transform se = gsm.settings.transform;
 		SettingsUIManager settings = Add<SettingsUIManager>(se.gameObject);
 		Text("Settings Title", se, "Settings");
-		Text("Music Label", se, "Music"); settings.musicToggle = Text("Music Toggle Text", Btn("Music Toggle", se).transform, "On");
-		Text("SFX Label", se, "SFX"); settings.sfxToggle = Text("SFX Toggle Text", Btn("SFX Toggle", se).transform, "On");
-		Text("Facebook Label", se, "Facebook"); Btn("Facebook Log In", se, "Log in"); Btn("Facebook Log Out", se, "Log out");
-		settings.deleteData = Btn("Delete Data", se, "Delete data");
-		settings.deleteDataYes = Btn("Delete Data Yes", se, "Yes, delete everything"); settings.deleteDataYes.gameObject.SetActive(false);
-		settings.deleteDataNo = Btn("Delete Data No", se, "No"); settings.deleteDataNo.gameObject.SetActive(false);
-		MenuBtn("Settings Back", se, "Back");
+		Text("Music Label", se, "Music"); settings.musicToggle = Text("Music Toggle Text", Btn("Music Toggle", se, null, () => settings.Toggle("Music")).transform, "On");
+		Text("SFX Label", se, "SFX"); settings.sfxToggle = Text("SFX Toggle Text", Btn("SFX Toggle", se, null, () => settings.Toggle("SFX")).transform, "On");
+		FacebookScript facebook = gameScripts.GetComponent<FacebookScript>();
+		Text("Facebook Label", se, "Facebook"); Btn("Facebook Log In", se, "Log in", facebook.FacebookLogin); Btn("Facebook Log Out", se, "Log out", facebook.FacebookLogout);
+		settings.deleteData = Btn("Delete Data", se, "Delete data", settings.DeleteDataStart);
+		settings.deleteDataYes = Btn("Delete Data Yes", se, "Yes, delete everything", settings.DeleteDataConfirm); settings.deleteDataYes.gameObject.SetActive(false);
+		settings.deleteDataNo = Btn("Delete Data No", se, "No", settings.DeleteDataCancel); settings.deleteDataNo.gameObject.SetActive(false);
+		MenuBtn("Settings Back", se, "Back", gsm.StartStart);
 
 		// Cash store: coin packs, removing pop-up ads, coins for an ad.
 		Transform cs = gsm.cashStore.transform;
 		CashShopUIManager cash = Add<CashShopUIManager>(cs.gameObject);
 		Text("Cash Shop Title", cs, "Cash Shop");
-		Btn("Coins 500", cs, "500 coins - $0.99"); Btn("Coins 1500", cs, "1500 coins - $1.99"); Btn("Coins 5000", cs, "5000 coins - $4.99");
-		cash.removePopupAds = Btn("Remove Ads", cs, "Remove pop-up ads - $1.99").gameObject;
-		Btn("Coins For Ad", cs, "Watch an ad: free coins");
+		foreach ((string type, float price, string label) in Arr(("coins_500", 0.99f, "500 coins - $0.99"), ("coins_1500", 1.99f, "1500 coins - $1.99"),
+			("coins_5000", 4.99f, "5000 coins - $4.99"), ("remove_popup_ads", 1.99f, "Remove pop-up ads - $1.99")))
+			Btn(type == "remove_popup_ads" ? "Remove Ads" : "Coins " + type.Substring(6), cs, label, () => cash.SetPurchaseType(type), () => cash.SetPurchasePrice(price), cash.Purchase);
+		cash.removePopupAds = cs.Find("Remove Ads").gameObject;
+		Btn("Coins For Ad", cs, "Watch an ad: free coins", api.AdsForCoins);
 
 		// Tap feedback: a tap mark under each button press.
 		PhoneTapFeedback tap = Add<PhoneTapFeedback>(tapCanvas.gameObject);
