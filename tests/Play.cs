@@ -1,15 +1,16 @@
 // Test helper: loads the host's scene afresh (statics reset, Random seeded) and plays the host's commands in it.
+using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
 
-public abstract class Play {
+public abstract class Play : IDisposable {
 	protected SceneBuilder scene;
 	protected string prefsFile = Path.Combine(Path.GetTempPath(), "jumpsquad-test-" + System.Guid.NewGuid() + ".prefs");
 
-	// A new scene; progress kept in this test's prefs file survives a reload.
-	protected SceneBuilder Load(int seed = 1) {
-		scene = SceneBuilder.Load(seed, prefsFile);
+	// A new scene (with the live event's area, if one is on); progress kept in this test's prefs file survives a reload.
+	protected SceneBuilder Load(int seed = 1, int eventArea = -1) {
+		scene = SceneBuilder.Load(seed, prefsFile, eventArea);
 		Engine.Step(Engine.FrameTime);
 		return scene;
 	}
@@ -19,6 +20,9 @@ public abstract class Play {
 
 	protected T Get<T>() where T : Component { return scene.Find<T>(); }
 
-	// J2: the first character picked and the menu shown.
-	protected void FirstChar() { Do("call DogeDataManager UnlockDogDoge", "call GameStateManager PickFirstChar", "call GameStateManager StartStart"); }
+	// J2: the first character picked with the Dog button and the menu shown, in three frames (as the seeded runs were laid out).
+	protected void FirstChar() { Do("click Dog", "wait 0.04"); }
+
+	// The test's prefs file goes with it.
+	public void Dispose() { PlayerPrefs.UseFile(null); File.Delete(prefsFile); }
 }
