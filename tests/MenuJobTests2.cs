@@ -12,6 +12,9 @@ public class MenuJobTests2 : Play {
 
 	static int Pref(string key) { return PlayerPrefs.GetInt(key, -1); }
 
+	// Button presses, each after the second that a menu switch keeps the menu buttons off; each must be pressed.
+	protected void Click(params string[] buttons) { foreach (string b in buttons) Assert.Equal("", Do("wait 1.1", "click " + b)); }
+
 	// The sounds played since the last call, "player: clip".
 	protected static string[] Sounds() {
 		string[] s = Engine.Reports.Where(r => r.StartsWith("Sound: ")).Select(r => r.Substring(7, r.IndexOf(" at volume") - 7).Replace(" Player plays", ":")).ToArray();
@@ -23,15 +26,17 @@ public class MenuJobTests2 : Play {
 	public void J21_Leaderboards_ShowTheAreasTopScoresWithTheParty() {
 		Menu();
 		PlayerPrefs.SetInt("Score", 120);
-		Do("call GameStateManager SaveHighscore", "call GameStateManager StatsMenu Leaderboards", "call LeaderboardsUIManager Prepare");
+		Do("call GameStateManager SaveHighscore");
+		Click("Stats", "Leaderboards");
 		LeaderboardsUIManager boards = Get<LeaderboardsUIManager>();
 		LeaderboardInfoUI first = boards.topScore[0];
 		Assert.Equal(("Spring", "#1", "120", "---"), (boards.leaderboardTitle.text, first.name.text, first.score.text, boards.topScore[1].name.text));
 		Assert.Same(scene.doges[Pref("Party_0")].icon, first.partyIcon[0].sprite);
 		Assert.False(boards.back.interactable);
-		Do("call LeaderboardsUIManager Navigate 1");
+		Click("Next Board");
 		Assert.Equal(("Summer", "---", true), (boards.leaderboardTitle.text, first.name.text, boards.back.interactable));
-		Do("call APICaller Leaderboards", "call APICaller GooglePlayIcon", "wait 1");
+		Click("Google Play Leaderboards", "Achievements", "Google Play Achievements");
+		Do("wait 1");
 		Assert.Contains("GooglePlay: ShowLeaderboardUI", Engine.Reports);
 		Assert.Contains("GooglePlay: ShowAchievementsUI", Engine.Reports);
 	}
@@ -41,13 +46,14 @@ public class MenuJobTests2 : Play {
 		Menu();
 		SoundManager sound = Get<SoundManager>();
 		SettingsUIManager settings = Get<SettingsUIManager>();
-		Do("call GameStateManager Settings", "call SettingsUIManager Prepare", "call SettingsUIManager Toggle Music");
+		Click("Settings", "Music Toggle");
 		Assert.Equal(("Off", "On", 0f, 1f), (settings.musicToggle.text, settings.sfxToggle.text, sound.bgmPlayer.volume, sound.sfxPlayer.volume));
-		Do("call SettingsUIManager Toggle Music", "call SettingsUIManager Toggle SFX");
+		Click("Music Toggle", "SFX Toggle");
 		Assert.Equal(("On", "Off", 0.7f, 0f), (settings.musicToggle.text, settings.sfxToggle.text, sound.bgmPlayer.volume, sound.sfxPlayer.volume));
-		Do("call SettingsUIManager DeleteDataStart");
+		Click("Delete Data");
 		Assert.Equal((false, true, true), (settings.deleteData.gameObject.activeSelf, settings.deleteDataYes.gameObject.activeSelf, settings.deleteDataNo.gameObject.activeSelf));
-		Do("call SettingsUIManager DeleteDataConfirm", "wait 1");
+		Click("Delete Data Yes");
+		Do("wait 1");
 		Assert.Empty(PlayerPrefs.All);
 		Assert.True(GameStateManager.i.firstChar.enabled);
 	}
@@ -84,12 +90,11 @@ public class MenuJobTests2 : Play {
 	[Fact]
 	public void J25_Rate_OpensTheStoreAndIsNotOfferedAgain() {
 		Menu();
-		Do("call GameStateManager Rate", "call RateUIManager Rate");
+		Click("Rate", "Rate Now");
 		Assert.Contains("URL: market://details?id=com.example.JumpSquad", Engine.Reports);
 		RateUIManager rate = Get<RateUIManager>();
-		Assert.Equal((0, 1, false, false), (Pref("Rate"), Pref("Total_Rate"), GameStateManager.i.canRate, rate.RateObject.activeSelf));
-		Do("show", "call RateUIManager Rate");
-		Assert.Contains("URL: market://details?id=com.example.JumpSquad", Engine.Reports);
+		Assert.Equal((0, 1, false, false, false), (Pref("Rate"), Pref("Total_Rate"), GameStateManager.i.canRate, rate.RateObject.activeSelf, GameStateManager.i.rate.enabled));
+		Assert.Equal("Rate: not shown\n", Do("wait 1.1", "click Rate"));
 	}
 
 	[Fact]
@@ -103,19 +108,23 @@ public class MenuJobTests2 : Play {
 		Assert.Equal(1, Pref("Total_Screenshot"));
 		Assert.DoesNotContain(Engine.Reports, r => r.StartsWith("NativeShare"));
 		// The menu photo: the party of three posed, shared, both rewards paid once.
-		Do("call GameStateManager BackToStart", "call DogeDataManager UnlockCatDoge", "call DogeDataManager UnlockCatDoge", "call GameStateManager MenuSS", "call MenuScreenshotUI Prepare", "wait 0.1");
+		Do("wait 3", "call DogeDataManager UnlockCatDoge", "call DogeDataManager UnlockCatDoge");
+		Click("Close", "Photo");
+		Do("call MenuScreenshotUI Prepare", "wait 0.1");
 		MenuScreenshotUI ss = Get<MenuScreenshotUI>();
 		Assert.Equal(PlayerPrefs.GetString(scene.doges[Pref("Party_2")].name + "_GivenName"), ss.ssDogeName[2].text);
 		Assert.Equal(3, GameObject.All.Count(g => g.transform.parent == null && g.transform.position.z == 801));
 		PlayerPrefs.SetInt("Coins", 0);
 		string png = Path.Combine(Application.temporaryCachePath, "Jump Squad Share Image.png");
-		Do("show", "call APICaller TakeScreenshot false");
+		Do("show");
+		Click("Take Photo");
 		Assert.False(ss.takeShotBtn.gameObject.activeSelf);
 		Do("wait 1");
 		Assert.True(File.GetLastWriteTimeUtc(png) >= before);
 		Assert.Contains(Engine.Reports, r => r.StartsWith("NativeShare: Share") && r.Contains("Create your team of cats and dogs") && r.Contains(png));
 		Assert.Equal((70, 2, true), (Pref("Coins"), Pref("Total_Screenshot"), ss.takeShotBtn.gameObject.activeSelf));
-		Do("call APICaller TakeScreenshot false", "wait 1");
+		Click("Take Photo");
+		Do("wait 1");
 		Assert.Equal(70, Pref("Coins"));
 	}
 
@@ -141,23 +150,27 @@ public class MenuJobTests2 : Play {
 	public void J29_GooglePlayAndFacebook_ReachTheirStandIns() {
 		Menu();
 		GooglePlayInOut gp = Get<GooglePlayInOut>();
-		Do("call GooglePlayInOut GooglePlayMenu");
+		Click("Google Play");
 		Assert.Equal((true, true), (gp.icon.activeSelf, gp.panel.activeSelf));
-		Do("call GooglePlayInOut SignIn", "call GooglePlayInOut SignOut", "call GooglePlayInOut GooglePlayMenu", "call GooglePlayInOut Close",
-			"call APICaller ReportScore 120 LEADERBOARD_ID_SPRING");
+		Click("Sign In", "Google Play", "Sign Out", "Google Play", "Close");
+		Do("call APICaller ReportScore 120 LEADERBOARD_ID_SPRING");
 		Assert.False(gp.panel.activeSelf);
-		Do("call FacebookScript FacebookLogin", "call FacebookScript ShareFB", "call ShareFBLink FacebookLogout");
+		Click("Settings", "Facebook Log In");
+		Do("call FacebookScript ShareFB");
+		Click("Settings Back", "Share", "Facebook Logout");
 		Assert.Equal(new[] { "GooglePlay: Activate", "GooglePlay: SignOut", "GooglePlay: ReportScore 120 LEADERBOARD ID SPRING",
 			"Facebook: LogInWithReadPermissions public_profile, email, user_friends",
 			"Facebook: ShareLink https://play.google.com/store/apps/details?id=com.ElmeTra.JumpSquad \"\" \"\" ", "Facebook: LogOut" },
-			Engine.Reports.Where(r => r.StartsWith("GooglePlay") || r.StartsWith("Facebook")));
+			Engine.Reports.Where(r => (r.StartsWith("GooglePlay") || r.StartsWith("Facebook")) && !r.Contains("ReportProgress")));
 		ShareFBLink share = Get<ShareFBLink>();
-		Do("call GameStateManager ShareToFB", "call ShareFBLink UpdateUI");
+		Do("call ShareFBLink UpdateUI");
 		Assert.True(share.shareButton.interactable);
 		Do("call ShareFBLink HideShareFB", "call ShareFBLink UpdateUI");
 		Assert.Equal((false, 0f), (share.shareButton.interactable, share.shareButton.image.color.a));
 		PlayerPrefs.SetInt("Coins", 100);
-		Do("show", "call AreaShopUIManager Navigate 1", "call AreaShopUIManager Buy");
+		PlayerPrefs.SetInt("Summer_Unlocked", 0);
+		Do("show");
+		Click("Close Share", "Shop", "Next Area", "Buy Area");
 		Assert.Contains(Engine.Reports, r => r.StartsWith("Facebook: LogAppEvent fb_mobile_level_achieved") && r.Contains("Area Name: Summer"));
 	}
 }

@@ -37,7 +37,7 @@ public class StartJobTests : Play {
 	public void J4_StartGameGeneratesTheTerrainAndPutsTheDressedDogeOnTheFirstStep() {
 		Load(2);
 		FirstChar();
-		string shown = Do("call GameStateManager StartGame", "wait 2", "show");
+		string shown = Do("wait 1.5", "click Play", "wait 2", "show");
 		SubIslandManager[] steps = scene.terrain.GetComponentsInChildren<SubIslandManager>();
 		Assert.True(steps.Length > 5);
 		Assert.Contains(steps.Where(s => s.step == 0), s => Mathf.Abs(s.transform.position.y + 0.41f - scene.mainDoge.transform.position.y) < 0.01f);
