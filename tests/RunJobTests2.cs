@@ -25,10 +25,14 @@ public class RunJobTests2 : RunPlay {
 		return spot;
 	}
 
-	// The next area in the area shop picked for a new run (the seasonal ones are endless: no goal, no checkpoints).
-	protected void NextAreaRun(int by = 1) {
+	// A run in the seasonal area that the live event puts on (endless: no goal, no checkpoints), with nothing in the way but
+	// coins, houses and firecrackers.
+	protected void EventRun(int area) {
+		eventArea = area;
+		StartRun();
+		foreach (AreaData a in scene.areas) a.enemyChance = a.hazardChance = 0;
 		landedStep = -1;
-		Do("call GameStateManager BackToStart", "call AreaShopUIManager Navigate " + by, "call AreaShopUIManager Select false", "call GameStateManager StartGame", "wait 1.5");
+		Do("call GameStateManager BackToStart", "wait 1.5", "click Play", "wait 1.5");
 	}
 
 	// Lands on the nearest sub-island holding a T (hopping on till one comes up) and returns its step.
@@ -58,6 +62,14 @@ public class RunJobTests2 : RunPlay {
 		Assert.True(new[] { "Spring_Completed", "Summer_Unlocked", "Golden Doge_Unlocked" }.All(PlayerPrefs.HasKey));
 		Assert.True(Get<GameStateManager>().end.enabled);
 		Assert.Equal("Area Complete!", Text("Game State Text"));
+		// Played again (made short): the character reward is had, so the goal pays Spring's 50 end coins besides the pickups.
+		int coins = PlayerPrefs.GetInt("Coins");
+		scene.areas[0].steps = 5;
+		Assert.Equal("", Do("call AreaManager SetArea 0", "wait 1", "click Play Again"));
+		landedStep = -1;
+		Do("wait 1.5");
+		RunTo(5);
+		Assert.Equal((5, coins + 50 + PlayerPrefs.GetInt("Run_CoinCollect")), (landedStep, PlayerPrefs.GetInt("Coins")));
 	}
 
 	[Fact]
@@ -83,19 +95,25 @@ public class RunJobTests2 : RunPlay {
 
 	[Fact]
 	public void J13_ReviveOncePerRun_ThenBackToTheMenuWithTheRatePrompt() {
+		System.IO.File.WriteAllText(prefsFile, "Coins\t52\n");
 		StartRun();
 		RunTo(3);
 		Vector3 spot = FallInPit();
-		PlayerPrefs.SetInt("Coins", 40);
-		Do("call GameStateManager DelayRevive false", "wait 3");
+		int coins = PlayerPrefs.GetInt("Coins");
+		Do("click Revive", "wait 3");
 		GameStateManager gsm = Get<GameStateManager>();
 		Assert.True(gsm.ingame.enabled && !gsm.end.enabled);
 		Assert.Equal(spot, scene.mainDoge.transform.position);
 		Assert.Equal(1, PlayerPrefs.GetInt("Total_Revive"));
+		Assert.Equal(coins - 40, PlayerPrefs.GetInt("Coins"));
 		FallInPit();
 		Assert.Equal("Play again?", Text("Continue Text"));
 		Assert.True(gsm.restartObjects.All(o => o.activeSelf) && gsm.reviveObjects.All(o => !o.activeSelf));
-		Do("call GameStateManager DelayRevive true", "wait 3");
+		Assert.Equal("Ad Revive: not shown\n", Do("click Ad Revive"));
+		// The next run's revive: an ad.
+		Do("wait 1", "click Play Again", "wait 1.5");
+		FallInPit();
+		Do("click Ad Revive", "wait 3");
 		Assert.Equal(1, PlayerPrefs.GetInt("Total_AdRevive"));
 		Assert.Contains("Ads: Show rewardedVideo", Engine.Reports);
 		for (int i = 0; i < 3; i++) Do("call DogeDataManager UnlockCatDoge");
@@ -146,9 +164,7 @@ public class RunJobTests2 : RunPlay {
 
 	[Fact]
 	public void J30_SeasonalAreas_ClocksGiftsFirecrackersAndFireworks() {
-		StartRun();
-		foreach (AreaData area in scene.areas) area.enemyChance = area.hazardChance = 0;	// nothing in the way but coins, houses and firecrackers
-		NextAreaRun(2);	// Christmas: clock from 19:00, its music, costume and tutorial; a house gives a gift
+		EventRun(2);	// Christmas: clock from 19:00, its music, costume and tutorial; a house gives a gift
 		Assert.Equal("07:00", Text("Christmas Timer"));
 		Assert.Equal("Christmas In Game Theme", Get<SoundManager>().bgmPlayer.clip.name);
 		Assert.True(GameObject.Find("Costume 0").GetComponent<SpriteRenderer>().enabled && Get<MiniTutorialChristmas>().GetComponent<TMP_Text>().enabled);
@@ -157,16 +173,16 @@ public class RunJobTests2 : RunPlay {
 		GameStateManager gsm = Get<GameStateManager>();
 		for (int t = 0; t < 100 && !gsm.end.enabled; t++) Do("wait 1");	// midnight ends the run
 		Assert.Equal("Area Complete!", Text("Game State Text"));
+		EventRun(3);	// New Year: clock, particles, firecrackers and fireworks
 		int fireworks = 0;
 		BGFireworkSpawner.OnFireworkSpawn += () => fireworks++;
-		NextAreaRun();	// New Year: clock, particles, firecrackers and fireworks
 		Assert.Equal("07:00", Text("New Year Timer"));
 		Assert.True(GameObject.Find("New Year Particles").GetComponent<ParticleSystem>().isPlaying && Get<MiniTutorialNewYear>().GetComponent<TMP_Text>().enabled);
 		step = LandOn<NewYearFirecracker>();
 		Do("wait 0.5");
 		Assert.Equal(step * 10 + 100 + PlayerPrefs.GetInt("Run_CoinCollect"), PlayerPrefs.GetInt("Score"));
 		Assert.True(fireworks > 0);
-		NextAreaRun();	// Chinese New Year: its own clock and particles
+		EventRun(4);	// Chinese New Year: its own clock and particles
 		Assert.Equal("07:00", Text("Special Event Timer"));
 		Assert.True(GameObject.Find("Chinese New Year Particles").GetComponent<ParticleSystem>().isPlaying);
 	}

@@ -7,11 +7,12 @@ using UnityEngine;
 public abstract class RunPlay : Play {
 	protected int landedStep = -1;	// the step of the last landing (JumpMotor.OnSubIslandLand)
 	protected bool canJump;	// the next jump is allowed (JumpInputs.OnReallowedJump, or Lakitu.OnLakituDone after a lost doge)
+	protected int eventArea = -1;	// the live event's area for the scenes StartRun loads
 
 	// A first character picked (and cats for a party of up to 3), the given PlayerPrefs keys set (e.g. power-ups as bought:
 	// "PowerUp_Shield"), a run started and jumps allowed (charging opens 1.2 s after StartGame).
 	protected void StartRun(int seed = 1, int members = 1, params string[] keys) {
-		Load(seed);
+		Load(seed, eventArea);
 		FirstChar();
 		for (int i = 1; i < members; i++) Do("call DogeDataManager UnlockCatDoge");
 		foreach (string key in keys) PlayerPrefs.SetInt(key, 0);
