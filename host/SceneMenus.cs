@@ -118,8 +118,10 @@ public partial class SceneBuilder {
 		Transform bar = gsm.progressBar.transform;
 		gsm.checkpointProgressIcon = Enumerable.Range(1, 3).Select(i => Img("Checkpoint Progress Icon " + i, bar)).ToArray();
 		gsm.goalProgressIcon = Img("Goal Progress Icon", bar);
+		gsm.goalProgressIcon.transform.localPosition = new Vector3(gsm.progressBar.width, 0, 0);	// at the bar's end
 		gsm.memberDogeProgressIcon = Enumerable.Range(1, 2).Select(i => Img("Member Doge Progress Icon " + i, bar)).ToArray();
 		gsm.mainDogeProgressIcon = Img("Main Doge Progress Icon", bar);
+		gsm.progressBar.handleRect = (RectTransform)gsm.mainDogeProgressIcon.transform;
 		gsm.continueText = Text("Continue Text", en);
 		Button revive = Btn("Revive", en, "Revive");
 		Text("Revive Price", revive.transform, gsm.revivePrice.ToString());

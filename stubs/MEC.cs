@@ -44,7 +44,6 @@ namespace MEC
 
 		public static CoroutineHandle RunCoroutine(IEnumerator<float> coroutine) { return RunCoroutine(coroutine, Segment.Update, null); }
 		public static CoroutineHandle RunCoroutine(IEnumerator<float> coroutine, string tag) { return RunCoroutine(coroutine, Segment.Update, tag); }
-		public static CoroutineHandle RunCoroutine(IEnumerator<float> coroutine, Segment segment) { return RunCoroutine(coroutine, segment, null); }
 
 		public static CoroutineHandle RunCoroutine(IEnumerator<float> coroutine, Segment segment, string tag)
 		{

@@ -5,7 +5,7 @@ using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
-	public enum ForceMode2D { Force = 0, Impulse = 1 }
+	public enum ForceMode2D { Impulse = 1 }
 
 	[Flags]
 	public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezeRotation = 4, FreezePosition = 3, FreezeAll = 7 }
@@ -47,12 +47,10 @@ namespace UnityEngine
 		public RigidbodyConstraints2D constraints;
 		public float mass = 1f;
 		public float gravityScale = 1f;
-		internal Vector2 force;
 
-		public void AddForce(Vector2 f, ForceMode2D mode = ForceMode2D.Force)
+		public void AddForce(Vector2 f, ForceMode2D mode)
 		{
-			if (mode == ForceMode2D.Impulse) velocity = new Vector2(velocity.x + f.x / mass, velocity.y + f.y / mass);
-			else force = new Vector2(force.x + f.x, force.y + f.y);
+			velocity = new Vector2(velocity.x + f.x / mass, velocity.y + f.y / mass);
 		}
 	}
 
@@ -60,8 +58,6 @@ namespace UnityEngine
 	{
 		public Collider2D collider { get; internal set; }
 		public Rigidbody2D rigidbody { get; internal set; }
-		public Vector2 point { get; internal set; }
-		public float distance { get; internal set; }
 		// As in Unity: the rigidbody's transform when the collider has one, else the collider's.
 		public Transform transform { get { return rigidbody != null ? rigidbody.transform : collider != null ? collider.transform : null; } }
 		public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
@@ -79,7 +75,6 @@ namespace UnityEngine
 
 	public static class Physics2D
 	{
-		public const int DefaultRaycastLayers = ~(1 << 2);
 		public static Vector2 gravity = new Vector2(0f, -9.81f);
 		const float Eps = 1e-4f;
 		static HashSet<(Collider2D, Collider2D)> overlapping = new HashSet<(Collider2D, Collider2D)>(PairComparer.I);
@@ -93,7 +88,7 @@ namespace UnityEngine
 			gravity = new Vector2(0f, -9.81f);
 		}
 
-		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
 		{
 			RaycastHit2D best = default(RaycastHit2D);
 			float len = (float)Math.Sqrt(direction.x * direction.x + direction.y * direction.y);
@@ -107,7 +102,7 @@ namespace UnityEngine
 				float t = s.circle ? RayCircle(origin.x, origin.y, dx, dy, s) : RayBox(origin.x, origin.y, dx, dy, s);
 				if (t < 0f || t > distance || t >= bestT) continue;
 				bestT = t;
-				best = new RaycastHit2D { collider = c, rigidbody = c.attachedRigidbody, point = new Vector2(origin.x + dx * t, origin.y + dy * t), distance = t };
+				best = new RaycastHit2D { collider = c, rigidbody = c.attachedRigidbody };
 			}
 			return best;
 		}
@@ -212,10 +207,9 @@ namespace UnityEngine
 		{
 			bool fx = (rb.constraints & RigidbodyConstraints2D.FreezePositionX) != 0;
 			bool fy = (rb.constraints & RigidbodyConstraints2D.FreezePositionY) != 0;
-			float k = rb.gravityScale * dt, m = rb.mass > 0f ? rb.mass : 1f;
-			float vx = fx ? 0f : rb.velocity.x + gravity.x * k + rb.force.x / m * dt;
-			float vy = fy ? 0f : rb.velocity.y + gravity.y * k + rb.force.y / m * dt;
-			rb.force = new Vector2(0f, 0f);
+			float k = rb.gravityScale * dt;
+			float vx = fx ? 0f : rb.velocity.x + gravity.x * k;
+			float vy = fy ? 0f : rb.velocity.y + gravity.y * k;
 			rb.velocity = new Vector2(vx, vy);
 			if (fx && fy) return;
 			var own = new List<Shape>();

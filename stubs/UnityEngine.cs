@@ -26,17 +26,10 @@ namespace UnityEngine {
 		public static void Destroy(Object obj) { Destroy(obj, 0); }
 		public static void Destroy(Object obj, float t) { if ((object)obj != null) Engine.destroyQueue.Add(new KeyValuePair<Object, float>(obj, Time.time + t)); }
 
-		public static T Instantiate<T>(T original) where T : Object { return Instantiate(original, null, false); }
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return Instantiate(original, parent, false); }
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return Instantiate(original, position, rotation, null); }
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object {
 			return Engine.Clone(original, parent, true, position, rotation);
 		}
-		static T Instantiate<T>(T original, Transform parent, bool worldStays) where T : Object {
-			Transform t = RootOf(original).transform;
-			return Engine.Clone(original, parent, false, t.localPosition, t.localRotation);
-		}
-		static GameObject RootOf(Object o) { return o is GameObject ? (GameObject)o : ((Component)o).gameObject; }
 	}
 
 	public class GameObject : Object {
@@ -47,7 +40,6 @@ namespace UnityEngine {
 		public int layer;
 		public Transform transform { get; private set; }
 
-		public GameObject() : this("New Game Object") {}
 		public GameObject(string name) : this(name, false) {}
 		public GameObject(string name, params Type[] components) : this(name, components.Contains(typeof(RectTransform))) {
 			foreach (Type c in components) if (c != typeof(RectTransform)) AddComponent(c);
@@ -70,21 +62,9 @@ namespace UnityEngine {
 			else if (was && !activeInHierarchy) Engine.Deactivated(this);
 		}
 		internal void SetActiveSilently(bool value) { active = value; }
-		public bool CompareTag(string t) { return tag == t; }
 
 		public T GetComponent<T>() { foreach (Component c in components) if (c is T && !c.destroyed) return (T)(object)c; return default(T); }
 		public T[] GetComponents<T>() { return components.Where(c => c is T && !c.destroyed).Cast<T>().ToArray(); }
-		public T GetComponentInChildren<T>() {
-			T c = activeInHierarchy ? GetComponent<T>() : default(T);
-			if (c != null) return c;
-			foreach (Transform child in transform.children) { c = child.gameObject.GetComponentInChildren<T>(); if (c != null) return c; }
-			return default(T);
-		}
-		public T[] GetComponentsInChildren<T>() {
-			List<T> found = new List<T>(GetComponents<T>());
-			foreach (Transform child in transform.children) found.AddRange(child.gameObject.GetComponentsInChildren<T>());
-			return found.ToArray();
-		}
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 		public Component AddComponent(Type type) {
 			Component c = (Component)Activator.CreateInstance(type, true);
@@ -105,11 +85,8 @@ namespace UnityEngine {
 		public Transform transform { get { return gameObject.transform; } }
 		public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
 		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
-		public bool CompareTag(string t) { return gameObject.tag == t; }
 		public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
 		public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
-		public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
-		public T[] GetComponentsInChildren<T>() { return gameObject.GetComponentsInChildren<T>(); }
 	}
 
 	public class Behaviour : Component {
@@ -205,11 +182,8 @@ namespace UnityEngine {
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 		public Vector3 lossyScale { get { return parentT == null ? localScale : Vector3.Scale(parentT.lossyScale, localScale); } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
 
 		public void Translate(Vector3 t) { position += rotation * t; }
-		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
 		public void Rotate(Vector3 euler) { localRotation = localRotation * Quaternion.Euler(euler); }
 		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
 	}
@@ -227,7 +201,6 @@ namespace UnityEngine {
 		public static Vector2 down { get { return new Vector2(0, -1); } }
 		public static Vector2 right { get { return new Vector2(1, 0); } }
 		public float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
-		public Vector2 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
 		public static float Dot(Vector2 a, Vector2 b) { return a.x * b.x + a.y * b.y; }
 		public static float Angle(Vector2 a, Vector2 b) {
 			float d = (float)Math.Sqrt((double)(a.x * a.x + a.y * a.y) * (b.x * b.x + b.y * b.y));
@@ -322,10 +295,6 @@ namespace UnityEngine {
 			Vector3 t = Vector3.Cross(u, v) * 2;
 			return v + t * q.w + Vector3.Cross(u, t);
 		}
-		public static bool operator ==(Quaternion a, Quaternion b) { return Dot(a, b) > 0.999999f; }
-		public static bool operator !=(Quaternion a, Quaternion b) { return !(a == b); }
-		public override bool Equals(object o) { return o is Quaternion && this == (Quaternion)o; }
-		public override int GetHashCode() { return x.GetHashCode() ^ y.GetHashCode() ^ z.GetHashCode() ^ w.GetHashCode(); }
 	}
 
 	public struct Color {
@@ -335,10 +304,6 @@ namespace UnityEngine {
 		public static Color white { get { return new Color(1, 1, 1, 1); } }
 		public static Color yellow { get { return new Color(1, 0.92f, 0.016f, 1); } }
 		public static Color clear { get { return new Color(0, 0, 0, 0); } }
-		public static bool operator ==(Color x, Color y) { return x.r == y.r && x.g == y.g && x.b == y.b && x.a == y.a; }
-		public static bool operator !=(Color x, Color y) { return !(x == y); }
-		public override bool Equals(object o) { return o is Color && this == (Color)o; }
-		public override int GetHashCode() { return r.GetHashCode() ^ g.GetHashCode() ^ b.GetHashCode() ^ a.GetHashCode(); }
 	}
 
 	public struct Rect {
@@ -355,7 +320,6 @@ namespace UnityEngine {
 		public static float InverseLerp(float a, float b, float v) { return a != b ? Clamp01((v - a) / (b - a)) : 0; }
 		public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
 		public static float Abs(float f) { return Math.Abs(f); }
-		public static int Abs(int f) { return Math.Abs(f); }
 	}
 
 	public static class Random {
@@ -385,7 +349,6 @@ namespace UnityEngine {
 		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static int GetInt(string key, int defaultValue) { string v; int i; return values.TryGetValue(key, out v) && int.TryParse(v, out i) ? i : defaultValue; }
 		public static void SetInt(string key, int value) { values[key] = value.ToString(); Save(); }
-		public static string GetString(string key) { return GetString(key, ""); }
 		public static string GetString(string key, string defaultValue) { string v; return values.TryGetValue(key, out v) ? v : defaultValue; }
 		public static void SetString(string key, string value) { values[key] = value.Replace("\n", " "); Save(); }
 		public static bool HasKey(string key) { return values.ContainsKey(key); }
@@ -398,7 +361,6 @@ namespace UnityEngine {
 		public static void Log(object message) { Engine.Report("Log: " + message); }
 		public static void LogError(object message) { Engine.Report("Error: " + message); }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color) {}
-		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) {}
 	}
 
 	public static class Application {
@@ -410,8 +372,8 @@ namespace UnityEngine {
 		public static int width = 1080, height = 1920;
 	}
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-	public enum KeyCode { None, Mouse0, Mouse1, Space, Escape }
+	public enum TouchPhase { Began, Stationary, Ended, Canceled }
+	public enum KeyCode { Mouse0 }
 	public struct Touch {
 		public TouchPhase phase { get; set; }
 		public Vector2 position { get; set; }
@@ -432,11 +394,10 @@ namespace UnityEngine {
 		public Sprite(string name) { this.name = name; }
 	}
 
-	public enum TextureFormat { RGB24, RGBA32, ARGB32 }
+	public enum TextureFormat { RGB24 }
 	public class Texture2D : Object {
 		public int width, height;
-		public Texture2D(int width, int height) { this.width = width; this.height = height; }
-		public Texture2D(int width, int height, TextureFormat format, bool mipChain) : this(width, height) {}
+		public Texture2D(int width, int height, TextureFormat format, bool mipChain) { this.width = width; this.height = height; }
 		public void ReadPixels(Rect source, int destX, int destY) {}
 		public void Apply() {}
 		// A blank (black) RGB PNG of the texture's size: the stand-in has no renderer to read.
@@ -496,17 +457,14 @@ namespace UnityEngine {
 		public AudioClip clip;
 		public float volume = 1;
 		public bool loop;
-		public bool isPlaying { get; private set; }
-		public void Play() { isPlaying = true; Engine.Report("Sound: " + name + " plays " + (clip == null ? "nothing" : clip.name) + " at volume " + volume); }
-		public void Stop() { isPlaying = false; }
+		public void Play() { Engine.Report("Sound: " + name + " plays " + (clip == null ? "nothing" : clip.name) + " at volume " + volume); }
+		public void Stop() {}
 		public void PlayOneShot(AudioClip c) { Engine.Report("Sound: " + name + " plays " + (c == null ? "nothing" : c.name) + " at volume " + volume); }
 	}
 
 	public class Animator : Behaviour {
 		public float speed = 1;
-		public string state;
-		public void Play(string stateName) { state = stateName; }
-		public void Play(string stateName, int layer, float normalizedTime) { state = stateName; }
+		public void Play(string stateName) {}
 	}
 
 	[AttributeUsage(AttributeTargets.Field)] public class HeaderAttribute : Attribute { public HeaderAttribute(string header) {} }
@@ -514,7 +472,6 @@ namespace UnityEngine {
 	[AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) {} }
 	[AttributeUsage(AttributeTargets.Field)] public class TextAreaAttribute : Attribute { public TextAreaAttribute() {} public TextAreaAttribute(int minLines, int maxLines) {} }
 	[AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) {} }
-	[AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute {}
 	[AttributeUsage(AttributeTargets.Class)] public class CreateAssetMenuAttribute : Attribute { public string menuName, fileName; public int order; }
 
 	// The frame loop and the lifecycle that Unity runs around the scripts.
@@ -568,6 +525,8 @@ namespace UnityEngine {
 			coroutines.RemoveAll(c => c.done);
 			RunStarts();
 			Input.mouseDown = false;
+			// As in Unity a touch is Began only in the frame the finger went down, Stationary while it is held.
+			for (int i = 0; i < Input.touches.Count; i++) if (Input.touches[i].phase == TouchPhase.Began) Input.touches[i] = new Touch { phase = TouchPhase.Stationary, position = Input.touches[i].position };
 			foreach (var d in destroyQueue.ToArray()) if (d.Value <= Time.time + 1e-5f) { destroyQueue.Remove(d); DestroyNow(d.Key); }
 		}
 
@@ -700,7 +659,7 @@ namespace UnityEngine {
 		}
 		static bool Serialized(FieldInfo f) {
 			if (f.IsInitOnly) return false;
-			return f.DeclaringType.Assembly == typeof(Engine).Assembly || f.IsPublic || f.IsDefined(typeof(SerializeField), false);
+			return f.DeclaringType.Assembly == typeof(Engine).Assembly || f.IsPublic;
 		}
 		static object Remap(object v, Dictionary<object, object> map) {
 			if (v == null || v is string || v.GetType().IsValueType) return v;
@@ -720,8 +679,8 @@ namespace UnityEngine {
 			}
 			if (t.IsDefined(typeof(SerializableAttribute), false) && !(v is Delegate)) {
 				object n = Activator.CreateInstance(t, true);
-				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-					if (!f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField), false))) f.SetValue(n, Remap(f.GetValue(v), map));
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public))
+					if (!f.IsInitOnly) f.SetValue(n, Remap(f.GetValue(v), map));
 				return n;
 			}
 			return v;

@@ -41,12 +41,18 @@ namespace UnityEngine.UI
 	public class Slider : Behaviour
 	{
 		float current;
+		public RectTransform handleRect;
+		public float width = 600f;	// the bar's length: the handle runs from x 0 to x width
 
-		// Kept within the default range 0..1.
+		// Kept within the default range 0..1; the handle moves with it.
 		public float value
 		{
 			get { return current; }
-			set { current = Mathf.Clamp(value, 0f, 1f); }
+			set
+			{
+				current = Mathf.Clamp(value, 0f, 1f);
+				if (handleRect != null) handleRect.anchoredPosition = new Vector2(current * width, handleRect.anchoredPosition.y);
+			}
 		}
 	}
 

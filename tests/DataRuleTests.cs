@@ -119,7 +119,7 @@ public class DataRuleTests
 		given.name = "Shiba";
 		PlayerPrefs.SetString("Shiba_GivenName", "Rex");
 		Assert.Equal("Rex", given.GetName());
-		Assert.Equal("Rex", PlayerPrefs.GetString("Shiba_GivenName"));
+		Assert.Equal("Rex", PlayerPrefs.GetString("Shiba_GivenName", ""));
 		var names = new HashSet<string>();
 		for (int i = 0; i < 40; i++)
 		{
@@ -127,7 +127,7 @@ public class DataRuleTests
 			doge.name = "Doge" + i;
 			string first = doge.GetName();
 			Assert.False(string.IsNullOrEmpty(first));
-			Assert.Equal(first, PlayerPrefs.GetString("Doge" + i + "_GivenName"));
+			Assert.Equal(first, PlayerPrefs.GetString("Doge" + i + "_GivenName", ""));
 			Assert.Equal(first, doge.GetName());
 			names.Add(first);
 		}

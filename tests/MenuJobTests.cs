@@ -55,7 +55,7 @@ public class MenuJobTests : Play {
 		Assert.Equal(1, PlayerPrefs.GetInt("Area"));
 		Assert.Equal("Summer Background", AreaManager.i.areaBackground.sprite.name);
 		Do("call GameStateManager StartGame", "wait 1");
-		Assert.Contains(scene.terrain.GetComponentsInChildren<SpriteRenderer>(), r => r.sprite.name == "Summer Ground");
+		Assert.Contains(Under<SpriteRenderer>(scene.terrain.transform), r => r.sprite.name == "Summer Ground");
 		// Spring, short enough that the first terrain holds its goal: none once endless is selected.
 		scene.areas[0].steps = 5;
 		Do("call GameStateManager ShopMenu Areas", "call AreaShopUIManager Navigate -1", "call AreaShopUIManager Select false", "call GameStateManager StartGame", "wait 1");
@@ -79,7 +79,7 @@ public class MenuJobTests : Play {
 		Assert.Equal(3, party.Distinct().Count(p => p >= 0 && DogeDataManager.i.dogeList[p].unlockType == DogeData.UnlockType.None));
 		Assert.True(shop.partyDoge[2].GetComponent<UnityEngine.UI.Button>().interactable);
 		Do("call SquadShopUIManager PickPartyDoge 1", "type Rex", "call SquadShopUIManager InputPartyDogeName Rex", "call SquadShopUIManager NavigatePartyDogeCostume 1");
-		Assert.Equal("Rex", PlayerPrefs.GetString(DogeDataManager.i.dogeList[party[1]].name + "_GivenName"));
+		Assert.Equal("Rex", PlayerPrefs.GetString(DogeDataManager.i.dogeList[party[1]].name + "_GivenName", ""));
 		Assert.Contains("Rex", shop.partyDogeName.text);
 		Assert.Equal(1, PlayerPrefs.GetInt("PartyCostume_1"));
 		// A fourth character: picked for slot 1; the one in slot 0 is not taken twice.

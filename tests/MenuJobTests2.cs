@@ -105,7 +105,7 @@ public class MenuJobTests2 : Play {
 		// The menu photo: the party of three posed, shared, both rewards paid once.
 		Do("call GameStateManager BackToStart", "call DogeDataManager UnlockCatDoge", "call DogeDataManager UnlockCatDoge", "call GameStateManager MenuSS", "call MenuScreenshotUI Prepare", "wait 0.1");
 		MenuScreenshotUI ss = Get<MenuScreenshotUI>();
-		Assert.Equal(PlayerPrefs.GetString(scene.doges[Pref("Party_2")].name + "_GivenName"), ss.ssDogeName[2].text);
+		Assert.Equal(PlayerPrefs.GetString(scene.doges[Pref("Party_2")].name + "_GivenName", ""), ss.ssDogeName[2].text);
 		Assert.Equal(3, GameObject.All.Count(g => g.transform.parent == null && g.transform.position.z == 801));
 		PlayerPrefs.SetInt("Coins", 0);
 		string png = Path.Combine(Application.temporaryCachePath, "Jump Squad Share Image.png");

@@ -34,7 +34,7 @@ public class MenuRuleTests : Play {
 		Do("call DogeDataManager UnlockDoge 4", "call DogeDataManager UnlockDoge 5");
 		Assert.Equal(new[] { first, 4, 5 }, Enumerable.Range(0, 3).Select(i => PlayerPrefs.GetInt("Party_" + i)).ToArray());
 		Assert.Equal(0, PlayerPrefs.GetInt("PartyCostume_2", -1));
-		Assert.NotEqual("", PlayerPrefs.GetString("Siamese_GivenName"));
+		Assert.NotEqual("", PlayerPrefs.GetString("Siamese_GivenName", ""));
 		Do("call DogeDataManager UnlockDoge 6");
 		Assert.True(PlayerPrefs.HasKey("Persian_Unlocked"));
 		Assert.False(PlayerPrefs.HasKey("Party_3"));

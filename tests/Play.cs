@@ -19,6 +19,9 @@ public abstract class Play {
 
 	protected T Get<T>() where T : Component { return scene.Find<T>(); }
 
+	// The T components on t's object and on every object under it, depth first.
+	protected static T[] Under<T>(Transform t) { return t.gameObject.GetComponents<T>().Concat(t.Cast<Transform>().SelectMany(c => Under<T>(c))).ToArray(); }
+
 	// J2: the first character picked and the menu shown.
 	protected void FirstChar() { Do("call DogeDataManager UnlockDogDoge", "call GameStateManager PickFirstChar", "call GameStateManager StartStart"); }
 }

@@ -7,8 +7,9 @@ public class RunJobTests : RunPlay {
 	[Fact]
 	public void J6_Spin_QuickTapScoresAPerfectSpinAtTheLanding_ALateOneBonks() {
 		StartRun(1, 2);
-		string shown = JumpTo(3, tapAt: 0.2f) + Do("show");
+		string shown = Do("press", "wait 0.8", "release", "wait 0.2", "press", "wait 0.7", "release", "wait 1.4", "show");	// held: one spin
 		Assert.Contains("Perfect Spin", shown);
+		Assert.Equal(1, PlayerPrefs.GetInt("Run_Spin"));
 		Assert.Contains("+33</size> Good Landing", shown);	// 3 steps x 10 + the perfect spin's 3
 		Assert.Equal(33, PlayerPrefs.GetInt("Score"));
 		shown = JumpTo(6, tapAt: 0.6f) + Do("show");	// still spinning (tilted) at the landing

@@ -11,14 +11,14 @@ public class RunJobTests2 : RunPlay {
 		float x = scene.mainDoge.transform.position.x;
 		JumpTo(Grounds().Where(m => m.step <= step && m.transform.position.x - x < 6 && (m.step == step || Bare(m))).Max(m => m.step));
 	}
-	protected SubIslandManager[] Grounds() { return scene.terrain.GetComponentsInChildren<SubIslandManager>().Where(m => m.GetComponent<BoxCollider2D>() != null).ToArray(); }
-	protected static bool Bare(SubIslandManager m) { return m.GetComponentsInChildren<Collider2D>().Length == 1; }
+	protected SubIslandManager[] Grounds() { return Under<SubIslandManager>(scene.terrain.transform).Where(m => m.GetComponent<BoxCollider2D>() != null).ToArray(); }
+	protected static bool Bare(SubIslandManager m) { return Under<Collider2D>(m.transform).Length == 1; }
 
 	// Jumps into the next pitfall, spinning so that its far side bonks rather than bounces the doge back: a doge lost.
 	// Waits for Lakitu's return, or for the end screen's buttons after the last doge. Returns the take-off spot.
 	protected Vector3 FallInPit() {
 		Vector3 spot = scene.mainDoge.transform.position;
-		Transform pit = scene.terrain.GetComponentsInChildren<Transform>().Where(t => t.CompareTag("Pitfall") && t.position.x > spot.x + 1).OrderBy(t => t.position.x).First();
+		Transform pit = Under<Transform>(scene.terrain.transform).Where(t => t.tag == "Pitfall" && t.position.x > spot.x + 1).OrderBy(t => t.position.x).First();
 		Jump(Strength(pit.position.x - spot.x), 0.35f, 0);
 		GameStateManager gsm = Get<GameStateManager>();
 		for (float t = 0; t < 8 && !canJump && !(gsm.end.enabled && gsm.closeGameEndBtn.activeSelf); t += 0.1f) Do("wait 0.1");
@@ -35,7 +35,7 @@ public class RunJobTests2 : RunPlay {
 	protected int LandOn<T>() where T : Component {
 		int[] steps = { };
 		for (int hops = 0; hops < 12 && steps.Length == 0; hops++) {
-			steps = scene.terrain.GetComponentsInChildren<T>().Select(c => c.transform.parent.GetComponent<SubIslandManager>()).Where(m => m.GetComponent<BoxCollider2D>() != null).Select(m => m.step).ToArray();
+			steps = Under<T>(scene.terrain.transform).Select(c => c.transform.parent.GetComponent<SubIslandManager>()).Where(m => m.GetComponent<BoxCollider2D>() != null).Select(m => m.step).ToArray();
 			if (steps.Length == 0) Hop();
 		}
 		RunTo(steps.Min());
@@ -52,7 +52,7 @@ public class RunJobTests2 : RunPlay {
 		Assert.True(PlayerPrefs.HasKey("Checkpoint_CanPurchase"));
 		RunTo(20);
 		Assert.Contains("Goal", Get<ScoreReporter>().GetComponent<TMP_Text>().text);
-		Assert.Equal("Obtained!", GameObject.Find("Goal").GetComponentInChildren<TMP_Text>().text);
+		Assert.Equal("Obtained!", Under<TMP_Text>(GameObject.Find("Goal").transform)[0].text);
 		Do("wait 3");
 		Assert.True(Get<GameEndConfetti>().GetComponent<ParticleSystem>().isPlaying);
 		Assert.True(new[] { "Spring_Completed", "Summer_Unlocked", "Golden Doge_Unlocked" }.All(PlayerPrefs.HasKey));
@@ -62,11 +62,18 @@ public class RunJobTests2 : RunPlay {
 
 	[Fact]
 	public void J12_RunEnds_EndScreenCountsTheScoreAndTheTop10KeepsIt() {
-		StartRun();
+		StartRun(5, 2);
+		RunTo(2);
+		FallInPit();	// a member lost on step 2
+		float fell = PlayerPrefs.GetInt("PartyDeath_0") / 20f;
 		RunTo(5);
 		int score = PlayerPrefs.GetInt("Score");
 		FallInPit();
 		GameStateManager gsm = Get<GameStateManager>();
+		// The marks along the bar: the lost member where it fell, the checkpoint (step 10) and the goal at the end.
+		float[] x = new[] { gsm.memberDogeProgressIcon[0], gsm.mainDogeProgressIcon, gsm.checkpointProgressIcon[0], gsm.goalProgressIcon }.Select(i => i.transform.localPosition.x).ToArray();
+		Assert.Equal(new[] { fell, 5 / 20f, 10 / 20f, 1 }.Select(v => v * gsm.progressBar.width), x);
+		Assert.True(fell > 0 && x[0] < x[3]);
 		Assert.True(gsm.end.enabled);
 		Assert.Equal("Game Over!", Text("Game State Text"));
 		Assert.Equal(score.ToString(), Text("Score Text"));
@@ -181,7 +188,7 @@ public class RunJobTests2 : RunPlay {
 		Camera view = scene.mainCamera.GetComponent<Camera>();
 		float size = view.orthographicSize;
 		Do("press", "wait 0.3");
-		Assert.Contains(scene.playArea.GetComponentsInChildren<SpriteRenderer>(), r => r.name.StartsWith("Trajectory Point") && r.gameObject.activeInHierarchy);
+		Assert.Contains(Under<SpriteRenderer>(scene.playArea.transform), r => r.name.StartsWith("Trajectory Point") && r.gameObject.activeInHierarchy);
 		Assert.True(view.orthographicSize < size);	// zooms in while charging
 	}
 }

@@ -23,12 +23,12 @@ public abstract class RunPlay : Play {
 
 	// The sub-island (not a pitfall's gap) of the given step in the generated terrain.
 	protected Transform SubIsland(int step) {
-		return scene.terrain.GetComponentsInChildren<SubIslandManager>().First(m => m.step == step && m.GetComponent<BoxCollider2D>() != null).transform;
+		return Under<SubIslandManager>(scene.terrain.transform).First(m => m.step == step && m.GetComponent<BoxCollider2D>() != null).transform;
 	}
 
 	// The pit (tagged "Pitfall") of the pitfall just before the given step's island.
 	protected Transform Pit(int step) {
-		return scene.terrain.GetComponentsInChildren<Transform>().First(t => t.tag == "Pitfall" && t.parent.GetComponent<SubIslandManager>().step == step);
+		return Under<Transform>(scene.terrain.transform).First(t => t.tag == "Pitfall" && t.parent.GetComponent<SubIslandManager>().step == step);
 	}
 
 	// The jump strength whose flight covers dx: range = vx * 2 vy / g, (vx, vy) = (lerp(1.4, 7, s), lerp(16, 32, s)), g = 9.81 * 6.

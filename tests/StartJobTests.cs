@@ -38,10 +38,10 @@ public class StartJobTests : Play {
 		Load(2);
 		FirstChar();
 		string shown = Do("call GameStateManager StartGame", "wait 2", "show");
-		SubIslandManager[] steps = scene.terrain.GetComponentsInChildren<SubIslandManager>();
+		SubIslandManager[] steps = Under<SubIslandManager>(scene.terrain.transform);
 		Assert.True(steps.Length > 5);
 		Assert.Contains(steps.Where(s => s.step == 0), s => Mathf.Abs(s.transform.position.y + 0.41f - scene.mainDoge.transform.position.y) < 0.01f);
-		Assert.NotEmpty(scene.mainDoge.GetComponentsInChildren<DogeCostumeDisplayer>());
+		Assert.NotEmpty(Under<DogeCostumeDisplayer>(scene.mainDoge.transform));
 		Assert.True(GameStateManager.i.ingame.enabled && !GameStateManager.i.start.enabled);
 		Assert.Contains("plays In Game Theme", shown);
 		Assert.Contains("Step Counter: \"0000\"", shown);
