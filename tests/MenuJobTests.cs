@@ -59,7 +59,7 @@ public class MenuJobTests : Play {
 		Assert.Equal("Summer Background", AreaManager.i.areaBackground.sprite.name);
 		Click("Back To Menu", "Play");
 		Do("wait 1");
-		Assert.Contains(scene.terrain.GetComponentsInChildren<SpriteRenderer>(), r => r.sprite.name == "Summer Ground");
+		Assert.Contains(Under<SpriteRenderer>(scene.terrain.transform), r => r.sprite.name == "Summer Ground");
 		// Spring, short enough that the first terrain holds its goal: none once endless is selected.
 		scene.areas[0].steps = 5;
 		Do("call GameStateManager BackToStart");
@@ -90,7 +90,7 @@ public class MenuJobTests : Play {
 		Click("Party Doge 2");
 		Do("type Rex", "call SquadShopUIManager InputPartyDogeName Rex");
 		Click("Next Costume");
-		Assert.Equal("Rex", PlayerPrefs.GetString(DogeDataManager.i.dogeList[party[1]].name + "_GivenName"));
+		Assert.Equal("Rex", PlayerPrefs.GetString(DogeDataManager.i.dogeList[party[1]].name + "_GivenName", ""));
 		Assert.Contains("Rex", shop.partyDogeName.text);
 		Assert.Equal(1, PlayerPrefs.GetInt("PartyCostume_1"));
 		// A fourth character: picked for slot 1; the one in slot 0 is not taken twice.

@@ -112,7 +112,7 @@ public class MenuJobTests2 : Play {
 		Click("Close", "Photo");
 		Do("call MenuScreenshotUI Prepare", "wait 0.1");
 		MenuScreenshotUI ss = Get<MenuScreenshotUI>();
-		Assert.Equal(PlayerPrefs.GetString(scene.doges[Pref("Party_2")].name + "_GivenName"), ss.ssDogeName[2].text);
+		Assert.Equal(PlayerPrefs.GetString(scene.doges[Pref("Party_2")].name + "_GivenName", ""), ss.ssDogeName[2].text);
 		Assert.Equal(3, GameObject.All.Count(g => g.transform.parent == null && g.transform.position.z == 801));
 		PlayerPrefs.SetInt("Coins", 0);
 		string png = Path.Combine(Application.temporaryCachePath, "Jump Squad Share Image.png");

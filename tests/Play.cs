@@ -20,6 +20,9 @@ public abstract class Play : IDisposable {
 
 	protected T Get<T>() where T : Component { return scene.Find<T>(); }
 
+	// The T components on t's object and on every object under it, depth first.
+	protected static T[] Under<T>(Transform t) { return t.gameObject.GetComponents<T>().Concat(t.Cast<Transform>().SelectMany(c => Under<T>(c))).ToArray(); }
+
 	// J2: the first character picked with the Dog button and the menu shown, in three frames (as the seeded runs were laid out).
 	protected void FirstChar() { Do("click Dog", "wait 0.04"); }
 
