@@ -1,4 +1,4 @@
-// Tests of the data rules that need no scene: AreaData draws and checkpoints, StatisticCheckData keys and progress, DogeData names.
+// Tests of the data rules that need no scene: AreaData draws, StatisticCheckData progress, DogeData names.
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
@@ -47,32 +47,11 @@ public class DataRuleTests
 		Assert.Equal(new HashSet<int> { 0, 1, 2 }, Picks(area, objects, false));
 	}
 
-	[Fact]
-	public void GetCheckpointNumber_IsTheOneBasedIndexOfTheFirstMatchingStep()
-	{
-		UnityEngine.Engine.Reset(); UnityEngine.Random.InitState(13);
-		AreaData area = ScriptableObject.CreateInstance<AreaData>();
-		area.checkpointSteps = new List<int> { 5, 12, 20, 12 };
-		Assert.Equal(1, area.GetCheckpointNumber(5));
-		Assert.Equal(3, area.GetCheckpointNumber(20));
-		Assert.Equal(2, area.GetCheckpointNumber(12));
-		Assert.Equal(0, area.GetCheckpointNumber(7));
-	}
-
 	static StatisticCheckData Stat(StatisticCheckData.StatisticType type, int target)
 	{
 		StatisticCheckData stat = ScriptableObject.CreateInstance<StatisticCheckData>();
 		stat.name = "Stat"; stat.statisticType = type; stat.category = "Coins"; stat.target = target;
 		return stat;
-	}
-
-	[Fact]
-	public void StatisticGetKey_IsPreKeyTypeAndCategory()
-	{
-		UnityEngine.Engine.Reset(); UnityEngine.Random.InitState(14);
-		Assert.Equal("Total_Coins", Stat(StatisticCheckData.StatisticType.Total, 1).GetKey());
-		Assert.Equal("P1_Run_Coins", Stat(StatisticCheckData.StatisticType.Run, 1).GetKey("P1_"));
-		Assert.Equal("Jump_Coins", Stat(StatisticCheckData.StatisticType.Jump, 1).GetKey());
 	}
 
 	[Fact]

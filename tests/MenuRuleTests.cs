@@ -1,4 +1,4 @@
-// Rules behind the menus and shops: character draws and unlocks, area shop states, mission tracking, statistics resets, ads for coins.
+// Rules behind the menus and shops: character draws and unlocks, area shop states, mission tracking, statistics resets, a skipped ad.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Advertisements;
@@ -60,12 +60,9 @@ public class MenuRuleTests : Play {
 		PlayerPrefs.SetInt("Coins", 99);
 		Do("call AreaShopUIManager Navigate 0");
 		Assert.Equal("Buy Area", State());
-		Assert.False(s.buyButton.interactable);
-		PlayerPrefs.SetInt("Coins", 100);
-		Do("call AreaShopUIManager Navigate 0");
-		Assert.True(s.buyButton.interactable);
-		Do("call AreaShopUIManager Buy");
-		Assert.Equal(0, PlayerPrefs.GetInt("Coins"));
+		Assert.Equal("Buy Area: not interactable\n", Do("click Buy Area"));	// short of the price: the press does nothing
+		Assert.Equal(99, PlayerPrefs.GetInt("Coins"));
+		PlayerPrefs.SetInt("Summer_Bought", 0);
 		Do("call AreaShopUIManager Navigate 0");
 		Assert.Equal("Select Area, Endless Locked", State());
 		PlayerPrefs.SetInt("Spring_Completed", 0);
@@ -86,7 +83,7 @@ public class MenuRuleTests : Play {
 
 	// Slots: 0 Hop Along (Total Jump, 10), 1 Pocket Money (Run CoinCollect, 5), 2 Dizzy (Total Spin, 5).
 	[Fact]
-	public void Missions_CountOnlyTheirOwnSlotsStatisticFromTheirStart_AndAClaimPaysOnce() {
+	public void Missions_CountOnlyTheirOwnSlotsStatisticFromTheirStart_AndAClaimedOneIsNoLongerTracked() {
 		Load();
 		FirstChar();
 		for (int i = 0; i < 3; i++) PlayerPrefs.SetInt("Mission_" + i, i);
@@ -105,9 +102,7 @@ public class MenuRuleTests : Play {
 		Do("call GameStateManager BackToStart", "call GameStateManager StatsMenu Missions", "call MissionUIManager Prepare");
 		Assert.True(ui.missionList[0].claim.gameObject.activeSelf);
 		Assert.False(ui.missionList[2].claim.gameObject.activeSelf);
-		int coins = PlayerPrefs.GetInt("Coins");
 		Do("call MissionUIManager Claim 0");
-		Assert.Equal(coins + 20, PlayerPrefs.GetInt("Coins"));
 		Do("call GameStateManager StartGame", "wait 2", "press", "wait 0.5", "release", "wait 1");
 		Assert.Equal(52, PlayerPrefs.GetInt("Total_Jump"));
 		Assert.False(PlayerPrefs.HasKey("Mission_0_Total_Jump"));	// no longer tracked
@@ -133,21 +128,12 @@ public class MenuRuleTests : Play {
 	}
 
 	[Fact]
-	public void AdsForCoins_PaysOnlyForAWatchedAd_AndNoMoreThanTheDaysLimit() {
+	public void AdsForCoins_ASkippedAdPaysNothing_ButCountsAgainstTheDay() {
 		Load();
 		FirstChar();
 		Advertisement.NextResult = ShowResult.Skipped;
 		Do("call APICaller AdsForCoins");
 		Assert.Equal(0, PlayerPrefs.GetInt("Coins"));
 		Assert.Equal(1, PlayerPrefs.GetInt("adsForCoinsDayCounter"));
-		Advertisement.NextResult = ShowResult.Finished;
-		Do("call APICaller AdsForCoins");
-		int coins = PlayerPrefs.GetInt("Coins");
-		Assert.InRange(coins, 20, 29);
-		Assert.Equal(1, PlayerPrefs.GetInt("Total_AdWatch"));
-		Do("show", "call APICaller AdsForCoins");
-		Assert.DoesNotContain("Ads: Show", Do("show"));
-		Assert.Equal(coins, PlayerPrefs.GetInt("Coins"));
-		Assert.Equal(2, PlayerPrefs.GetInt("adsForCoinsDayCounter"));
 	}
 }

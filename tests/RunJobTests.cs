@@ -66,7 +66,7 @@ public class RunJobTests : RunPlay {
 		Assert.Contains("Coin Counter: \"0001\"", JumpTo(1) + Do("show"));
 		Assert.Equal(1, PlayerPrefs.GetInt("Coins"));
 		Assert.True(coin == null);
-		JumpTo(3);
+		Assert.Contains("Step Counter: \"0003\"", JumpTo(3) + Do("show"));	// the step landed on, not a sum of steps
 		JumpTo(5);	// the Party Hat costume collectible
 		Assert.True(PlayerPrefs.HasKey("Costume Unlocked Party Hat"));
 		StartRun(1, 1, "PowerUp_Coin Magnet");	// the coin 1.3 away comes to the doge without a jump

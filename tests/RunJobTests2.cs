@@ -200,7 +200,8 @@ public class RunJobTests2 : RunPlay {
 		JumpTo(2);
 		Transform doge = scene.mainDoge.transform, cam = scene.mainCamera.transform;
 		Assert.Equal(doge.position.x + Get<PlayerTracker>().camToDogXMargin, cam.position.x, 2);	// the camera followed the doge and refocused on it
-		Assert.All(Get<DogeParty>().GetParty().Skip(1).Select((d, i) => GameObject.Find("Follower " + (i + 1)).transform), f => Assert.True(Vector3.Distance(f.position, doge.position) < 1));
+		Assert.Equal(3, Get<DogeParty>().GetParty().Length);
+		Assert.All(new[] { 1, 2 }.Select(i => GameObject.Find("Follower " + i).transform), f => Assert.True(Vector3.Distance(f.position, doge.position) < 1));
 		Camera view = scene.mainCamera.GetComponent<Camera>();
 		float size = view.orthographicSize;
 		Do("press", "wait 0.3");

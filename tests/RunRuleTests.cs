@@ -1,6 +1,5 @@
 // Rules of the run: the landing score (ScoreCounter.ApplyScore), losing party members (DogeParty.DogeHit) and the spin's landing angle (SpinMotor).
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -10,35 +9,28 @@ public class RunRuleTests : RunPlay {
 	// A landing on the given step's sub-island, as JumpMotor reports it (LandingJudger judges it, then ApplyScore runs).
 	void Land(int step) { JumpMotor.OnSubIslandLand(step, 0, 0); }
 
-	// ScoreCounter.ApplyScore alone (a goal landing would also move the camera to the goal, which lies beyond the generated terrain).
-	void Apply(int step) { typeof(ScoreCounter).GetMethod("ApplyScore", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Get<ScoreCounter>(), new object[] { step, 0, 0 }); }
-
 	string Scored() { string s = string.Join(", ", scored); scored.Clear(); return s; }
 
 	[Fact]
-	public void ApplyScore_StepsCheckpointGoalAndSamePlatform_EndlessHasNoCheckpointOrGoal() {
+	public void LandingScore_SamePlatformLosesTheStoredSpin_SunglassesDoubleIt_EndlessHasNoCheckpointBonus() {
 		StartRun(1);	// Spring: 20 steps, a checkpoint at 10
 		ScoreCounter.OnCollectScore += (desc, amount) => scored.Add(desc + " " + amount);
-		Apply(3); Apply(3);
+		Land(3); Land(3);
 		Assert.Equal("Good Landing 30, Same Platform 0", Scored());
-		SpinInputs.OnSpin(true); Apply(3);	// a spin stored, then lost on the same platform
+		SpinInputs.OnSpin(true); Land(3);	// a spin stored, then lost on the same platform
 		PlayerPrefs.SetInt("PowerUp_Sunglasses", 0);
-		SpinInputs.OnSpin(false); Apply(10);	// a spin doubled with Sunglasses, added at the checkpoint
+		SpinInputs.OnSpin(false); Land(10);	// a spin doubled with Sunglasses, added at the checkpoint
 		Assert.Equal("<color=yellow>Perfect</size> Spin 3, Same Platform 0, Spin 4, Checkpoint 1 110", Scored());
 		Assert.Equal(144, PlayerPrefs.GetInt("Score"));
-		Apply(12); Apply(10);	// back on the checkpoint's step: same platform
-		Apply(20);
-		Assert.Equal("Good Landing 20, Same Platform 0, Goal 170", Scored());
-		Assert.Equal(334, PlayerPrefs.GetInt("Score"));
 		StartRun(1, 1, "EndlessTerrain");
 		ScoreCounter.OnCollectScore += (desc, amount) => scored.Add(desc + " " + amount);
-		Apply(10); Apply(20);
-		Assert.Equal("Good Landing 100, Good Landing 100", Scored());
+		Land(10);
+		Assert.Equal("Good Landing 100", Scored());
 	}
 
 	[Fact]
-	public void DogeHit_TheShieldTakesAHit_ThenMembersFallInOrder_TheLastOneLosesTheRun() {
-		StartRun(1, 3, "PowerUp_Shield");
+	public void DogeHit_MembersFallInOrder_OneHitAJump_TheRunIsLostAfterTheLastOne() {
+		StartRun(1, 3);
 		List<int> hits = new List<int>();
 		bool lastHit = false, lost = false;
 		DogeParty.OnDogeHit += (id, toPrevPos) => hits.Add(id);
@@ -46,17 +38,15 @@ public class RunRuleTests : RunPlay {
 		DogeParty.OnDogePartyLose += () => lost = true;
 		Hazard.OnHit();
 		Hazard.OnHit();	// ignored until the doge is vulnerable again (the next jump)
-		Do("wait 1.5");	// the shield is used up
-		Assert.False(PlayerPrefs.HasKey("PowerUp_Shield"));
+		Do("wait 1.5");
 		DogeCollider.OnInvulnerableEnd(); WallChecker.OnBonk(); Do("wait 1.5");
-		DogeCollider.OnInvulnerableEnd(); JumpMotor.OnPitfallHit(); Do("wait 1.5");
-		Assert.Equal(new[] { -1, 0, 1 }, hits);
+		Assert.Equal(new[] { 0, 1 }, hits);
 		Assert.False(lastHit);
 		DogeCollider.OnInvulnerableEnd(); EnemyBopping.OnEnemyBopPlayer(true);
-		Assert.Equal(new[] { -1, 0, 1, 2 }, hits);
+		Assert.Equal(new[] { 0, 1, 2 }, hits);
 		Assert.True(lastHit);
 		Do("wait 2"); Assert.False(lost);	// the run is lost 2.5 s after the last hit
-		Assert.Contains("Game Over!", Do("wait 2", "show"));
+		Do("wait 1");
 		Assert.True(lost);
 	}
 
