@@ -66,8 +66,8 @@ public partial class SceneBuilder {
 		On<BonusNotif>(Img("Daily Photo Bonus Notif", photo.transform, "Notif")).forDailyReward = true;
 		MenuBtn("Share", st, "Share");
 		Button rateBtn = MenuBtn("Rate", st, "Rate us");
-		DailyReward daily = Add<DailyReward>(Btn("Daily Reward", st).gameObject);
-		daily.btnIcon = Img("Daily Reward Gift", daily.transform, "Gift"); daily.canClaim = true;
+		DailyReward daily = null; daily = Add<DailyReward>(Btn("Daily Reward", st, null, () => daily.ClaimDailyReward()).gameObject);
+		daily.btnIcon = Img("Daily Reward Gift", daily.transform, "Gift"); gameScripts.GetComponent<DailyChecker>().dailyReward = daily;
 		On<ImageBounce>(daily.btnIcon);
 
 		// Google Play: an icon shown on the start menu and its panel.

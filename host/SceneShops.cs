@@ -126,16 +126,21 @@ public partial class SceneBuilder {
 		Text("Your Card", hc, "Your card"); tween.playerCardNumber = Arr(Text("Your Card Number Top", hc), Text("Your Card Number Bottom", hc));
 		Text("Other Card", hc, "Other card"); tween.enemyCardNumber = Arr(Text("Other Card Number Top", hc), Text("Other Card Number Bottom", hc));
 		foreach ((string name, string label, bool after) in Arr(("Start Betting", "Bet 20", false), ("Bet Again", "Bet 20 again", true))) {
-			Button b = Btn(name, hc, label);
+			Button b = Btn(name, hc, label, () => game.StartHigherLowerGame(!after));
 			ButtonCoinRequirement req = Add<ButtonCoinRequirement>(b.gameObject);
 			req.coinReq = 20; req.affectedByTries = true; req.updateAfterBet = after; req.alphaChange = Arr(Img(name + " Coin", b.transform, "Coin"));
 		}
-		Btn("Higher", hc, "Higher"); Btn("Lower", hc, "Lower");
-		Btn("Claim Winnings", hc, "Claim"); Btn("Claim Losses", hc, "Watch an ad: a quarter back"); Btn("Give Up", hc, "Back");
-		BackToGame exit = Add<BackToGame>(Btn("Exit Higher Lower", hc, "Back to game").gameObject);
+		Btn("Higher", hc, "Higher", () => game.PlayerBet(true)); Btn("Lower", hc, "Lower", () => game.PlayerBet(false));
+		Btn("Claim Winnings", hc, "Claim", game.ClaimWinnings); Btn("Claim Losses", hc, "Watch an ad: a quarter back", () => game.ClaimLosses(true)); Btn("Give Up", hc, "Back", game.GoBackYouLoser);
+		BackToGame exit = null; ToHigherLower enter = null;
+		exit = Add<BackToGame>(Btn("Exit Higher Lower", hc, "Back to game", () => exit.ToGame()).gameObject);
 		exit.go = gsm.start.gameObject; exit.begin = Arr(hl); exit.offCam = hlCam; exit.onCam = cam; exit.bgCanvas = area0.GetComponent<Canvas>();
 		game.loseBetUICloser = exit;
-		ToHigherLower enter = Add<ToHigherLower>(Btn("Higher or Lower", gsm.start.transform, "Higher or Lower").gameObject);
+		GameObject[] Buttons(params string[] names) { return names.Select(n => hc.Find(n).gameObject).ToArray(); }
+		tween.startButtons = Buttons("Start Betting", "Exit Higher Lower"); tween.betButtons = Buttons("Higher", "Lower");
+		tween.wonButtons = Buttons("Bet Again", "Claim Winnings"); tween.lostButtons = Buttons("Claim Losses", "Give Up");
+		enter = Add<ToHigherLower>(Btn("Higher or Lower", gsm.start.transform, "Higher or Lower", () => enter.Go()).gameObject);
 		enter.go = hl; enter.begin = Arr(gsm.start.gameObject); enter.offCam = cam; enter.onCam = hlCam; enter.bgCanvas = exit.bgCanvas;
+		DailyChecker day = gameScripts.GetComponent<DailyChecker>(); day.missionUIManager = missionsUI; day.higherLowerGameController = game;
 	}
 }

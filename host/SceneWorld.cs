@@ -6,7 +6,7 @@ public partial class SceneBuilder {
 	void BuildWorld() {
 		// Game Scripts: the managers (UI fields are set by the menus).
 		gameScripts = Obj("Game Scripts", (Transform)null, typeof(GameStateManager), typeof(DogeParty), typeof(DogeDataManager), typeof(AreaManager),
-			typeof(StatisticsManager), typeof(CostumeDataManager), typeof(SoundManager), typeof(APICaller), typeof(AchievementsForGooglePlay),
+			typeof(StatisticsManager), typeof(CostumeDataManager), typeof(SoundManager), typeof(DailyChecker), typeof(APICaller), typeof(AchievementsForGooglePlay),
 			typeof(JumpInputs), typeof(LandingJudger), typeof(LandingGoalChecker), typeof(LandingCheckpointChecker), typeof(JumpFinisher),
 			typeof(TrajectoryManager), typeof(TrampolineManager), typeof(CheckpointPowerup), typeof(GameplayScreenshotter), typeof(FacebookScript), typeof(InAppsManagerK));
 		gameScripts.GetComponent<GameStateManager>().dogeParty = gameScripts.GetComponent<DogeParty>();

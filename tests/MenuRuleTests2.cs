@@ -1,4 +1,7 @@
-// Rule tests of HigherLowerGameController: paying for a try, right and wrong bets, the streak's card range, claims and the day's tries.
+// Rule tests of HigherLowerGameController: paying for a try, right and wrong bets, the streak's card range, claims and the day's tries;
+// the buttons of each phase of a round; the day (DailyChecker): the daily reward once a day, the ads for coins and tries reset on a new day.
+using System;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.Advertisements;
 using Xunit;
@@ -59,5 +62,45 @@ public class MenuRuleTests2 : Play {
 		Assert.Equal((120, 1), (Pref("Coins"), game.WinningsMultiplier));
 		Do("call HigherLowerGameController GoBackYouLoser");
 		Assert.Equal((false, true), (game.gameObject.activeSelf, GameStateManager.i.start.gameObject.activeSelf));
+	}
+
+	[Fact]
+	public void HigherLowerGameTween_ShowsOnlyThePhasesButtons_NoClaimWinningsAfterALoss() {
+		Load(); FirstChar();
+		PlayerPrefs.SetInt("Coins", 100);
+		HigherLowerGameController game = Get<HigherLowerGameController>();
+		string Shown() { return string.Join(", ", new[] { "Start Betting", "Exit Higher Lower", "Higher", "Lower", "Bet Again", "Claim Winnings", "Claim Losses", "Give Up" }.Where(n => GameObject.Find(n) != null)); }
+		Do("click Higher or Lower");
+		Assert.Equal("Start Betting, Exit Higher Lower", Shown());
+		Do("click Start Betting");
+		Assert.Equal("Higher, Lower", Shown());
+		Do("click " + (game.PlayerCardHigher ? "Higher" : "Lower"));
+		Assert.Equal("Bet Again, Claim Winnings", Shown());
+		Do("click Claim Winnings");
+		Assert.Equal(("Start Betting, Exit Higher Lower", 120), (Shown(), Pref("Coins")));
+		Do("click Start Betting");
+		Do("click " + (game.PlayerCardHigher ? "Lower" : "Higher"));	// a wrong bet
+		Assert.Equal("Claim Losses, Give Up", Shown());
+		Assert.Equal(("Claim Winnings: no such button\n", 100), (Do("click Claim Winnings"), Pref("Coins")));
+		Do("click Give Up", "click Higher or Lower");
+		Assert.Equal("Start Betting, Exit Higher Lower", Shown());
+	}
+
+	[Fact]
+	public void DailyChecker_DailyRewardOnceADay_ANewDayResetsTheAdsAndTries() {
+		Load(); FirstChar();
+		Do("click Daily Reward");
+		PlayerPrefs.SetInt("adsForCoinsDayCounter", 2); PlayerPrefs.SetInt("HigherLowerTries", 0);
+		Load();	// later the same day: nothing to claim, nothing reset
+		Assert.Equal("Daily Reward: not shown\n", Do("click Daily Reward", "click Higher or Lower"));
+		Assert.Equal((30, 2, 0), (Pref("Coins"), Pref("adsForCoinsDayCounter"), Pref("HigherLowerTries")));
+		string yesterday = DateTime.Now.Date.AddDays(-1).ToString("yyyy-MM-dd");
+		PlayerPrefs.SetString("DailyChecker_Day", yesterday); PlayerPrefs.SetString("DailyChecker_ClaimDay", yesterday);
+		Load();	// the next day: yesterday's claim doesn't block today's; the ads and tries start again, once for the day
+		Do("click Daily Reward", "click Higher or Lower");
+		Assert.Equal((60, 0, 10), (Pref("Coins"), Pref("adsForCoinsDayCounter"), Pref("HigherLowerTries")));
+		PlayerPrefs.SetInt("HigherLowerTries", 3);
+		Do("click Exit Higher Lower", "click Higher or Lower");
+		Assert.Equal(3, Pref("HigherLowerTries"));
 	}
 }

@@ -121,7 +121,7 @@ public class RunJobTests2 : RunPlay {
 		Assert.Equal("0010", Text("Step Counter"));
 		int next = Grounds().Where(m => m.step > 10).Min(m => m.step);
 		RunTo(next);
-		Assert.Equal((next - 10) * 10 + PlayerPrefs.GetInt("Run_CoinCollect"), PlayerPrefs.GetInt("Score"));
+		Assert.Equal((landedStep - 10) * 10 + PlayerPrefs.GetInt("Run_CoinCollect"), PlayerPrefs.GetInt("Score"));
 		// The shield takes one hit; the last doge lost ends the run and the power-ups with it.
 		FallInPit();
 		Assert.True(canJump && !PlayerPrefs.HasKey("PowerUp_Shield"));
@@ -169,6 +169,16 @@ public class RunJobTests2 : RunPlay {
 		NextAreaRun();	// Chinese New Year: its own clock and particles
 		Assert.Equal("07:00", Text("Special Event Timer"));
 		Assert.True(GameObject.Find("Chinese New Year Particles").GetComponent<ParticleSystem>().isPlaying);
+	}
+
+	[Fact]
+	public void J30_Trampoline_CarriesTheDogeItsSkipStepsOn_AndThatLandingCounts() {
+		StartRun(5, 2);
+		int step = LandOn<Trampoline>();
+		Assert.Equal(step + Get<TrampolineManager>().GetSkipSteps(), landedStep);
+		Assert.True(canJump);	// the followers caught up and the next jump is allowed
+		Assert.Equal(landedStep * 10 + PlayerPrefs.GetInt("Run_CoinCollect"), PlayerPrefs.GetInt("Score"));
+		Assert.Equal(1, PlayerPrefs.GetInt("Total_TrampolineJump"));
 	}
 
 	[Fact]

@@ -63,7 +63,10 @@ public class HigherLowerGameController : MonoBehaviour
         EnemyCard.sprite = enemyCardStart;
 
         if (newDay)
+        {
             PlayerPrefs.DeleteKey("HigherLowerTries");
+            newDay = false;
+        }
 
         triesLeft = PlayerPrefs.GetInt("HigherLowerTries", maxTries);
         PlayerPrefs.SetInt("HigherLowerTries", triesLeft);

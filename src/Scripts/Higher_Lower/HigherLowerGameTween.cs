@@ -1,4 +1,3 @@
-// Shows the higher-or-lower cards' numbers: the player's while betting, the enemy's on the result.
 using TMPro;
 using UnityEngine;
 
@@ -9,20 +8,38 @@ public class HigherLowerGameTween : MonoBehaviour
     public TMP_Text[] playerCardNumber;
     public TMP_Text[] enemyCardNumber;
 
+    public GameObject[] startButtons;
+    public GameObject[] betButtons;
+    public GameObject[] wonButtons;
+    public GameObject[] lostButtons;
+
     void Awake()
     {
         Instance = this;
+        HigherLowerGameController.OnClaim += ShowStartButtons;
+    }
+
+    void OnEnable()
+    {
+        ShowStartButtons();
+    }
+
+    void ShowStartButtons()
+    {
+        ShowButtons(startButtons);
     }
 
     public void StartBetting()
     {
         ShowNumbers(playerCardNumber, true);
         ShowNumbers(enemyCardNumber, false);
+        ShowButtons(betButtons);
     }
 
     public void BetResult(bool won)
     {
         ShowNumbers(enemyCardNumber, true);
+        ShowButtons(won ? wonButtons : lostButtons);
     }
 
     void ShowNumbers(TMP_Text[] numbers, bool show)
@@ -30,6 +47,17 @@ public class HigherLowerGameTween : MonoBehaviour
         foreach (TMP_Text number in numbers)
         {
             number.enabled = show;
+        }
+    }
+
+    void ShowButtons(GameObject[] shown)
+    {
+        foreach (GameObject[] buttons in new GameObject[][] { startButtons, betButtons, wonButtons, lostButtons })
+        {
+            foreach (GameObject button in buttons)
+            {
+                button.SetActive(buttons == shown);
+            }
         }
     }
 }

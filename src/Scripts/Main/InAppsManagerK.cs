@@ -1,4 +1,3 @@
-// The in-app purchase manager's notice that a purchase was processed (no store is called).
 using UnityEngine;
 
 public class InAppsManagerK : MonoBehaviour {

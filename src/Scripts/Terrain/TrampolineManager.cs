@@ -1,4 +1,3 @@
-// Holds how many steps a trampoline skips, for TerrainGenerator (set in the scene).
 using UnityEngine;
 
 public class TrampolineManager : MonoBehaviour

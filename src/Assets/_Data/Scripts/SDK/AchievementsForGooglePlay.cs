@@ -1,4 +1,3 @@
-// Reports achievements and leaderboard scores to Google Play through Social (on "Game Scripts").
 using UnityEngine;
 
 public class AchievementsForGooglePlay : MonoBehaviour
