@@ -70,7 +70,7 @@ public partial class SceneBuilder {
 		Button dailyBtn = Btn("Daily Reward", st);
 		DailyReward daily = Add<DailyReward>(dailyBtn.gameObject);
 		Click(dailyBtn, daily.ClaimDailyReward);
-		daily.btnIcon = Img("Daily Reward Gift", daily.transform, "Gift"); daily.canClaim = true;
+		daily.btnIcon = Img("Daily Reward Gift", daily.transform, "Gift"); gameScripts.GetComponent<DailyChecker>().dailyReward = daily;
 		On<ImageBounce>(daily.btnIcon);
 
 		// Google Play: an icon shown on the start menu and its panel.
