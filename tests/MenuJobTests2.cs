@@ -59,22 +59,29 @@ public class MenuJobTests2 : Play {
 	}
 
 	[Fact]
-	public void J23_HigherOrLower_PaysATryAndCountsTheStreak() {
+	public void J23_HigherOrLower_PaysATry_ShowsTheRoundsButtons_CountsTheStreak() {
 		Menu();
 		PlayerPrefs.SetInt("Coins", 100);
-		Do("call ToHigherLower Go", "call HigherLowerGameController StartHigherLowerGame true");
-		HigherLowerGameController game = HigherLowerGameController.i;
-		HigherLowerGameTween cards = HigherLowerGameTween.Instance;
+		HigherLowerGameController game = Get<HigherLowerGameController>();
+		HigherLowerGameTween cards = Get<HigherLowerGameTween>();
+		string Shown() { return string.Join(", ", new[] { "Start Betting", "Exit Higher Lower", "Higher", "Lower", "Bet Again", "Claim Winnings", "Claim Losses", "Give Up" }.Where(n => GameObject.Find(n) != null)); }
+		Click("Higher or Lower");
+		Assert.Equal("Start Betting, Exit Higher Lower", Shown());
+		Click("Start Betting");
 		Assert.Equal((true, false, 80, 9), (game.gameObject.activeSelf, GameStateManager.i.start.gameObject.activeSelf, Pref("Coins"), Pref("HigherLowerTries")));
-		Assert.Equal((true, false), (cards.playerCardNumber[0].enabled, cards.enemyCardNumber[0].enabled));
-		Do("call HigherLowerGameController PlayerBet " + game.PlayerCardHigher);
-		Assert.Equal((2, 2, true), (game.WinningsMultiplier, Pref("MaxStreak"), cards.enemyCardNumber[0].enabled));
-		Do("call HigherLowerGameController ClaimWinnings");
-		Assert.Equal(120, Pref("Coins"));
-		Do("call HigherLowerGameController StartHigherLowerGame true", "call HigherLowerGameController PlayerBet " + !game.PlayerCardHigher);
-		Assert.Equal((1, 2, 100), (game.WinningsMultiplier, Pref("MaxStreak"), Pref("Coins")));
-		Do("call HigherLowerGameController ClaimLosses true");
+		Assert.Equal((true, false, "Higher, Lower"), (cards.playerCardNumber[0].enabled, cards.enemyCardNumber[0].enabled, Shown()));
+		Click(game.PlayerCardHigher ? "Higher" : "Lower");
+		Assert.Equal((2, 2, true, "Bet Again, Claim Winnings"), (game.WinningsMultiplier, Pref("MaxStreak"), cards.enemyCardNumber[0].enabled, Shown()));
+		Click("Claim Winnings");
+		Assert.Equal((120, "Start Betting, Exit Higher Lower"), (Pref("Coins"), Shown()));
+		Click("Start Betting");
+		Click(game.PlayerCardHigher ? "Lower" : "Higher");	// a wrong bet
+		Assert.Equal((1, 2, 100, "Claim Losses, Give Up"), (game.WinningsMultiplier, Pref("MaxStreak"), Pref("Coins"), Shown()));
+		Assert.Equal("Claim Winnings: not shown\n", Do("click Claim Winnings"));
+		Click("Claim Losses");
 		Assert.Equal((105, false, true), (Pref("Coins"), game.gameObject.activeSelf, GameStateManager.i.start.gameObject.activeSelf));
+		Click("Higher or Lower");	// a new round on entering again
+		Assert.Equal("Start Betting, Exit Higher Lower", Shown());
 	}
 
 	[Fact]
@@ -83,7 +90,7 @@ public class MenuJobTests2 : Play {
 		PlayerPrefs.SetInt("Coins", 5);
 		Button button = Get<DailyReward>().GetComponent<Button>();
 		Assert.True(button.interactable);
-		Do("call DailyReward ClaimDailyReward");
+		Click("Daily Reward");
 		Assert.Equal((35, 1, false, 0f), (Pref("Coins"), Pref("Total_DailyRewardCollect"), button.interactable, button.image.color.a));
 	}
 

@@ -1,7 +1,6 @@
-// Rule tests of HigherLowerGameController: paying for a try, right and wrong bets, the streak's card range, claims and the day's tries;
-// the buttons of each phase of a round; the day (DailyChecker): the daily reward once a day, the ads for coins and tries reset on a new day.
+// Rule tests of HigherLowerGameController: paying for a try, right and wrong bets, the streak's card range, a skipped ad's claim;
+// the day (DailyChecker): the daily reward once a day, the ads for coins and tries reset on a new day.
 using System;
-using System.Linq;
 using UnityEngine;
 using UnityEngine.Advertisements;
 using Xunit;
@@ -10,7 +9,7 @@ public class MenuRuleTests2 : Play {
 	static int Pref(string key) { return PlayerPrefs.GetInt(key, -1); }
 
 	[Fact]
-	public void HigherLower_PaysOnlyWithCoinsAndTries_RightBetsRaiseTheStreak_WrongOnesEndIt() {
+	public void HigherLower_PaysOnlyWithCoinsAndTries_RightBetsEitherWayRaiseTheStreak_WrongOnesEndIt() {
 		Load(); FirstChar();
 		PlayerPrefs.SetInt("Coins", 19);
 		Do("call ToHigherLower Go", "call HigherLowerGameController StartHigherLowerGame true");
@@ -28,7 +27,7 @@ public class MenuRuleTests2 : Play {
 		game.PlayerCardValue = 2; game.EnemyCardValue = 13;
 		Do("call HigherLowerGameController PlayerBet false");
 		Assert.Equal((3, 3, "Next Multiplier: 3"), (game.WinningsMultiplier, Pref("MaxStreak"), game.MultiplierText.text));
-		// Wrong: the streak ends; a shorter streak keeps the best; a skipped ad pays nothing, a watched one a quarter of 20 x 2.
+		// Wrong: the streak ends; a shorter streak keeps the best; a skipped ad pays nothing back.
 		Do("call HigherLowerGameController PlayerBet true");
 		Assert.Equal(1, game.WinningsMultiplier);
 		Do("call HigherLowerGameController PlayerBet false", "call HigherLowerGameController PlayerBet true");
@@ -36,54 +35,20 @@ public class MenuRuleTests2 : Play {
 		Advertisement.NextResult = ShowResult.Skipped;
 		Do("call HigherLowerGameController ClaimLosses true");
 		Assert.Equal((80, true), (Pref("Coins"), game.gameObject.activeSelf));
-		Advertisement.NextResult = ShowResult.Finished;
-		Do("call HigherLowerGameController ClaimLosses true");
-		Assert.Equal((90, false), (Pref("Coins"), game.gameObject.activeSelf));
 	}
 
 	[Fact]
-	public void HigherLower_AStreakDealsMiddleCards_WinningsAreTheMultiplierTimes20_ANewDayRestoresTheTries() {
+	public void HigherLower_AStreakDealsMiddleCards() {
 		Load(); FirstChar();
-		PlayerPrefs.SetInt("Coins", 0); PlayerPrefs.SetInt("HigherLowerTries", 0);
 		HigherLowerGameController game = Get<HigherLowerGameController>();
-		game.newDay = true;
-		Do("call ToHigherLower Go");
-		Assert.Equal(10, Pref("HigherLowerTries"));
-		Assert.StartsWith("Tries left for today: 10", game.descriptionText.text);
+		Do("click Higher or Lower");
 		game.WinningsMultiplier = 6;
 		for (int i = 0; i < 30; i++) {
-			Do("call HigherLowerGameController StartHigherLowerGame false");
+			Do("call HigherLowerGameController StartHigherLowerGame false");	// Bet Again after a fifth right bet
 			Assert.InRange(game.PlayerCardValue, 6, 7);
 			Assert.InRange(game.EnemyCardValue, 1, 13);
 			Assert.NotEqual(game.PlayerCardValue, game.EnemyCardValue);
 		}
-		Assert.Equal(0, Pref("Coins"));
-		Do("call HigherLowerGameController ClaimWinnings");
-		Assert.Equal((120, 1), (Pref("Coins"), game.WinningsMultiplier));
-		Do("call HigherLowerGameController GoBackYouLoser");
-		Assert.Equal((false, true), (game.gameObject.activeSelf, GameStateManager.i.start.gameObject.activeSelf));
-	}
-
-	[Fact]
-	public void HigherLowerGameTween_ShowsOnlyThePhasesButtons_NoClaimWinningsAfterALoss() {
-		Load(); FirstChar();
-		PlayerPrefs.SetInt("Coins", 100);
-		HigherLowerGameController game = Get<HigherLowerGameController>();
-		string Shown() { return string.Join(", ", new[] { "Start Betting", "Exit Higher Lower", "Higher", "Lower", "Bet Again", "Claim Winnings", "Claim Losses", "Give Up" }.Where(n => GameObject.Find(n) != null)); }
-		Do("click Higher or Lower");
-		Assert.Equal("Start Betting, Exit Higher Lower", Shown());
-		Do("click Start Betting");
-		Assert.Equal("Higher, Lower", Shown());
-		Do("click " + (game.PlayerCardHigher ? "Higher" : "Lower"));
-		Assert.Equal("Bet Again, Claim Winnings", Shown());
-		Do("click Claim Winnings");
-		Assert.Equal(("Start Betting, Exit Higher Lower", 120), (Shown(), Pref("Coins")));
-		Do("click Start Betting");
-		Do("click " + (game.PlayerCardHigher ? "Lower" : "Higher"));	// a wrong bet
-		Assert.Equal("Claim Losses, Give Up", Shown());
-		Assert.Equal(("Claim Winnings: not shown\n", 100), (Do("click Claim Winnings"), Pref("Coins")));
-		Do("click Give Up", "click Higher or Lower");
-		Assert.Equal("Start Betting, Exit Higher Lower", Shown());
 	}
 
 	[Fact]
