@@ -135,10 +135,10 @@ public class RunJobTests2 : RunPlay {
 		FallInPit();
 		Assert.Equal("Game Over!", Text("Game State Text"));
 		PlayerPrefs.SetInt("Coins", 300);
-		Do("call GameStateManager BackToStart", "call GameStateManager ShopMenu Power-ups");
-		for (int i = 0; i < 4; i++) Do("call PowerUpUIManager NavigatePowerUp " + i, "call PowerUpUIManager Buy");
+		Do("wait 1.5", "click Close", "wait 1.1", "click Shop", "wait 1.1", "click Power-ups");
+		foreach (string p in new[] { "Shield", "Sunglasses", "Coin Magnet", "Checkpoint" }) Do("click " + p, "click Buy Power-up");
 		Assert.Equal(80, PlayerPrefs.GetInt("Coins"));
-		Do("call GameStateManager StartStart", "call GameStateManager StartGame", "wait 1.5");
+		Do("wait 1.1", "click Back To Menu", "wait 1.5", "click Play", "wait 1.5");
 		Assert.True(GameObject.Find("Shield").GetComponent<SpriteRenderer>().enabled && GameObject.Find("Sunglasses 0").GetComponent<SpriteRenderer>().enabled);
 		Assert.True(GameObject.Find("Coin Magnet").GetComponent<CircleCollider2D>().enabled);
 		// The run goes on from the checkpoint: its terrain, its steps, and scores counted from there.
@@ -146,7 +146,7 @@ public class RunJobTests2 : RunPlay {
 		Assert.Equal("0010", Text("Step Counter"));
 		int next = Grounds().Where(m => m.step > 10).Min(m => m.step);
 		RunTo(next);
-		Assert.Equal((landedStep - 10) * 10 + PlayerPrefs.GetInt("Run_CoinCollect"), PlayerPrefs.GetInt("Score"));
+		Assert.Equal((landedStep - 10) * 10 + PlayerPrefs.GetInt("Run_CoinCollect") + 5 * PlayerPrefs.GetInt("Run_EnemyBop"), PlayerPrefs.GetInt("Score"));
 		// The shield takes one hit; the last doge lost ends the run and the power-ups with it.
 		FallInPit();
 		Assert.True(canJump && !PlayerPrefs.HasKey("PowerUp_Shield"));
@@ -160,12 +160,12 @@ public class RunJobTests2 : RunPlay {
 		JumpTo(1);
 		Pauser pauser = Get<Pauser>();
 		TMP_Text report = Get<ScoreReporter>().GetComponent<TMP_Text>();
-		Do("call Pauser TogglePause", "wait 3");
+		Do("click Pause", "wait 3");
 		Assert.True(Time.timeScale == 0 && pauser.pausePopup.enabled);
 		Assert.Contains("Good Landing", report.text);	// frozen: the landing's report stays up
-		Do("call Pauser TogglePause", "wait 2");
+		Do("click Resume", "wait 2");
 		Assert.True(Time.timeScale == 1 && !pauser.pausePopup.enabled && report.text == "");
-		Do("press", "wait 0.3", "release", "wait 0.1", "call Pauser TogglePause");
+		Do("press", "wait 0.3", "release", "wait 0.1", "click Pause");
 		Assert.True(Time.timeScale == 1 && !pauser.pausePopup.enabled);	// not during a jump
 	}
 
