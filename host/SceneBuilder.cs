@@ -73,7 +73,7 @@ public partial class SceneBuilder {
 		if (sprite != null) img.sprite = Spr(sprite);
 		return img;
 	}
-	// A button; a click plays the generic button sound, then does what the given actions do.
+	// A button with its label; a click does what Click gives it.
 	public Button Btn(string name, Transform parent, string label = null, params UnityAction[] clicks) {
 		Button b = UI(name, parent, typeof(Image), typeof(Button)).GetComponent<Button>();
 		b.image.sprite = Spr(name);
