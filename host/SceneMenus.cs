@@ -60,8 +60,8 @@ public partial class SceneBuilder {
 		MenuBtn("Shop", st, "Shop");
 		Button stats = MenuBtn("Stats", st, "Stats");
 		On<MissionNotif>(Img("Mission Notif", stats.transform, "Notif"));
-		MenuBtn("Settings", st, "Settings", gsm.Settings);
-		Button photo = MenuBtn("Photo", st, "Photo", gsm.MenuSS);
+		Button settingsBtn = MenuBtn("Settings", st, "Settings");
+		Button photo = MenuBtn("Photo", st, "Photo");
 		BonusNotif notif = On<BonusNotif>(Img("Photo Bonus Notif", photo.transform, "Notif"));
 		notif.forOneTimeReward = true; notif.rewardIcon = Img("Photo Bonus Coin", photo.transform, "Coin");
 		On<BonusNotif>(Img("Daily Photo Bonus Notif", photo.transform, "Notif")).forDailyReward = true;
@@ -155,6 +155,7 @@ public partial class SceneBuilder {
 		// Menu screenshot: the party posed on the area's backdrop, the photo button and the photo rewards.
 		Transform sb = gsm.menuSSMenuBG.transform;
 		MenuScreenshotUI ss = Add<MenuScreenshotUI>(gsm.menuSSMenu.gameObject);
+		Click(photo, gsm.MenuSS, ss.Prepare);
 		ss.bgLeft = Img("Photo Background Left", sb); ss.bgRight = Img("Photo Background Right", sb); ss.bgLand = Img("Photo Land", sb);
 		Transform sm = gsm.menuSSMenu.transform;
 		Text("Photo Title", sm, "Strike a pose!");
@@ -170,6 +171,7 @@ public partial class SceneBuilder {
 		// Settings: music, sounds, Facebook, delete data.
 		Transform se = gsm.settings.transform;
 		SettingsUIManager settings = Add<SettingsUIManager>(se.gameObject);
+		Click(settingsBtn, gsm.Settings, settings.Prepare);
 		Text("Settings Title", se, "Settings");
 		Text("Music Label", se, "Music"); settings.musicToggle = Text("Music Toggle Text", Btn("Music Toggle", se, null, () => settings.Toggle("Music")).transform, "On");
 		Text("SFX Label", se, "SFX"); settings.sfxToggle = Text("SFX Toggle Text", Btn("SFX Toggle", se, null, () => settings.Toggle("SFX")).transform, "On");

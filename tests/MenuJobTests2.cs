@@ -117,7 +117,7 @@ public class MenuJobTests2 : Play {
 		// The menu photo: the party of three posed, shared, both rewards paid once.
 		Do("wait 3", "call DogeDataManager UnlockCatDoge", "call DogeDataManager UnlockCatDoge");
 		Click("Close", "Photo");
-		Do("call MenuScreenshotUI Prepare", "wait 0.1");
+		Do("wait 0.1");
 		MenuScreenshotUI ss = Get<MenuScreenshotUI>();
 		Assert.Equal(PlayerPrefs.GetString(scene.doges[Pref("Party_2")].name + "_GivenName", ""), ss.ssDogeName[2].text);
 		Assert.Equal(3, GameObject.All.Count(g => g.transform.parent == null && g.transform.position.z == 801));
