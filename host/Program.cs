@@ -39,7 +39,7 @@ public static class Program {
 			case "press": Press(); Engine.Step(Engine.FrameTime); return "";
 			case "release": Release(); Engine.Step(Engine.FrameTime); return "";
 			case "tap": Press(); Input.mouseDown = true; Engine.Step(Engine.FrameTime); Release(); Engine.Step(Engine.FrameTime); return "";
-			case "type": Components<InputField>().First(f => f.enabled).text = line.Trim().Length > 5 ? line.Trim().Substring(5) : ""; return "";
+			case "type": return TypeText(line.Trim().Length > 5 ? line.Trim().Substring(5) : "");
 			case "wait": Engine.Run(float.Parse(w[1], CultureInfo.InvariantCulture)); return "";
 			case "show": return Show();
 			case "prefs": return string.Concat(PlayerPrefs.All.Where(kv => w.Length < 2 || kv.Key.StartsWith(w[1])).Select(kv => kv.Key + " = " + kv.Value + "\n"));
@@ -59,22 +59,41 @@ public static class Program {
 		return m.Invoke(target, values);
 	}
 
-	// A tap on a button, as in the game: the first of that name that is shown, pressed only when interactable; then one frame.
+	// A tap on a button, as in the game: the first of that name that is shown and not covered by an open popup, pressed only
+	// when interactable; then one frame.
 	public static string Click(string name) {
-		Button b = GameObject.All.SelectMany(g => g.GetComponents<Button>()).Where(x => x.name == name).OrderBy(x => Shown(x) ? (x.interactable ? 0 : 1) : 2).FirstOrDefault();
-		string why = b == null ? "no such button" : !Shown(b) ? "not shown" : !b.interactable ? "not interactable" : null;
+		Button b = GameObject.All.SelectMany(g => g.GetComponents<Button>()).Where(x => x.name == name)
+			.OrderBy(x => !Shown(x) ? 3 : Covered(x) ? 2 : x.interactable ? 0 : 1).FirstOrDefault();
+		string why = b == null ? "no such button" : !Shown(b) ? "not shown" : Covered(b) ? "covered" : !b.interactable ? "not interactable" : null;
 		if (why != null) return name + ": " + why + "\n";
 		b.onClick.Invoke();
 		Engine.Step(Engine.FrameTime);
 		return "";
 	}
 
-	// Shown: active and enabled, its image not see-through, on an enabled canvas.
-	static bool Shown(Button b) {
-		Transform t = b.transform;
-		while (t != null && t.GetComponent<Canvas>() == null) t = t.parent;
-		return b.gameObject.activeInHierarchy && b.enabled && (b.image == null || b.image.color.a > 0) && (t == null || t.GetComponent<Canvas>().enabled);
+	// Typing into the first enabled input field, then ending the edit (as leaving the field does).
+	static string TypeText(string text) {
+		InputField f = Components<InputField>().First(x => x.enabled);
+		f.text = text;
+		f.onEndEdit.Invoke(text);
+		return "";
 	}
+
+	// Shown: active and enabled, its image not see-through, on an enabled canvas.
+	static bool Shown(Button b) { return b.enabled && (b.image == null || b.image.color.a > 0) && OnScreen(b); }
+
+	static bool OnScreen(Component c) {
+		Transform t = c.transform;
+		while (t != null && t.GetComponent<Canvas>() == null) t = t.parent;
+		return c.gameObject.activeInHierarchy && (t == null || t.GetComponent<Canvas>().enabled);
+	}
+
+	// Covered: an open popup's full-screen cover takes the tap, unless the button is on that popup.
+	static bool Covered(Button b) {
+		return SceneBuilder.covers.Any(c => OnScreen(c) && !Under(b.transform, c.transform.parent));
+	}
+
+	static bool Under(Transform t, Transform parent) { return t != null && (t == parent || Under(t.parent, parent)); }
 
 	static object Convert(string s, Type t) {
 		if (t == typeof(string)) return s.Replace('_', ' ');

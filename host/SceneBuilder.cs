@@ -18,6 +18,8 @@ public partial class SceneBuilder {
 	public GameObject trajectoryPointPrefab, tapObjectPrefab, fireworkPrefab;
 	// World (SceneWorld.cs): the objects the game plays with.
 	public GameObject gameScripts, playArea, mainDoge, terrain, mainCamera;
+	// The popups' full-screen covers (SceneMenus.cs): while one is shown, only its own popup's buttons take a tap.
+	public static Image[] covers = new Image[0];
 
 	// Builds the whole scene asleep, then wakes it as Unity does when a scene loads.
 	public static SceneBuilder Load(int seed, string prefsFile, int eventArea = -1) {
@@ -32,7 +34,7 @@ public partial class SceneBuilder {
 		scene.BuildWorld();
 		scene.BuildMenus();
 		scene.BuildShops();
-		Engine.Activate();
+		Engine.Activate(typeof(MissionUIManager));	// its Start registers the missions' trackers before a menu switch re-rolls them
 		return scene;
 	}
 

@@ -150,7 +150,7 @@ public partial class SceneBuilder {
 		return p;
 	}
 
-	// An enemy: the body (EnemyAI, EnemyBopping, trigger) patrols between two sibling points; dying destroys the root.
+	// An enemy: the body (EnemyAI, EnemyBopping, trigger) patrols between two sibling points, staying on its sub-island; dying destroys the root.
 	GameObject DataEnemy(string name, EnemyAI.AIType ai, float y) {
 		GameObject root = Prefab(name);
 		GameObject body = Obj(name + " Body", root, typeof(SpriteRenderer), typeof(Animator), typeof(BoxCollider2D), typeof(EnemyAI), typeof(EnemyBopping));
@@ -158,8 +158,8 @@ public partial class SceneBuilder {
 		DataTrigger(body, 0.7f, 0.7f, y);
 		EnemyAI e = body.GetComponent<EnemyAI>();
 		e.AI = ai; e.enemyAnimator = body.GetComponent<Animator>(); e.AToBAnimName = e.BToAAnimName = "Walk";
-		e.pointA = DataAt(Obj("Point A", root), -0.5f, 0).transform;
-		e.pointB = DataAt(Obj("Point B", root), 0.5f, 0).transform;
+		e.pointA = DataAt(Obj("Point A", root), -0.4f, 0).transform;
+		e.pointB = DataAt(Obj("Point B", root), 0.4f, 0).transform;
 		return root;
 	}
 

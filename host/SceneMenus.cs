@@ -15,6 +15,7 @@ public partial class SceneBuilder {
 		Button MenuBtn(string name, Transform p, string label, params UnityAction[] clicks) { Button b = Btn(name, p, label, clicks); Add<MenuChangeBtnDisable>(b.gameObject); return b; }
 		T On<T>(Component c) where T : Component { return Add<T>(c.gameObject); }
 		TMP_Text At(TMP_Text t, float x, float y) { ((RectTransform)t.transform).anchoredPosition = new Vector2(x, y); return t; }
+		Image Cover(Transform popup) { Image c = Img(popup.name + " Cover", popup); c.color = new Color(0, 0, 0, 0.5f); return c; }	// a popup's dimmed backdrop, behind its content
 
 		// The canvases, back to front; GameStateManager switches them (the shops' contents come from BuildShops).
 		Canvas background = C("Background Canvas", true); background.worldCamera = cam;
@@ -77,6 +78,7 @@ public partial class SceneBuilder {
 		GooglePlayInOut gp = Add<GooglePlayInOut>(googlePlay.gameObject);
 		gp.icon = Btn("Google Play", googlePlay.transform, null, gp.GooglePlayMenu).gameObject; Add<HideOnIOS>(gp.icon); gp.icon.SetActive(false);
 		gp.panel = Img("Google Play Panel", googlePlay.transform, "Panel").gameObject; gp.panel.SetActive(false);
+		Image gpCover = Cover(gp.panel.transform);
 		Text("Google Play Title", gp.panel.transform, "Google Play Games");
 		api.SignInGPS = Btn("Sign In", gp.panel.transform, "Sign in", gp.SignIn).gameObject;
 		Btn("Sign Out", gp.panel.transform, "Sign out", gp.SignOut); Btn("Achievements", gp.panel.transform, "Achievements", api.GooglePlayIcon);
@@ -141,12 +143,14 @@ public partial class SceneBuilder {
 
 		// Rate prompt; the start menu's Rate button goes away once rated.
 		Transform ra = gsm.rate.transform;
+		Image rateCover = Cover(ra);
 		RateUIManager rate = Add<RateUIManager>(ra.gameObject); rate.RateObject = rateBtn.gameObject;
 		Text("Rate Message", ra, "Enjoying Jump Squad? Rate us!");
 		Btn("Rate Now", ra, "Rate", rate.Rate, gsm.ExitRate); Btn("Rate Later", ra, "Later", rate.RateLater, gsm.ExitRate); Btn("Rate Never", ra, "No thanks", rate.RateNever, gsm.ExitRate);
 
 		// Share to Facebook.
 		Transform fb = gsm.shareToFB.transform;
+		covers = Arr(gpCover, rateCover, Cover(fb));
 		ShareFBLink share = Add<ShareFBLink>(fb.gameObject);
 		Text("Share Message", fb, "Share Jump Squad with your friends!");
 		Btn("Facebook Login", fb, "Log in", share.FacebookLogin); share.shareButton = Btn("Share On Facebook", fb, "Share", share.ShareFB); share.canShare = true;

@@ -40,7 +40,7 @@ public partial class SceneBuilder {
 		squad.partyDoge = Enumerable.Range(0, 3).Select(i => { Button b = Btn("Party Doge " + (i + 1), sp, null, () => squad.PickPartyDoge(i)); b.transform.localPosition = new Vector3(i * 200 - 200, 300, 0); return b.image; }).ToArray();
 		squad.dogeCurCostume = squad.partyDoge.Select((p, i) => Img("Party Costume " + (i + 1), p.transform)).ToArray();
 		squad.partyDogeIcon = Img("Party Doge Marker", sp, "Selection Arrow"); squad.partyDogeName = Text("Party Doge Name", sp);
-		squad.nameInput = UI("Name Input", sp, typeof(InputField)).GetComponent<InputField>();
+		squad.nameInput = UI("Name Input", sp, typeof(InputField)).GetComponent<InputField>(); squad.nameInput.onEndEdit.AddListener(squad.InputPartyDogeName);
 		squad.selectDogeName = Text("Select Doge Name", sp);
 		squad.selectDoge = Enumerable.Range(0, 5).Select(i => Img("Select Doge " + (i + 1), sp)).ToArray();
 		squad.back = Btn("Previous Character", sp, "<", () => squad.NavigateSelectDoge(-1)); squad.next = Btn("Next Character", sp, ">", () => squad.NavigateSelectDoge(1));
@@ -137,11 +137,10 @@ public partial class SceneBuilder {
 		game.descriptionText = (TextMeshProUGUI)Text("Description", hc); game.MultiplierText = (TextMeshProUGUI)Text("Multiplier", hc);
 		Text("Your Card", hc, "Your card"); tween.playerCardNumber = Arr(Text("Your Card Number Top", hc), Text("Your Card Number Bottom", hc));
 		Text("Other Card", hc, "Other card"); tween.enemyCardNumber = Arr(Text("Other Card Number Top", hc), Text("Other Card Number Bottom", hc));
-		foreach ((string name, string label, bool after) in Arr(("Start Betting", "Bet 20", false), ("Bet Again", "Bet 20 again", true))) {
-			Button b = Btn(name, hc, label, () => game.StartHigherLowerGame(!after));
-			ButtonCoinRequirement req = Add<ButtonCoinRequirement>(b.gameObject);
-			req.coinReq = 20; req.affectedByTries = true; req.updateAfterBet = after; req.alphaChange = Arr(Img(name + " Coin", b.transform, "Coin"));
-		}
+		Button bet = Btn("Start Betting", hc, "Bet 20", () => game.StartHigherLowerGame(true));
+		ButtonCoinRequirement req = Add<ButtonCoinRequirement>(bet.gameObject);
+		req.coinReq = 20; req.affectedByTries = true; req.alphaChange = Arr(Img("Start Betting Coin", bet.transform, "Coin"));
+		Btn("Bet Again", hc, "Keep going", () => game.StartHigherLowerGame(false));	// the streak goes on, nothing paid
 		Btn("Higher", hc, "Higher", () => game.PlayerBet(true)); Btn("Lower", hc, "Lower", () => game.PlayerBet(false));
 		Btn("Claim Winnings", hc, "Claim", game.ClaimWinnings); Btn("Claim Losses", hc, "Watch an ad: a quarter back", () => game.ClaimLosses(true)); Btn("Give Up", hc, "Back", game.GoBackYouLoser);
 		Button exitBtn = Btn("Exit Higher Lower", hc, "Back to game");

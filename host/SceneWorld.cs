@@ -40,7 +40,7 @@ public partial class SceneBuilder {
 		GameObject dogeCol = Obj("Doge Collider", mainDoge, typeof(CircleCollider2D), typeof(DogeCollider));
 		dogeCol.tag = "Player";
 		CircleCollider2D circle = dogeCol.GetComponent<CircleCollider2D>();
-		circle.isTrigger = true; circle.radius = 0.45f;
+		circle.isTrigger = true; circle.radius = 0.45f; circle.enabled = false;	// on only during a jump (DogeCollider)
 		GameObject magnet = Obj("Coin Magnet", mainDoge, typeof(CircleCollider2D), typeof(CoinMagnetPowerUp));
 		magnet.tag = "Coin Magnet";
 		circle = magnet.GetComponent<CircleCollider2D>();

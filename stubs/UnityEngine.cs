@@ -488,9 +488,11 @@ namespace UnityEngine {
 
 		// Everything built while Loading stays asleep until Activate wakes the scene, object by object.
 		public static void BeginScene() { Reset(); Loading = true; }
-		public static void Activate() {
+		// startFirst: the project's script execution order, scripts whose Start runs before the others'.
+		public static void Activate(params Type[] startFirst) {
 			Loading = false;
 			foreach (GameObject go in GameObject.All.ToArray()) if (go.activeInHierarchy) WakeObject(go);
+			startQueue = startQueue.OrderBy(mb => Array.IndexOf(startFirst, mb.GetType()) < 0).ToList();
 			RunStarts();
 		}
 

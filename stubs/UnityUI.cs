@@ -1,4 +1,4 @@
-// Stand-in for Unity's UI (UnityEngine.UI: Image, Button, Slider, InputField), its pointer events (UnityEngine.EventSystems) and a button's click listeners (UnityEngine.Events).
+// Stand-in for Unity's UI (UnityEngine.UI: Image, Button, Slider, InputField), its pointer events (UnityEngine.EventSystems) and a button's click and an input field's end-of-edit listeners (UnityEngine.Events).
 using System.Collections.Generic;
 
 namespace UnityEngine.Events
@@ -12,6 +12,17 @@ namespace UnityEngine.Events
 
 		public void AddListener(UnityAction call) { listeners.Add(call); }
 		public void Invoke() { foreach (UnityAction call in listeners.ToArray()) call(); }
+	}
+
+	public delegate void UnityAction<T0>(T0 arg0);
+
+	// The same with one argument (an input field's text when its edit ends).
+	public class UnityEvent<T0>
+	{
+		List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
+
+		public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
+		public void Invoke(T0 arg0) { foreach (UnityAction<T0> call in listeners.ToArray()) call(arg0); }
 	}
 }
 
@@ -59,6 +70,7 @@ namespace UnityEngine.UI
 	public class InputField : Behaviour
 	{
 		public string text = string.Empty;
+		public Events.UnityEvent<string> onEndEdit = new Events.UnityEvent<string>();
 	}
 }
 

@@ -39,6 +39,9 @@ public class MenuJobTests : Play {
 		}
 		Assert.True(icon.activeSelf);
 		Assert.DoesNotContain("Mission Notif", Do("show"));	// the missions were seen
+		Click("Share");
+		Assert.Equal("Shop: covered\n", Do("wait 1.1", "click Shop"));	// the open popup covers the menu
+		Assert.Equal("Start, Share To FB", Canvases());
 	}
 
 	[Fact]
@@ -88,7 +91,7 @@ public class MenuJobTests : Play {
 		Assert.Equal(3, party.Distinct().Count(p => p >= 0 && DogeDataManager.i.dogeList[p].unlockType == DogeData.UnlockType.None));
 		Assert.True(shop.partyDoge[2].GetComponent<UnityEngine.UI.Button>().interactable);
 		Click("Party Doge 2");
-		Do("type Rex", "call SquadShopUIManager InputPartyDogeName Rex");
+		Do("type Rex");
 		Click("Next Costume");
 		Assert.Equal("Rex", PlayerPrefs.GetString(DogeDataManager.i.dogeList[party[1]].name + "_GivenName", ""));
 		Assert.Contains("Rex", shop.partyDogeName.text);

@@ -61,37 +61,47 @@ public class MenuJobTests2 : Play {
 	[Fact]
 	public void J23_HigherOrLower_PaysATry_ShowsTheRoundsButtons_CountsTheStreak() {
 		Menu();
-		PlayerPrefs.SetInt("Coins", 100);
+		PlayerPrefs.SetInt("Coins", 20);
 		HigherLowerGameController game = Get<HigherLowerGameController>();
 		HigherLowerGameTween cards = Get<HigherLowerGameTween>();
 		string Shown() { return string.Join(", ", new[] { "Start Betting", "Exit Higher Lower", "Higher", "Lower", "Bet Again", "Claim Winnings", "Claim Losses", "Give Up" }.Where(n => GameObject.Find(n) != null)); }
 		Click("Higher or Lower");
 		Assert.Equal("Start Betting, Exit Higher Lower", Shown());
 		Click("Start Betting");
-		Assert.Equal((true, false, 80, 9), (game.gameObject.activeSelf, GameStateManager.i.start.gameObject.activeSelf, Pref("Coins"), Pref("HigherLowerTries")));
+		Assert.Equal((true, false, 0, 9), (game.gameObject.activeSelf, GameStateManager.i.start.gameObject.activeSelf, Pref("Coins"), Pref("HigherLowerTries")));
 		Assert.Equal((true, false, "Higher, Lower"), (cards.playerCardNumber[0].enabled, cards.enemyCardNumber[0].enabled, Shown()));
 		Click(game.PlayerCardHigher ? "Higher" : "Lower");
 		Assert.Equal((2, 2, true, "Bet Again, Claim Winnings"), (game.WinningsMultiplier, Pref("MaxStreak"), cards.enemyCardNumber[0].enabled, Shown()));
+		Assert.True(GameObject.Find("Bet Again").GetComponent<Button>().interactable);	// the streak goes on unpaid, even with no coins left
 		Click("Claim Winnings");
-		Assert.Equal((120, "Start Betting, Exit Higher Lower"), (Pref("Coins"), Shown()));
+		Assert.Equal((40, "Start Betting, Exit Higher Lower"), (Pref("Coins"), Shown()));
 		Click("Start Betting");
 		Click(game.PlayerCardHigher ? "Lower" : "Higher");	// a wrong bet
-		Assert.Equal((1, 2, 100, "Claim Losses, Give Up"), (game.WinningsMultiplier, Pref("MaxStreak"), Pref("Coins"), Shown()));
+		Assert.Equal((1, 2, 20, "Claim Losses, Give Up"), (game.WinningsMultiplier, Pref("MaxStreak"), Pref("Coins"), Shown()));
 		Assert.Equal("Claim Winnings: not shown\n", Do("click Claim Winnings"));
 		Click("Claim Losses");
-		Assert.Equal((105, false, true), (Pref("Coins"), game.gameObject.activeSelf, GameStateManager.i.start.gameObject.activeSelf));
-		Click("Higher or Lower");	// a new round on entering again
-		Assert.Equal("Start Betting, Exit Higher Lower", Shown());
+		Assert.Equal((25, false, true), (Pref("Coins"), game.gameObject.activeSelf, GameStateManager.i.start.gameObject.activeSelf));
+		Click("Higher or Lower");	// a new round on entering again, the other card hidden until the bet
+		Assert.Equal(("Start Betting, Exit Higher Lower", false), (Shown(), cards.enemyCardNumber[0].enabled));
 	}
 
 	[Fact]
-	public void J24_DailyReward_PaysOnceThenTheButtonIsOff() {
-		Menu();
+	public void J24_DailyReward_PaysOnceThenTheButtonIsOff_ANewDayRollsNewMissions() {
+		Menu(2);
 		PlayerPrefs.SetInt("Coins", 5);
 		Button button = Get<DailyReward>().GetComponent<Button>();
 		Assert.True(button.interactable);
 		Click("Daily Reward");
 		Assert.Equal((35, 1, false, 0f), (Pref("Coins"), Pref("Total_DailyRewardCollect"), button.interactable, button.image.color.a));
+		// Relaunched on a new day: the missions are rolled again and count from 0, each jump once.
+		string JumpCount() { return string.Join(" ", Enumerable.Range(0, 3).Select(i => Pref("Mission_" + i) + ":" + Pref("Mission_" + i + "_Total_Jump"))); }
+		Do("wait 1.5", "click Play", "wait 1.5", "press", "wait 0.5", "release", "wait 3");
+		Assert.Equal("1:-1 4:-1 0:1", JumpCount());	// Hop Along (mission 0) in slot 2, one jump on
+		PlayerPrefs.SetString("DailyChecker_Day", DateTime.Now.Date.AddDays(-1).ToString("yyyy-MM-dd"));
+		Load(2);
+		Assert.Equal("1:-1 4:-1 0:-1", JumpCount());	// rolled again (the same with this seed), from 0
+		Do("wait 1.5", "click Play", "wait 1.5", "press", "wait 0.5", "release", "wait 3");
+		Assert.Equal("1:-1 4:-1 0:1", JumpCount());
 	}
 
 	[Fact]
@@ -108,8 +118,8 @@ public class MenuJobTests2 : Play {
 	public void J26_Screenshots_SharedWithThePhotoRewards_AndTakenInGame() {
 		Menu();
 		DateTime before = DateTime.UtcNow.AddSeconds(-1);
-		// In a run on seed 1 an enemy walks into the lone doge: the last hit is photographed, not shared.
-		Do("call GameStateManager StartGame", "wait 3");
+		// In a run the lone doge lands tilted (a late spin): the last hit is photographed, not shared.
+		Do("call GameStateManager StartGame", "wait 1.5", "press", "wait 0.64", "release", "wait 0.6", "tap", "wait 2");
 		Assert.Contains("Sound: SFX Player plays Hit at volume 1", Engine.Reports);
 		Assert.True(File.GetLastWriteTimeUtc(Path.Combine(Application.temporaryCachePath, "Jump Squad Game Image.png")) >= before);
 		Assert.Equal(1, Pref("Total_Screenshot"));

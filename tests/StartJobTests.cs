@@ -35,7 +35,7 @@ public class StartJobTests : Play {
 
 	[Fact]
 	public void J4_StartGameGeneratesTheTerrainAndPutsTheDressedDogeOnTheFirstStep() {
-		Load(2);
+		Load(3);	// a walker on step 1
 		FirstChar();
 		string shown = Do("wait 1.5", "click Play", "wait 2", "show");
 		SubIslandManager[] steps = Under<SubIslandManager>(scene.terrain.transform);
@@ -46,6 +46,8 @@ public class StartJobTests : Play {
 		Assert.Contains("plays In Game Theme", shown);
 		Assert.Contains("Step Counter: \"0000\"", shown);
 		Assert.Contains("Mini Tutorial Jump:", shown);
+		Do("wait 6");	// waiting on the start spot, the walkers patrolling their own steps: no one is hit
+		Assert.Equal((0, false), (PlayerPrefs.GetInt("Run_BopByEnemy"), PlayerPrefs.HasKey("PartyDeath_0")));
 	}
 
 	[Fact]

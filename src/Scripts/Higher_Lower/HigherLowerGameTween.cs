@@ -21,6 +21,7 @@ public class HigherLowerGameTween : MonoBehaviour
 
     void OnEnable()
     {
+        ShowNumbers(enemyCardNumber, false);
         ShowStartButtons();
     }
 
