@@ -59,11 +59,10 @@ public static class Program {
 		return m.Invoke(target, values);
 	}
 
-	// A tap on a button, as in the game: the first of that name that is shown and not covered by an open popup, pressed only
-	// when interactable; then one frame.
+	// A tap on a button, as in the game: the first of that name that is shown, pressed only when not covered by an open popup
+	// and interactable; then one frame.
 	public static string Click(string name) {
-		Button b = GameObject.All.SelectMany(g => g.GetComponents<Button>()).Where(x => x.name == name)
-			.OrderBy(x => !Shown(x) ? 3 : Covered(x) ? 2 : x.interactable ? 0 : 1).FirstOrDefault();
+		Button b = GameObject.All.SelectMany(g => g.GetComponents<Button>()).Where(x => x.name == name).OrderBy(x => Shown(x) ? (x.interactable ? 0 : 1) : 2).FirstOrDefault();
 		string why = b == null ? "no such button" : !Shown(b) ? "not shown" : Covered(b) ? "covered" : !b.interactable ? "not interactable" : null;
 		if (why != null) return name + ": " + why + "\n";
 		b.onClick.Invoke();
