@@ -36,7 +36,7 @@ public partial class SceneBuilder {
 		SprR(goalPrefab, "Goal Post");
 		GameObject reward = Obj("Reward", goalPrefab, typeof(SpriteRenderer), typeof(JumpingGoal));
 		reward.transform.localPosition = new Vector3(0, 1.5f, 0);
-		GameObject goalText = Obj("Goal Text", goalPrefab, typeof(TextMeshProUGUI), typeof(GoalTextBlink));
+		GameObject goalText = Obj("Goal Text", goalPrefab, typeof(TextMeshPro), typeof(GoalTextBlink));
 		goalText.transform.localPosition = new Vector3(0, 3, 0);
 		goalText.GetComponent<TMP_Text>().text = "Goal!";
 		checkpointPrefab = Prefab("Checkpoint Flag", typeof(SpriteRenderer));
@@ -70,7 +70,7 @@ public partial class SceneBuilder {
 		AreaData spring = DataArea("Spring", 0, 20, 10);
 		spring.charaUnlockReward = doges[7]; spring.endCoinReward = 50;
 		AreaData summer = DataArea("Summer", 100, 30, 10, 20);
-		summer.charaUnlockReward = doges[7]; summer.endCoinReward = 100;
+		summer.endCoinReward = 100;
 		AreaData christmas = DataArea("Christmas", 0, 30);
 		AreaData newYear = DataArea("New Year", 0, 30);
 		AreaData chineseNewYear = DataArea("Chinese New Year", 0, 30);

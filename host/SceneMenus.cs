@@ -123,9 +123,10 @@ public partial class SceneBuilder {
 		gsm.highScoreLabel = Text("High Score Label", en, "New High Score!").gameObject; gsm.highScoreLabel.SetActive(false);
 		gsm.progressBar = UI("Progress Bar", en, typeof(Slider)).GetComponent<Slider>();
 		Transform bar = gsm.progressBar.transform;
+		((RectTransform)bar).sizeDelta = new Vector2(600, 40);
 		gsm.checkpointProgressIcon = Enumerable.Range(1, 3).Select(i => Img("Checkpoint Progress Icon " + i, bar)).ToArray();
 		gsm.goalProgressIcon = Img("Goal Progress Icon", bar);
-		gsm.goalProgressIcon.transform.localPosition = new Vector3(gsm.progressBar.width, 0, 0);	// at the bar's end
+		gsm.goalProgressIcon.transform.localPosition = new Vector3(((RectTransform)bar).sizeDelta.x, 0, 0);	// at the bar's end
 		gsm.memberDogeProgressIcon = Enumerable.Range(1, 2).Select(i => Img("Member Doge Progress Icon " + i, bar)).ToArray();
 		gsm.mainDogeProgressIcon = Img("Main Doge Progress Icon", bar);
 		gsm.progressBar.handleRect = (RectTransform)gsm.mainDogeProgressIcon.transform;

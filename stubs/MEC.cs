@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace MEC
 {
-	public enum Segment { Update, FixedUpdate, LateUpdate }
+	public enum Segment { Update, FixedUpdate, LateUpdate, EndOfFrame }
 
 	public struct CoroutineHandle
 	{
@@ -29,9 +29,9 @@ namespace MEC
 			public bool done, running;
 		}
 
-		static readonly List<Routine>[] lists = { new List<Routine>(), new List<Routine>(), new List<Routine>() };
-		static readonly float[] localTimes = new float[3];
-		static readonly int[] ticks = new int[3];
+		static readonly List<Routine>[] lists = { new List<Routine>(), new List<Routine>(), new List<Routine>(), new List<Routine>() };
+		static readonly float[] localTimes = new float[4];
+		static readonly int[] ticks = new int[4];
 		static readonly Dictionary<int, Routine> live = new Dictionary<int, Routine>();
 		static Routine current;
 		static int nextId, generation, ticking = -1;	// ticking: the segment in Tick, or -1
@@ -113,7 +113,7 @@ namespace MEC
 				if (!r.running) r.it.Dispose();
 			}
 			live.Clear();
-			for (int s = 0; s < 3; s++) { lists[s].Clear(); localTimes[s] = 0f; ticks[s] = 0; }
+			for (int s = 0; s < 4; s++) { lists[s].Clear(); localTimes[s] = 0f; ticks[s] = 0; }
 			DeltaTime = 0f;
 		}
 

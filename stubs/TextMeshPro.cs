@@ -22,4 +22,9 @@ namespace TMPro
 	public class TextMeshProUGUI : TMP_Text
 	{
 	}
+
+	// World-space text (no canvas).
+	public class TextMeshPro : TMP_Text
+	{
+	}
 }

@@ -190,6 +190,7 @@ namespace UnityEngine {
 
 	public class RectTransform : Transform {
 		public Vector2 anchoredPosition { get { return localPosition; } set { localPosition = new Vector3(value.x, value.y, localPosition.z); } }
+		public Vector2 sizeDelta;
 	}
 
 	public struct Vector2 {
@@ -525,6 +526,7 @@ namespace UnityEngine {
 			MEC.Timing.Tick(MEC.Segment.LateUpdate, Time.deltaTime);
 			foreach (Coroutine co in coroutines.ToArray()) if (!co.done && Time.time >= co.resumeAt) Advance(co);
 			coroutines.RemoveAll(c => c.done);
+			MEC.Timing.Tick(MEC.Segment.EndOfFrame, Time.deltaTime);	// after the frame is drawn
 			RunStarts();
 			Input.mouseDown = false;
 			// As in Unity a touch is Began only in the frame the finger went down, Stationary while it is held.

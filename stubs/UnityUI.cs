@@ -53,7 +53,6 @@ namespace UnityEngine.UI
 	{
 		float current;
 		public RectTransform handleRect;
-		public float width = 600f;	// the bar's length: the handle runs from x 0 to x width
 
 		// Kept within the default range 0..1; the handle moves with it.
 		public float value
@@ -62,7 +61,7 @@ namespace UnityEngine.UI
 			set
 			{
 				current = Mathf.Clamp(value, 0f, 1f);
-				if (handleRect != null) handleRect.anchoredPosition = new Vector2(current * width, handleRect.anchoredPosition.y);
+				if (handleRect != null) handleRect.anchoredPosition = new Vector2(current * ((RectTransform)transform).sizeDelta.x, handleRect.anchoredPosition.y);	// along the bar's length
 			}
 		}
 	}

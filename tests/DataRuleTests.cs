@@ -34,7 +34,7 @@ public class DataRuleTests
 	}
 
 	[Fact]
-	public void GetRandomObject_NeverPicksANonPitfallObjectForAPitfall()
+	public async System.Threading.Tasks.Task GetRandomObject_NeverPicksANonPitfallObjectForAPitfall()
 	{
 		UnityEngine.Engine.Reset(); UnityEngine.Random.InitState(12);
 		AreaData area = ScriptableObject.CreateInstance<AreaData>();
@@ -45,6 +45,9 @@ public class DataRuleTests
 		};
 		Assert.Equal(new HashSet<int> { 0, 2 }, Picks(area, objects, true));
 		Assert.Equal(new HashSet<int> { 0, 1, 2 }, Picks(area, objects, false));
+		// Nothing may go in a pitfall: no pick (-1) rather than rolling for ever.
+		objects[0].canBeInPitfall = objects[2].canBeInPitfall = false;
+		Assert.Equal(-1, await System.Threading.Tasks.Task.Run(() => area.GetRandomObject(objects, true)).WaitAsync(System.TimeSpan.FromSeconds(5)));
 	}
 
 	static StatisticCheckData Stat(StatisticCheckData.StatisticType type, int target)

@@ -60,9 +60,14 @@ public class MenuJobTests : Play {
 		Assert.True(PlayerPrefs.HasKey("Summer_Bought") && shop.selectedButton.gameObject.activeSelf);
 		Assert.Equal(1, PlayerPrefs.GetInt("Area"));
 		Assert.Equal("Summer Background", AreaManager.i.areaBackground.sprite.name);
-		Click("Back To Menu", "Play");
+		Load();	// launched again: the selected area stays
+		shop = Get<AreaShopUIManager>();
+		Assert.Equal(1, PlayerPrefs.GetInt("Area"));
+		Click("Play");
 		Do("wait 1");
 		Assert.Contains(Under<SpriteRenderer>(scene.terrain.transform), r => r.sprite.name == "Summer Ground");
+		Do("press", "wait 0.1", "release", "wait 0.35", "tap", "wait 6");	// a tilted landing ends the run
+		Assert.Equal("Coin Reward", Get<GameStateManager>().goalProgressIcon.sprite.name);	// Summer's goal gives no character
 		// Spring, short enough that the first terrain holds its goal: none once endless is selected.
 		scene.areas[0].steps = 5;
 		Do("call GameStateManager BackToStart");
@@ -75,10 +80,15 @@ public class MenuJobTests : Play {
 		Click("Back To Menu", "Play");
 		Do("wait 1");
 		Assert.Null(GameObject.Find("Goal"));
+		// The live event launched with another area saved: the event's area is bought, completed and selected.
+		PlayerPrefs.SetInt("Area", 1);
+		Load(1, 2);
+		Assert.True(PlayerPrefs.HasKey("Christmas_Bought") && PlayerPrefs.HasKey("Christmas_Completed") && !PlayerPrefs.HasKey("Summer_Completed"));
+		Assert.Equal(2, PlayerPrefs.GetInt("Area"));
 	}
 
 	[Fact]
-	public void J15_SquadShopBuysNamesDressesAndShufflesTheParty() {
+	public async System.Threading.Tasks.Task J15_SquadShopBuysNamesDressesAndShufflesTheParty() {
 		Load();
 		FirstChar();
 		PlayerPrefs.SetInt("Coins", 300);
@@ -105,6 +115,10 @@ public class MenuJobTests : Play {
 		Click("Randomize");
 		int[] shuffled = Enumerable.Range(0, 3).Select(i => PlayerPrefs.GetInt("Party_" + i)).ToArray();
 		Assert.Equal(3, shuffled.Distinct().Count(p => PlayerPrefs.HasKey(DogeDataManager.i.dogeList[p].name + "_Unlocked")));
+		// Every character that coins buy is had: a further buy ends, unlocking no reward character.
+		for (int i = 0; i < 4; i++) Do("call SquadShopUIManager Buy");
+		await System.Threading.Tasks.Task.Run(() => Do("call SquadShopUIManager Buy")).WaitAsync(System.TimeSpan.FromSeconds(5));
+		Assert.False(PlayerPrefs.HasKey("Golden Doge_Unlocked"));
 	}
 
 	[Fact]

@@ -128,12 +128,12 @@ public class MenuRuleTests : Play {
 	}
 
 	[Fact]
-	public void AdsForCoins_ASkippedAdPaysNothing_ButCountsAgainstTheDay() {
+	public void AdsForCoins_ASkippedAdPaysNothing_NorCountsAgainstTheDay() {
 		Load();
 		FirstChar();
 		Advertisement.NextResult = ShowResult.Skipped;
 		Do("call APICaller AdsForCoins");
 		Assert.Equal(0, PlayerPrefs.GetInt("Coins"));
-		Assert.Equal(1, PlayerPrefs.GetInt("adsForCoinsDayCounter"));
+		Assert.Equal(0, PlayerPrefs.GetInt("adsForCoinsDayCounter"));
 	}
 }

@@ -52,6 +52,8 @@ public class RunJobTests : RunPlay {
 		float[] xs = Enumerable.Range(0, 40).Select(i => { Do("wait 0.1"); return body.localPosition.x; }).ToArray();
 		Assert.Equal(-0.4f, xs.Min(), 2);	// from point A to point B (a stop of 2.5 s at each), the body kept on its sub-island
 		Assert.Equal(0.4f, xs.Max(), 2);
+		body.gameObject.SetActive(false);	// disabled and enabled again, it still answers the jumps
+		body.gameObject.SetActive(true);
 		string shown = JumpTo(3) + Do("show");
 		Assert.Contains("Enemy Bop", shown);
 		Assert.Equal(35, PlayerPrefs.GetInt("Score"));	// 3 steps x 10 + 5

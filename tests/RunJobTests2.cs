@@ -50,7 +50,7 @@ public class RunJobTests2 : RunPlay {
 
 	[Fact]
 	public void J11_CheckpointThenGoal_CompletesSpringAndUnlocksItsReward() {
-		StartRun();
+		StartRun(4);
 		RunTo(10);
 		Assert.Contains("Checkpoint 1", Get<ScoreReporter>().GetComponent<TMP_Text>().text);
 		Assert.True(PlayerPrefs.HasKey("Checkpoint_CanPurchase"));
@@ -84,7 +84,7 @@ public class RunJobTests2 : RunPlay {
 		GameStateManager gsm = Get<GameStateManager>();
 		// The marks along the bar: the lost member where it fell, the checkpoint (step 10) and the goal at the end.
 		float[] x = new[] { gsm.memberDogeProgressIcon[0], gsm.mainDogeProgressIcon, gsm.checkpointProgressIcon[0], gsm.goalProgressIcon }.Select(i => i.transform.localPosition.x).ToArray();
-		Assert.Equal(new[] { fell, 5 / 20f, 10 / 20f, 1 }.Select(v => v * gsm.progressBar.width), x);
+		Assert.Equal(new[] { fell, 5 / 20f, 10 / 20f, 1 }.Select(v => v * ((RectTransform)gsm.progressBar.transform).sizeDelta.x), x);
 		Assert.True(fell > 0 && x[0] < x[3]);
 		Assert.True(gsm.end.enabled);
 		Assert.Equal("Game Over!", Text("Game State Text"));
@@ -138,7 +138,9 @@ public class RunJobTests2 : RunPlay {
 		Do("wait 1.5", "click Close", "wait 1.1", "click Shop", "wait 1.1", "click Power-ups");
 		foreach (string p in new[] { "Shield", "Sunglasses", "Coin Magnet", "Checkpoint" }) Do("click " + p, "click Buy Power-up");
 		Assert.Equal(80, PlayerPrefs.GetInt("Coins"));
+		scene.areas[0].steps = 40;	// a goal beyond the first terrain
 		Do("wait 1.1", "click Back To Menu", "wait 1.5", "click Play", "wait 1.5");
+		Assert.True(Grounds().Max(m => m.transform.position.x) < Get<TerrainGenerator>().spawnPointEnd.position.x + 7.5f);	// laid as far as the spawn end
 		Assert.True(GameObject.Find("Shield").GetComponent<SpriteRenderer>().enabled && GameObject.Find("Sunglasses 0").GetComponent<SpriteRenderer>().enabled);
 		Assert.True(GameObject.Find("Coin Magnet").GetComponent<CircleCollider2D>().enabled);
 		// The run goes on from the checkpoint: its terrain, its steps, and scores counted from there.
@@ -177,6 +179,11 @@ public class RunJobTests2 : RunPlay {
 		Assert.True(GameObject.Find("Costume 0").GetComponent<SpriteRenderer>().enabled && Get<MiniTutorialChristmas>().GetComponent<TMP_Text>().enabled);
 		int step = LandOn<ChristmasHouse>();
 		Assert.Equal(step * 10 + 100 + PlayerPrefs.GetInt("Run_CoinCollect"), PlayerPrefs.GetInt("Score"));
+		Transform house = Under<ChristmasHouse>(scene.terrain.transform)[0].transform;	// enabled again, a house keeps one animal
+		house.gameObject.SetActive(false);
+		house.gameObject.SetActive(true);
+		Do("wait 0.02");
+		Assert.Single(house.Cast<Transform>(), t => t.name == "Reindeer(Clone)" || t.name == "Penguin(Clone)");
 		GameStateManager gsm = Get<GameStateManager>();
 		for (int t = 0; t < 100 && !gsm.end.enabled; t++) Do("wait 1");	// midnight ends the run
 		Assert.Equal("Area Complete!", Text("Game State Text"));
@@ -202,6 +209,11 @@ public class RunJobTests2 : RunPlay {
 		Assert.True(canJump);	// the followers caught up and the next jump is allowed
 		Assert.Equal(landedStep * 10 + PlayerPrefs.GetInt("Run_CoinCollect"), PlayerPrefs.GetInt("Score"));
 		Assert.Equal(1, PlayerPrefs.GetInt("Total_TrampolineJump"));
+		// No trampoline that would carry the doge past the goal: with a goal at step 5 and only trampolines to draw, none.
+		scene.areas[0].steps = 5;
+		scene.areas[0].emptyChance = scene.areas[0].elementChance = 0;
+		Do("call GameStateManager BackToStart", "wait 1.5", "click Play", "wait 1.5");
+		Assert.Empty(Under<Trampoline>(scene.terrain.transform));
 	}
 
 	[Fact]

@@ -1,5 +1,6 @@
 // Rules of the run: the landing score (ScoreCounter.ApplyScore), losing party members (DogeParty.DogeHit) and the spin's landing angle (SpinMotor).
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -20,7 +21,7 @@ public class RunRuleTests : RunPlay {
 		SpinInputs.OnSpin(true); Land(3);	// a spin stored, then lost on the same platform
 		PlayerPrefs.SetInt("PowerUp_Sunglasses", 0);
 		SpinInputs.OnSpin(false); Land(10);	// a spin doubled with Sunglasses, added at the checkpoint
-		Assert.Equal("<color=yellow>Perfect</size> Spin 3, Same Platform 0, Spin 4, Checkpoint 1 110", Scored());
+		Assert.Equal("<color=yellow>Perfect</color> Spin 3, Same Platform 0, Spin 4, Checkpoint 1 110", Scored());
 		Assert.Equal(144, PlayerPrefs.GetInt("Score"));
 		StartRun(1, 1, "EndlessTerrain");
 		ScoreCounter.OnCollectScore += (desc, amount) => scored.Add(desc + " " + amount);
@@ -67,5 +68,23 @@ public class RunRuleTests : RunPlay {
 		JumpMotor.OnLand(0);
 		Do("wait 0.1");
 		Assert.Equal(0, spin.eulerAngles.z, 2);	// turned back upright
+	}
+	[Fact]
+	public void DestroyedComponents_NoLongerAnswerTheGamesEvents() {
+		Load(2);
+		FirstChar();
+		Do("wait 1.1", "click Higher or Lower", "wait 1", "click Exit Higher Lower", "wait 1.1");
+		int finished = 0;
+		JumpFinisher.OnJumpFinish += () => finished++;
+		HigherLowerGameTween tween = Get<HigherLowerGameTween>();
+		tween.startButtons[0].SetActive(false);
+		foreach (Component c in new Component[] { Get<PhoneTapFeedback>(), Get<JumpFinisher>(), Get<StatisticsManager>(), Get<GameEndConfetti>(), tween }) Object.Destroy(c);
+		Do("wait 0.02", "call GameStateManager StartGame", "wait 1.5", "press", "wait 0.5", "release", "wait 3");
+		HigherLowerGameController.OnClaim();
+		int taps = GameObject.All.Count(g => g.name == "Tap Object(Clone)");
+		Do("click Pause");
+		Assert.Equal((taps, 0, 0), (GameObject.All.Count(g => g.name == "Tap Object(Clone)"), finished, PlayerPrefs.GetInt("Total_Jump")));
+		Assert.False(tween.startButtons[0].activeSelf);
+		Assert.DoesNotContain(LandingGoalChecker.OnGoalPass.GetInvocationList(), d => d.Target is GameEndConfetti);
 	}
 }

@@ -14,6 +14,11 @@ public class GameEndConfetti : MonoBehaviour {
         LandingGoalChecker.OnGoalPass += Play;
     }
 
+    private void OnDestroy() {
+        Timing.KillCoroutines(playTag);
+        LandingGoalChecker.OnGoalPass -= Play;
+    }
+
     void Play() {
         Timing.KillCoroutines(playTag);
         Timing.RunCoroutine(_Play(), playTag);

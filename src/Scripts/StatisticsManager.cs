@@ -92,6 +92,47 @@ public class StatisticsManager : MonoBehaviour
         APICaller.OnDoneMenuSS += ScreenshotStatistic;
     }
 
+    private void OnDestroy()
+    {
+        AreaManager.OnChangeArea -= GetArea;
+        GameStateManager.OnGameInGame -= TimesPlayedStatistic;
+        GameStateManager.OnGameInGame -= ResetPerRunStatistics;
+        JumpInputs.OnJump -= JumpStatistic;
+        JumpMotor.OnLand -= ResetPerJumpStatistics;
+        SpinInputs.OnSpin -= SpinStatistic;
+        LandingJudger.OnLanding -= LandingStatistic;
+        LandingCheckpointChecker.OnCheckpointPass -= CheckpointReachStatistic;
+        LandingGoalChecker.OnGoalPass -= GoalReachStatistic;
+        JumpMotor.OnPitfallHit -= PitfallFallStatistic;
+        DogeParty.OnDogePartyRevive -= ReviveStatistic;
+        APICaller.OnAdDone -= AdWatchStatistic;
+        Collectible.OnGetCollectible -= CoinCollectStatistic;
+        EnemyBopping.OnPlayerBopEnemy -= EnemyBopStatistic;
+        EnemyBopping.OnEnemyBopPlayer -= BopByEnemyStatistic;
+        DogeParty.OnDogeHit -= SquadMemberDeathStatistic;
+        DogeParty.OnDogePartyLose -= SquadDeathStatistic;
+        Hazard.OnHit -= HazardHitStatistic;
+        Trampoline.OnTrampolineHit -= TrampolineJumpStatistic;
+        DailyReward.OnClaimDailyReward -= DailyRewardCollectStatistic;
+        GameStateManager.OnGameEnd -= ScoreCollectStatistic;
+        GameStateManager.OnGameEnd -= StepCountStatistic;
+        LandingJudger.OnSubIslandLanding -= GetStep;
+        PowerUpUIManager.OnPurchasePowerUp -= TimesBuyPowerupStatistic;
+        HigherLowerGameController.OnBetWin -= HigherLowerWinStatistic;
+        HigherLowerGameController.OnBetLose -= HigherLowerLoseStatistic;
+        RateUIManager.OnRate -= RateStatistic;
+        CashShopUIManager.OnPurchase -= CashShopStatistic;
+        GameStateManager.OnPickFirstChar -= FirstCharStatistic;
+        DogeDataManager.OnUnlockChar -= UnlockCharStatistic;
+        DogeDataManager.OnUnlockCharCat -= UnlockCharCatStatistic;
+        DogeDataManager.OnUnlockCharDoge -= UnlockCharDogeStatistic;
+        AreaShopUIManager.OnPurchaseArea -= PurchaseAreaStatistic;
+        PowerUpUIManager.OnPurchaseSpecificPowerUp -= PowerupUseStatistic;
+        GameStateManager.OnAdRevive -= AdReviveStatistic;
+        APICaller.OnDoneGameSS -= ScreenshotStatistic;
+        APICaller.OnDoneMenuSS -= ScreenshotStatistic;
+    }
+
     #region FileMaster
     public void AddTemporaryStatistic(TemporaryStatistic data)
     {

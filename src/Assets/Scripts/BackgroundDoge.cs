@@ -44,6 +44,8 @@ public class BackgroundDoge : MonoBehaviour
             DogeData newDoge = null;
             DogeData[] party = dogeParty.GetParty();
             bool sameDoge = false;
+            if (DogeDataManager.i.GetTotalDogeUnlocks() <= party.Length)
+                continue;
             while (newDoge == null)
             {
                 sameDoge = false;

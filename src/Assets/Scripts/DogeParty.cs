@@ -40,6 +40,17 @@ public class DogeParty : MonoBehaviour {
         DogeCollider.OnInvulnerableEnd += ResetLosing;
     }
 
+    private void OnDestroy() {
+        GameStateManager.OnGameInGame -= Initialize;
+        OnDogePartyRevive -= StartRevive;
+        LandingJudger.OnLanding -= CheckBadLanding;
+        JumpMotor.OnPitfallHit -= LoseDoge_ToPrev;
+        WallChecker.OnBonk -= LoseDoge_ToPrev;
+        Hazard.OnHit -= LoseDoge_ToPrev;
+        EnemyBopping.OnEnemyBopPlayer -= LoseDoge;
+        DogeCollider.OnInvulnerableEnd -= ResetLosing;
+    }
+
     private void Initialize() {
         Initialize(false);
     }

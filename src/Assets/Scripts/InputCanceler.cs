@@ -19,6 +19,15 @@ public class InputCanceler : MonoBehaviour, IPointerClickHandler, IPointerDownHa
         JumpInputs.OnJump += Hide;
     }
 
+    private void OnDestroy() {
+        GameStateManager.OnGameInGame -= Hide;
+        GameStateManager.OnGameNotInGame -= Hide;
+        GameStateManager.OnGameEnd -= Hide;
+        DogeParty.OnDogeHit -= Hide;
+        JumpInputs.OnStartCharge -= FadeShow;
+        JumpInputs.OnJump -= Hide;
+    }
+
     private void FadeShow() {
         img.color = new Color(1f, 1f, 1f, 0.3f);
         transform.localScale = Vector3.one;

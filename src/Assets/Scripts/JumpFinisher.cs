@@ -9,6 +9,10 @@ public class JumpFinisher : MonoBehaviour {
         PlayAreaClamper.OnClampDone += Finish;
     }
 
+    private void OnDestroy() {
+        PlayAreaClamper.OnClampDone -= Finish;
+    }
+
     private void Finish() {
         if(OnJumpFinish != null)
             OnJumpFinish();

@@ -11,6 +11,11 @@ public class PhoneTapFeedback : MonoBehaviour
         SoundManager.OnGenericButtonSound += Tap;
     }
 
+    private void OnDestroy()
+    {
+        SoundManager.OnGenericButtonSound -= Tap;
+    }
+
     public void Tap()
     {
         Vector3 pos = Vector3.zero;

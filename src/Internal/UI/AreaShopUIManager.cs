@@ -54,15 +54,20 @@ public class AreaShopUIManager : MonoBehaviour
         FirstPrepare();
     }
 
+    void OnDestroy()
+    {
+        GameStateManager.OnPickFirstChar -= FirstPrepare;
+    }
+
     void FirstPrepare()
     {
         curArea = curEventArea >= 0 ? curEventArea : 0;
         if(curEventArea >= 0)
         {
-            PlayerPrefs.SetInt(areaManager.areas[PlayerPrefs.GetInt("Area", curArea)].name + "_Bought", 0);
-            PlayerPrefs.SetInt(areaManager.areas[PlayerPrefs.GetInt("Area", curArea)].name + "_Completed", 0);
+            PlayerPrefs.SetInt(areaManager.areas[curArea].name + "_Bought", 0);
+            PlayerPrefs.SetInt(areaManager.areas[curArea].name + "_Completed", 0);
 
-            if(areaManager.areas[PlayerPrefs.GetInt("Area", curArea)].endlessEvent)
+            if(areaManager.areas[curArea].endlessEvent)
             {
                 PlayerPrefs.SetInt("EndlessTerrain", 0);
             }
@@ -72,7 +77,7 @@ public class AreaShopUIManager : MonoBehaviour
             }
         }
         
-        PlayerPrefs.SetInt("Area", curArea);
+        PlayerPrefs.SetInt("Area", curEventArea >= 0 ? curArea : PlayerPrefs.GetInt("Area", curArea));
         
         Prepare();
     }

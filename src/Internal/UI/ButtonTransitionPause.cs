@@ -35,7 +35,7 @@ public class ButtonTransitionPause : MonoBehaviour
 
     IEnumerator<float> _DelayActivate()
     {
-        yield return Timing.WaitForSeconds(1.5f);
+        yield return Timing.WaitForSeconds(waitTime);
 
         btn.interactable = true;
     }

@@ -65,7 +65,8 @@ public class EnemyAI : MonoBehaviour {
 		Timing.KillCoroutines(aiTag);
 
 		//Position Initialize
-		transform.localPosition = Vector3.Lerp (pointA.localPosition, pointB.localPosition, Random.Range (0f, 1f));
+		if (pointA != null && pointB != null)
+			transform.localPosition = Vector3.Lerp (pointA.localPosition, pointB.localPosition, Random.Range (0f, 1f));
 		toPoint = Random.Range (0f, 1f) >= 0.5f ? pointB : pointA;
 
 		StartAI();

@@ -33,7 +33,8 @@ public class EnemyBopping : MonoBehaviour {
 		ai = GetComponent<EnemyAI>();
 
 		deathTag = GetHashCode () + "Death";
-
+	}
+	void OnEnable () {
 		DogeParty.OnDogePartyRevive += Initialize;
 
 		JumpInputs.OnJump += CanBeBopped;
@@ -44,8 +45,7 @@ public class EnemyBopping : MonoBehaviour {
 		JumpFinisher.OnJumpFinish += ClearPlayerSpin;
 		JumpFinisher.OnJumpFinish += ClearPlayerJump;
 		JumpFinisher.OnJumpFinish += CannotBeBopped;
-	}
-	void OnEnable () {
+
 		Initialize();
 	}
 

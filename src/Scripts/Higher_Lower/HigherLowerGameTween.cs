@@ -19,6 +19,11 @@ public class HigherLowerGameTween : MonoBehaviour
         HigherLowerGameController.OnClaim += ShowStartButtons;
     }
 
+    void OnDestroy()
+    {
+        HigherLowerGameController.OnClaim -= ShowStartButtons;
+    }
+
     void OnEnable()
     {
         ShowNumbers(enemyCardNumber, false);

@@ -15,6 +15,9 @@ public class GoalTextBlink : MonoBehaviour {
 	void Awake () {
 		blinkTag = GetHashCode () + "Blink";
 		txt = GetComponent <TMP_Text>();
+	}
+
+	void OnEnable () {
 		Timing.RunCoroutine(Blink(), blinkTag);
 
 		LandingGoalChecker.OnGoalPass += ChangeText;

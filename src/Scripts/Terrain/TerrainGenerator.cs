@@ -159,9 +159,9 @@ public class TerrainGenerator : MonoBehaviour
             (curStepsSpawned <= 0 || 
             (curStepsSpawned > 0 &&
                 (
-                    PlayerPrefs.HasKey("TerrainGenerator_HasCheckpoint") ||
+                    (PlayerPrefs.HasKey("TerrainGenerator_HasCheckpoint") && curStepsSpawned == lastSteps) ||
                     (
-                        !PlayerPrefs.HasKey("TerrainGenerator_HasCheckpoint") &&
+                        !(PlayerPrefs.HasKey("TerrainGenerator_HasCheckpoint") && curStepsSpawned == lastSteps) &&
                         lastSpawnedEndPoint.position.x < spawnPointEnd.position.x
                     )
                 )
@@ -304,7 +304,7 @@ public class TerrainGenerator : MonoBehaviour
                         content = areaData.GetRandomContent(lastWasPitfall);
                     }
 
-                    if (content == AreaData.SubIslandContent.Trampoline && (curStepsSpawned + trampolineManager.GetSkipSteps() > (steps - 2)))
+                    if (content == AreaData.SubIslandContent.Trampoline && (curStepsSpawned + counter + trampolineManager.GetSkipSteps() > (steps - 2)))
                     {
                         content = AreaData.SubIslandContent.Empty;
                     }

@@ -20,6 +20,11 @@ public class DailyChecker : MonoBehaviour
         DailyReward.OnClaimDailyReward += SaveClaim;
     }
 
+    void OnDestroy()
+    {
+        DailyReward.OnClaimDailyReward -= SaveClaim;
+    }
+
     string Today()
     {
         return DateTime.Now.Date.ToString("yyyy-MM-dd");

@@ -17,6 +17,11 @@ public class HigherLowerSonicTapperStopper : MonoBehaviour
         HigherLowerGameController.OnBetUpdate += Block;
     }
 
+    void OnDestroy()
+    {
+        HigherLowerGameController.OnBetUpdate -= Block;
+    }
+
     private void OnEnable()
     {
         Timing.KillCoroutines(blockTag);

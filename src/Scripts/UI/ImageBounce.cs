@@ -17,13 +17,17 @@ public class ImageBounce : MonoBehaviour
         img = GetComponent<Image>();
         origScale = transform.localScale;
         origRot = transform.localEulerAngles;
+    }
 
+    private void OnEnable()
+    {
         Timing.KillCoroutines(bounceTag);
         Timing.RunCoroutine(Bounce(), bounceTag);
     }
 
     private void OnDisable()
     {
+        Timing.KillCoroutines(bounceTag);
         if(img != null)
         {
             transform.localScale = origScale;

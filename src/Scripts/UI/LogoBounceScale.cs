@@ -17,6 +17,11 @@ public class LogoBounceScale : MonoBehaviour
         Timing.RunCoroutine(Bounce(), bounceTag);
     }
 
+    void OnDestroy()
+    {
+        Timing.KillCoroutines(bounceTag);
+    }
+
     IEnumerator<float> Bounce()
     {
         while (true)

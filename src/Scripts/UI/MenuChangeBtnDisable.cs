@@ -17,6 +17,11 @@ public class MenuChangeBtnDisable : MonoBehaviour
         GameStateManager.OnSwitchMenu += TempDisable;
     }
 
+    void OnDestroy()
+    {
+        GameStateManager.OnSwitchMenu -= TempDisable;
+    }
+
     void TempDisable()
     {
         menuBtn.interactable = false;

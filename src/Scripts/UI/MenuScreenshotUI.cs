@@ -26,6 +26,13 @@ public class MenuScreenshotUI : MonoBehaviour
         GameStateManager.OnStartStart += Done;
     }
 
+    void OnDestroy()
+    {
+        APICaller.OnStartMenuSS -= Screenshot;
+        APICaller.OnDoneMenuSS -= ScreenshotDone;
+        GameStateManager.OnStartStart -= Done;
+    }
+
     public void Prepare()
     {
         Timing.RunCoroutine(_Prepare());

@@ -40,6 +40,18 @@ public class MiniTutorialJump : MonoBehaviour
         ChristmasTimer.OnChristmasTimeDone += Hide;
     }
 
+    void OnDestroy()
+    {
+        Timing.KillCoroutines(showTag);
+        GameStateManager.OnGameInGame -= Show;
+        JumpInputs.OnJump -= Hide;
+        GameStateManager.OnGameNotInGame -= Hide;
+        DogeParty.OnDogeHit -= ByeDoge;
+        DogeParty.OnDogePartyLose -= Hide;
+        Lakitu.OnLakituDone -= Hide;
+        ChristmasTimer.OnChristmasTimeDone -= Hide;
+    }
+
     void Show()
     {
         Timing.KillCoroutines(showTag);

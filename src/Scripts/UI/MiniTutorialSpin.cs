@@ -33,6 +33,18 @@ public class MiniTutorialSpin : MonoBehaviour
         ChristmasTimer.OnChristmasTimeDone += Hide;
     }
 
+    void OnDestroy()
+    {
+        Timing.KillCoroutines(showTag);
+        GameStateManager.OnGameInGame -= Prepare;
+        JumpInputs.OnJump -= Show;
+        JumpMotor.OnLand -= Hide;
+        SpinInputs.OnSpin -= Close;
+        GameStateManager.OnGameNotInGame -= Close;
+        DogeParty.OnDogePartyHit -= Hide;
+        ChristmasTimer.OnChristmasTimeDone -= Hide;
+    }
+
     void Prepare()
     {
         canShow = true;

@@ -50,9 +50,9 @@ public class DogeFollower : MonoBehaviour
         GameStateManager.OnGameInGame += Initialize;
         DogeParty.OnDogePartyRevive += Initialize;
 
+        JumpInputs.OnJump += StartFollowing;
         JumpInputs.OnJump += ToCenter;
         JumpInputs.OnJump += StartTracking;
-        JumpInputs.OnJump += StartFollowing;
         JumpMotor.OnLand += StopTracking;
         JumpMotor.OnLand += AddLastTrack;
         DogeParty.OnDogeHit += HaltFollow;

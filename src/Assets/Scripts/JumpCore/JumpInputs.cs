@@ -45,6 +45,20 @@ public class JumpInputs : MonoBehaviour {
         ChristmasTimer.OnChristmasTimeDone += CannotJump;
     }
 
+    void OnDestroy() {
+        GameStateManager.OnGameInGame -= Initialize;
+        JumpFinisher.OnJumpFinish -= DoneJump;
+        DogeParty.OnDogePartyHit -= CannotJump;
+        Lakitu.OnLakituDone -= CanJump;
+        LandingGoalChecker.OnGoalPass -= CannotJump;
+
+        InputReceiver.OnInputDown -= InputPress;
+        InputReceiver.OnInputUp -= InputUnpress;
+        InputCanceler.OnInput -= CancelInput;
+
+        ChristmasTimer.OnChristmasTimeDone -= CannotJump;
+    }
+
     void Initialize() {
         Timing.KillCoroutines(chargeTag);
 		Timing.KillCoroutines(doneJumpTag);

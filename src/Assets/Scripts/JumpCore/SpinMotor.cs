@@ -83,7 +83,7 @@ public class SpinMotor : MonoBehaviour {
 
 		float spinAngle = Mathf.Abs(transform.eulerAngles.z);
 		
-		if( spinAngle <= maxSpinAngle || spinAngle >= 360 - maxSpinAngle ) Timing.RunCoroutine(RecoverSpin());
+		if( spinAngle <= maxSpinAngle || spinAngle >= 360 - maxSpinAngle ) Timing.RunCoroutine(RecoverSpin(), recoverSpinTag);
 		else { if( OnBadSpinLand != null ) OnBadSpinLand(); }
 	}
 

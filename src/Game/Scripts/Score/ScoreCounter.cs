@@ -112,7 +112,7 @@ public class ScoreCounter : MonoBehaviour {
 		string desc = "Spin";
 
 		if (perfectInput) {
-			desc = "<color=yellow>Perfect</size> Spin";
+			desc = "<color=yellow>Perfect</color> Spin";
 			scoreToAdd = perfectSpinScore;
 		}
 

@@ -59,6 +59,11 @@ public class ChristmasHouse : MonoBehaviour
         }
 
         //Animal
+        for (int i = spawnedAnimalSprites.Count - 1; i >= 0; i--)
+        {
+            Destroy(spawnedAnimalSprites[i]);
+        }
+        spawnedAnimalSprites.Clear();
         var newAnimal = Instantiate(animalSprites[UnityEngine.Random.Range(0, animalSprites.Length)], Vector3.Lerp(animalSpawnRange[0].position, animalSpawnRange[1].position, UnityEngine.Random.Range(0.0f, 1.0f)), Quaternion.identity);
         newAnimal.transform.SetParent(this.transform);
         newAnimal.transform.localScale = new Vector3(-1, 1, 1);

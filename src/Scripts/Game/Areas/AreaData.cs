@@ -167,7 +167,7 @@ public class AreaData : ScriptableObject
                 }
             }
 
-        } while (!retValueSet);
+        } while (!retValueSet && System.Array.Exists(objects, o => o.chanceAmt > 0 && (!isPitfall || o.canBeInPitfall)));
 
 
         if (retValue == -1)

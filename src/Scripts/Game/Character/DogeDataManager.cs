@@ -83,11 +83,18 @@ public class DogeDataManager : MonoBehaviour {
     public void UnlockRandomDoge(bool specificType = false, DogeData.CharaGroup charaGroup = DogeData.CharaGroup.Other, bool specificUnlock = false, DogeData.UnlockType unlockType = DogeData.UnlockType.None)
     {
         int result;
+        bool unlockLeft = false;
+        for (int i = 0; i < dogeList.Length; i++)
+        {
+            if (!PlayerPrefs.HasKey(dogeList[i].name + "_Unlocked") && dogeList[i].unlockType == unlockType && (!specificType || dogeList[i].charaGroup == charaGroup))
+                unlockLeft = true;
+        }
+
         do
         {
             result = GetRandomDoge(LockType.LockedOnly, specificType, charaGroup);
 
-            if (result == -1)
+            if (result == -1 || (specificUnlock && !unlockLeft))
                 result = 0;
 
         } while (specificUnlock && dogeList[result].unlockType != unlockType);

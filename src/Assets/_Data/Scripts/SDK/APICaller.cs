@@ -208,7 +208,6 @@ public class APICaller : MonoBehaviour
             ShowOptions options = new ShowOptions();
             options.resultCallback = CoinAds;
             Advertisement.Show("rewardedVideo", options);
-            PlayerPrefs.SetInt("adsForCoinsDayCounter", PlayerPrefs.GetInt("adsForCoinsDayCounter") + 1);
         }
     }
 
@@ -223,6 +222,7 @@ public class APICaller : MonoBehaviour
                 {
                     OnAdDone();
                 }
+                PlayerPrefs.SetInt("adsForCoinsDayCounter", PlayerPrefs.GetInt("adsForCoinsDayCounter") + 1);
                 PlayerPrefs.SetInt("Coins", Mathf.Clamp(PlayerPrefs.GetInt("Coins", 0) + UnityEngine.Random.Range(20, 30), 0, 99999));
                 if (OnCashShopAds != null)
                 {
@@ -295,7 +295,7 @@ public class APICaller : MonoBehaviour
                 
             }
         }
-        Timing.RunCoroutine(_Screenshot(isInGame), "screenshot");
+        Timing.RunCoroutine(_Screenshot(isInGame), Segment.EndOfFrame, "screenshot");
     }
 
     public static event Action OnDoneMenuSS;
