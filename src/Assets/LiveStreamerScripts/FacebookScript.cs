@@ -2,7 +2,6 @@ using UnityEngine;
 using Facebook.MiniJSON;
 using Facebook.Unity;
 using UnityEngine.UI;
-using Facebook.Unity;
 using System.Collections.Generic;
 using System;
 

@@ -71,7 +71,7 @@ public class BackgroundDoge : MonoBehaviour
                 float yUpdate = yDist * (Timing.DeltaTime * spd * 2);
                 float xClampPos = Mathf.InverseLerp(origPos.x, origPos.x + xDist, transform.localPosition.x);
                 if (xClampPos >= 0.45f && xClampPos <= 0.55f)
-                    yUpdate = -(yUpdate * -0.5f);
+                    yUpdate = yUpdate * 0.5f;
                 else if (xClampPos > 0.55f)
                     yUpdate = -yUpdate;
                 transform.Translate(new Vector3(xUpdate, yUpdate, 0));

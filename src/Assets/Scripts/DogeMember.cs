@@ -164,7 +164,6 @@ public class DogeMember : MonoBehaviour {
     }
 
     private IEnumerator<float> _ReplaceMainDoge() {
-        string coroutineTag = replaceMainDogeTag;
         float replaceSpd = 0.5f;
 
         float lerp = 0f;

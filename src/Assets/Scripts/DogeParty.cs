@@ -63,7 +63,6 @@ public class DogeParty : MonoBehaviour {
 
         for(int i = 0; i < maxMembers && OnPrepareDoge != null; i++) {
             // Set the values for each doge member (null if not enough doges)
-            bool isDead = false;
             DogeData val = null;
             if(i < party.Length) {
                 party[i] = dogeDataManager.dogeList[PlayerPrefs.GetInt("Party_" + i, 0)];

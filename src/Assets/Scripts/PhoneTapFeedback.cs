@@ -18,8 +18,7 @@ public class PhoneTapFeedback : MonoBehaviour
 
     public void Tap()
     {
-        Vector3 pos = Vector3.zero;
-        pos = Input.mousePosition;
+        Vector3 pos = Input.mousePosition;
 
         if (Input.touchCount > 0)
         {

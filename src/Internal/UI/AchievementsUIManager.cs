@@ -23,7 +23,7 @@ public class AchievementsUIManager : MonoBehaviour
     {
         maxAchievement = StatisticsManager.i.achievementData.Length;
 
-        maxPage = Mathf.CeilToInt((float)maxAchievement / (float)achievementList.Length);
+        maxPage = Mathf.CeilToInt((float)maxAchievement / achievementList.Length);
     }
 
     public void Prepare()

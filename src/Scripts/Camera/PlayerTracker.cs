@@ -241,7 +241,7 @@ public class PlayerTracker : MonoBehaviour {
 
 	IEnumerator<float> ShakeAndLook (Vector3 pos, float spd) {
 		//First shake
-		float shakeAmt = (0.8f);
+		float shakeAmt = 0.8f;
 		float clampedShakeAmt = transform.position.y - shakeAmt <= cameraMinY ? 0 : shakeAmt;
 		yield return Timing.WaitUntilDone (Timing.RunCoroutine (Auto.Shake (transform, new Vector3 (shakeAmt, clampedShakeAmt, 0),0.2f), shakeTag));
 

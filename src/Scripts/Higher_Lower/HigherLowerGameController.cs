@@ -168,7 +168,7 @@ public class HigherLowerGameController : MonoBehaviour
 
     public void ClaimWinnings()
     {
-        int bet = (int)startingBet * WinningsMultiplier;
+        int bet = startingBet * WinningsMultiplier;
         PlayerPrefs.SetInt("Coins", Mathf.Clamp(PlayerPrefs.GetInt("Coins", 0) + bet, 0, 99999));
 
         WinningsMultiplier = 1;
@@ -190,7 +190,7 @@ public class HigherLowerGameController : MonoBehaviour
 
         OnClaim?.Invoke();
 
-        int bet = (int)((int)startingBet * LostMultiplier * 0.25f);
+        int bet = (int)(startingBet * LostMultiplier * 0.25f);
         PlayerPrefs.SetInt("Coins", Mathf.Clamp(PlayerPrefs.GetInt("Coins", 0) + bet, 0, 99999));
 
         WinningsMultiplier = 1;

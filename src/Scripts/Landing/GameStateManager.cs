@@ -264,7 +264,7 @@ public class GameStateManager : MonoBehaviour {
 
             for (int i = 0; i < memberDogeProgressIcon.Length; i++) {
                 if (memberDogeProgressIcon[i].sprite != null) {
-                    if (PlayerPrefs.HasKey("PartyDeath_" + i) && progressBar.value >= Mathf.InverseLerp(0, stepsTotal, PlayerPrefs.GetInt(("PartyDeath_" + i)))) {
+                    if (PlayerPrefs.HasKey("PartyDeath_" + i) && progressBar.value >= Mathf.InverseLerp(0, stepsTotal, PlayerPrefs.GetInt("PartyDeath_" + i))) {
                         float t = progressBar.value;
                         progressBar.value = Mathf.InverseLerp(0f, stepsTotal, PlayerPrefs.GetInt("PartyDeath_" + i, 0));
                         memberDogeProgressIcon[i].transform.localPosition = mainDogeProgressIcon.transform.localPosition;

@@ -106,7 +106,7 @@ public class SubIslandManager : MonoBehaviour
                 }
             }
 
-            bool spawnEyecandy = Random.Range(0, 100) < areaData.eyecandyChance ? true : false;
+            bool spawnEyecandy = Random.Range(0, 100) < areaData.eyecandyChance;
 
             if (spawnEyecandy && !isPitfall)
             {

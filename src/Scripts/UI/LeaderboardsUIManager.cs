@@ -59,8 +59,7 @@ public class LeaderboardsUIManager : MonoBehaviour
             for(int j = 0; j < partyIcon.Length; j++)
             {
                 int dogeIndex = PlayerPrefs.GetInt("HighScore_" + leaderboardPageKey[curKey] + "_" + i + "_Party_" + j, -1);
-                Sprite dogeSprite = (dogeIndex > -1) ? DogeDataManager.i.dogeList[dogeIndex].icon : null;
-                partyIcon[j] = dogeSprite;
+                partyIcon[j] = (dogeIndex > -1) ? DogeDataManager.i.dogeList[dogeIndex].icon : null;
             }
 
             if(highScore <= -1)

@@ -77,7 +77,7 @@ public class MiniTutorialSpin : MonoBehaviour
         float floatWait = 0.2f;
         float fadeSpd = 3f;
 
-        endPos = new Vector3(endPos.x, endPos.y + height);
+        endPos = new Vector2(endPos.x, endPos.y + height);
 
         tutorialText.color = new Color(1, 1, 1, 0);
 

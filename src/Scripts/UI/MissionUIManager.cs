@@ -23,7 +23,7 @@ public class MissionUIManager : MonoBehaviour {
 	void Awake()
 	{
 		Instance = this;
-		GameStateManager.OnSwitchMenu += new GameStateManager.OnSwitchMenuEvent (InitMissions);
+		GameStateManager.OnSwitchMenu += InitMissions;
 	}
 	
 	// Use this for initialization

@@ -46,10 +46,10 @@ public class PowerUpUIManager : MonoBehaviour
 	void Awake()
 	{
 		Prepare ();
-		GameStateManager.OnGameInGame += new GameStateManager.OnGameInGameEvent (ResetPowerupsOnExit);
-		LandingGoalChecker.OnGoalPass += new LandingGoalChecker.OnGoalPassEvent (ResetPowerups);
-		DogeParty.OnDogePartyRevive += new DogeParty.OnDogePartyReviveEvent (ResetMinorPowerups);
-		DogeParty.OnDogePartyLose += new DogeParty.OnDogePartyLoseEvent(ResetPowerups);
+		GameStateManager.OnGameInGame += ResetPowerupsOnExit;
+		LandingGoalChecker.OnGoalPass += ResetPowerups;
+		DogeParty.OnDogePartyRevive += ResetMinorPowerups;
+		DogeParty.OnDogePartyLose += ResetPowerups;
 	}
 
 	public void Prepare()

@@ -134,7 +134,7 @@ public class RewardUIManager : MonoBehaviour
 			if (isUnlocked[i] != PlayerPrefs.HasKey(dogeDataManager.dogeList[i].name + "_Unlocked"))
 			{
 				centerImage.sprite = dogeDataManager.dogeList[i].sprite;
-				newSpawn = Instantiate (dogeDataManager.dogeList [i].animatedSprite, cam.ScreenToWorldPoint (centerImage.transform.localPosition) , Quaternion.identity) as GameObject;
+				newSpawn = Instantiate (dogeDataManager.dogeList [i].animatedSprite, cam.ScreenToWorldPoint (centerImage.transform.localPosition) , Quaternion.identity);
 				newSpawn.transform.position = new Vector3(-4.2f, 87.2f, 50.0f);
 				newSpawn.transform.localScale = Vector3.one * 3.0f;
 				break;
@@ -144,7 +144,7 @@ public class RewardUIManager : MonoBehaviour
 		if (centerImage.sprite == lootBoxSprite)
 		{
 			centerImage.sprite = dogeDataManager.dogeList[0].sprite;
-			newSpawn = Instantiate (dogeDataManager.dogeList [0].animatedSprite, cam.ScreenToWorldPoint (centerImage.transform.localPosition) , Quaternion.identity) as GameObject;
+			newSpawn = Instantiate (dogeDataManager.dogeList [0].animatedSprite, cam.ScreenToWorldPoint (centerImage.transform.localPosition) , Quaternion.identity);
 			newSpawn.transform.position = new Vector3(-4.2f, 87.2f, 50.0f);
 			newSpawn.transform.localScale = Vector3.one * 3.0f;
 		}

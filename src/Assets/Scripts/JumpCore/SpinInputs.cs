@@ -63,7 +63,7 @@ public class SpinInputs : MonoBehaviour {
 			if( !isSpinning ) {
 				if( Input.GetMouseButtonDown(0) || (Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Began) ) {
 					isSpinning = true;
-					if( OnSpin != null ) OnSpin(timeBeforeInput < betterSpinMargin ? true : false);
+					if( OnSpin != null ) OnSpin(timeBeforeInput < betterSpinMargin);
 					timeBeforeInput = 0;
 				}
 				else timeBeforeInput = Mathf.Clamp(timeBeforeInput + Timing.DeltaTime, 0, betterSpinMargin);

@@ -10,7 +10,7 @@ public class GameplayScreenshotter : MonoBehaviour
 
     private void Awake()
     {
-        screenshotTag = GetHashCode().ToString() + "Screenshot";
+        screenshotTag = GetHashCode() + "Screenshot";
 
         GameStateManager.OnGameInGame += ResetCapture;
         GameStateManager.OnGameNotInGame += ResetCapture;
