@@ -291,7 +291,7 @@ public class PlayerTracker : MonoBehaviour {
 		Timing.KillCoroutines (zoomTag);
 
 		//Zoom out
-		Timing.RunCoroutine (_Zoom (origOrtho, true), gameObject.GetHashCode () + "Zoom");
+		Timing.RunCoroutine (_Zoom (origOrtho, true), zoomTag);
 
 		//Refocus back to input position
 		Debug.Log ("Refocus");

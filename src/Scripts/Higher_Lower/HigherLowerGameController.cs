@@ -118,11 +118,11 @@ public class HigherLowerGameController : MonoBehaviour
 
         if (pay)
         {
-            if (PlayerPrefs.GetInt("Coins", 0) < 20 || PlayerPrefs.GetInt("HigherLowerTries", maxTries) <= 0)
+            if (PlayerPrefs.GetInt("Coins", 0) < startingBet || PlayerPrefs.GetInt("HigherLowerTries", maxTries) <= 0)
                 return;
 
             PlayerPrefs.SetInt("HigherLowerTries", PlayerPrefs.GetInt("HigherLowerTries", maxTries) - 1);
-            PlayerPrefs.SetInt("Coins", PlayerPrefs.GetInt("Coins", 20) - 20);
+            PlayerPrefs.SetInt("Coins", PlayerPrefs.GetInt("Coins", startingBet) - startingBet);
         }
 
         int minSpawnCards = 5;
