@@ -31,28 +31,28 @@ public class StatisticCheckData : ScriptableObject
 
     public string TypeToString()
     {
-        string t = string.Empty;
+        string type = string.Empty;
 
         switch (statisticType)
         {
             case StatisticType.Total:
-                t = "Total";
+                type = "Total";
                 break;
             case StatisticType.Run:
-                t = "Run";
+                type = "Run";
                 break;
             case StatisticType.Jump:
-                t = "Jump";
+                type = "Jump";
                 break;
             case StatisticType.AnyArea:
-                t = "Area_" + AreaManager.i.GetRandomAreaName(true);
+                type = "Area_" + AreaManager.i.GetRandomAreaName(true);
                 break;
             case StatisticType.SpecificArea:
-                t = "Area_" + typeParam;
+                type = "Area_" + typeParam;
                 break;
         }
 
-        return t;
+        return type;
     }
 
     public bool IsDone(string preKey = "")
@@ -67,19 +67,19 @@ public class StatisticCheckData : ScriptableObject
 
     public string GetProgressToString(bool clampCurrent = false, string preKey = "")
     {
-        int tempCurUpgrade = PlayerPrefs.GetInt(preKey + GetKey(), 0);
+        int curProgress = PlayerPrefs.GetInt(preKey + GetKey(), 0);
 
         if (PlayerPrefs.HasKey(preKey == string.Empty ? this.name + "_Done" : preKey + this.name + "_Done"))
         {
-            tempCurUpgrade = target;
+            curProgress = target;
         }
 
         if (clampCurrent)
         {
-            tempCurUpgrade = Mathf.Clamp(tempCurUpgrade, -target, target);
+            curProgress = Mathf.Clamp(curProgress, -target, target);
         }
 
-        return tempCurUpgrade + "/" + target;
+        return curProgress + "/" + target;
     }
 
     public string GetKey(string preKey = "")

@@ -179,9 +179,9 @@ public class StatisticsManager : MonoBehaviour
     void SetStatistic(string type, string category, int value = 1, bool reset = false)
     {
         string key = type + "_" + category;
-        int temp = Mathf.Clamp(value, -9999999, 9999999);
+        int clampedValue = Mathf.Clamp(value, -9999999, 9999999);
         int newValue = Mathf.Clamp(PlayerPrefs.GetInt(key, 0) + value, -9999999, 9999999);
-        PlayerPrefs.SetInt(key, reset ? temp : newValue);
+        PlayerPrefs.SetInt(key, reset ? clampedValue : newValue);
 
         //Check if there are any temporary statistic to save
         for (int i = 0; i < temporaryStatistic.Count; i++)
@@ -190,7 +190,7 @@ public class StatisticsManager : MonoBehaviour
             {
                 string tempKey = temporaryStatistic[i].saveKey + key;
                 int tempValue = Mathf.Clamp(PlayerPrefs.GetInt(tempKey, 0) + value, -9999999, 9999999);
-                PlayerPrefs.SetInt(tempKey, reset ? temp : tempValue);
+                PlayerPrefs.SetInt(tempKey, reset ? clampedValue : tempValue);
             }
         }
 

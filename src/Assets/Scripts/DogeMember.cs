@@ -377,7 +377,7 @@ public class DogeMember : MonoBehaviour {
         BoingForever();
     }
 
-    private void BoingForever(float notSure) {
+    private void BoingForever(float distance) {
         if(id != activeDogeID)
             return;
             

@@ -68,13 +68,13 @@ public class AchievementsUIManager : MonoBehaviour
             }
             else
             {
-                StatisticCheckData SC = StatisticsManager.i.achievementData[count];
+                StatisticCheckData achievement = StatisticsManager.i.achievementData[count];
 
-                achievementList[indexCount].name.text = SC.name;
-                achievementList[indexCount].description.text = SC.description;
+                achievementList[indexCount].name.text = achievement.name;
+                achievementList[indexCount].description.text = achievement.description;
 
                 //only if completed
-                if (SC.IsDone())
+                if (achievement.IsDone())
                 {
                     achievementList[indexCount].done.SetActive(true);
                     achievementList[indexCount].progress.text = string.Empty;
@@ -82,7 +82,7 @@ public class AchievementsUIManager : MonoBehaviour
                 else
                 {
                     achievementList[indexCount].done.SetActive(false);
-                    achievementList[indexCount].progress.text = SC.GetProgressToString(false);
+                    achievementList[indexCount].progress.text = achievement.GetProgressToString(false);
                 }
 
                 achievementList[indexCount].boxObject.SetActive(true);

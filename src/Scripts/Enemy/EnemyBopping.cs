@@ -14,7 +14,7 @@ public class EnemyBopping : MonoBehaviour {
 	public static OnPlayerBopEnemyEvent OnPlayerBopEnemy;
 	public delegate void OnPlayerBopEnemyEvent (int points);
 	public static OnEnemyBopPlayerEvent OnEnemyBopPlayer;
-	public delegate void OnEnemyBopPlayerEvent (bool isPlayerIdle);
+	public delegate void OnEnemyBopPlayerEvent (bool isPlayerJumping);
 
 	private Vector3 origPos = Vector3.zero;
 	private Vector3 origScale = Vector3.zero;

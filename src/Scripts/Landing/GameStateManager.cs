@@ -265,16 +265,16 @@ public class GameStateManager : MonoBehaviour {
             for (int i = 0; i < memberDogeProgressIcon.Length; i++) {
                 if (memberDogeProgressIcon[i].sprite != null) {
                     if (PlayerPrefs.HasKey("PartyDeath_" + i) && progressBar.value >= Mathf.InverseLerp(0, stepsTotal, PlayerPrefs.GetInt("PartyDeath_" + i))) {
-                        float t = progressBar.value;
+                        float shownProgress = progressBar.value;
                         progressBar.value = Mathf.InverseLerp(0f, stepsTotal, PlayerPrefs.GetInt("PartyDeath_" + i, 0));
                         memberDogeProgressIcon[i].transform.localPosition = mainDogeProgressIcon.transform.localPosition;
-                        progressBar.value = t;
+                        progressBar.value = shownProgress;
                     }
                     else {
-                        float h = i == 0 || i%2 == 0 ? -5 : 5;
-                        Vector3 v = mainDogeProgressIcon.transform.localPosition;
-                        v = new Vector3(v.x + h, v.y, v.z);
-                        memberDogeProgressIcon[i].transform.localPosition = v;
+                        float xOffset = i == 0 || i%2 == 0 ? -5 : 5;
+                        Vector3 iconPos = mainDogeProgressIcon.transform.localPosition;
+                        iconPos = new Vector3(iconPos.x + xOffset, iconPos.y, iconPos.z);
+                        memberDogeProgressIcon[i].transform.localPosition = iconPos;
                     }
                 }
             }
@@ -354,10 +354,10 @@ public class GameStateManager : MonoBehaviour {
     }
     
     private void InsertToHighScoreList(int newScore) {
-        bool smol = false;
+        bool inserted = false;
 
         int key = 0, carried = 0;
-        int[] tch = new int[dogeParty.GetMaxMembers()];
+        int[] carriedParty = new int[dogeParty.GetMaxMembers()];
         for (int i = 9; i >= 0; i--) {
             if ((!PlayerPrefs.HasKey("HighScore_" + area.name + "_" + i) && i > 0) ||
                 ((i > 0 && PlayerPrefs.HasKey("HighScore_" + area.name + "_" + i)) &&
@@ -375,10 +375,10 @@ public class GameStateManager : MonoBehaviour {
             carried = PlayerPrefs.GetInt("HighScore_" + area.name + "_" + key, -1);
             
             PlayerPrefs.SetInt("HighScore_" + area.name + "_" + key, newScore);
-            smol = true;
+            inserted = true;
 
             for (int p = 0; p < dogeParty.GetMaxMembers(); p++) {
-                tch[p] = PlayerPrefs.GetInt("HighScore_" + area.name + "_" + key + "_Party_" + p, -1);
+                carriedParty[p] = PlayerPrefs.GetInt("HighScore_" + area.name + "_" + key + "_Party_" + p, -1);
             }
 
             for (int p = 0;
@@ -392,24 +392,24 @@ public class GameStateManager : MonoBehaviour {
             break;
         }
 
-        for (int i = key + 1; smol && i <= 9; i++) {
-            int t = PlayerPrefs.GetInt("HighScore_" + area.name + "_" + i, -1);
+        for (int i = key + 1; inserted && i <= 9; i++) {
+            int displacedScore = PlayerPrefs.GetInt("HighScore_" + area.name + "_" + i, -1);
             PlayerPrefs.SetInt("HighScore_" + area.name + "_" + i, carried);
-            carried = t;
+            carried = displacedScore;
 
-            int[] swp = new int[tch.Length];
+            int[] displacedParty = new int[carriedParty.Length];
 
             for (int p = 0; p < dogeParty.GetMaxMembers(); p++) {
-                swp[p] = PlayerPrefs.GetInt("HighScore_" + area.name + "_" + i + "_Party_" + p, -1);
+                displacedParty[p] = PlayerPrefs.GetInt("HighScore_" + area.name + "_" + i + "_Party_" + p, -1);
             }
             for (int p = 0;
                 p < Mathf.Clamp(DogeDataManager.i.GetTotalDogeUnlocks(false, DogeData.UnlockType.None), 1,
                     dogeParty.GetMaxMembers());
                 p++) {
-                PlayerPrefs.SetInt("HighScore_" + area.name + "_" + i + "_Party_" + p, tch[p]);
+                PlayerPrefs.SetInt("HighScore_" + area.name + "_" + i + "_Party_" + p, carriedParty[p]);
             }
 
-            tch = swp;
+            carriedParty = displacedParty;
 
             if (carried <= -1) {
                 break;

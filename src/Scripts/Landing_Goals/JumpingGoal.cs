@@ -22,8 +22,8 @@ public class JumpingGoal : MonoBehaviour {
 
 		transform.localScale = origScale;
 
-		AreaData ch = AreaManager.i.GetArea ();
-		if (ch.eventArea && ch.charaUnlockReward != null || !ch.eventArea && !PlayerPrefs.HasKey(AreaManager.i.GetArea().name + "_Completed")) {
+		AreaData area = AreaManager.i.GetArea ();
+		if (area.eventArea && area.charaUnlockReward != null || !area.eventArea && !PlayerPrefs.HasKey(AreaManager.i.GetArea().name + "_Completed")) {
 			Timing.RunCoroutine (Jump (), jumpTag);
 		}
 

@@ -129,8 +129,8 @@ public class DogeDataManager : MonoBehaviour {
 				PlayerPrefs.SetInt ("Party_" + i, index);
                 PlayerPrefs.SetInt("PartyCostume_" + i, 0);
 
-                string goName = DogeDataManager.i.dogeList[PlayerPrefs.GetInt("Party_" + i, 0)].name;
-                PlayerPrefs.SetString(goName + "_GivenName", DogeDataManager.i.dogeList[PlayerPrefs.GetInt("Party_" + i, 0)].GetName());
+                string dogeName = DogeDataManager.i.dogeList[PlayerPrefs.GetInt("Party_" + i, 0)].name;
+                PlayerPrefs.SetString(dogeName + "_GivenName", DogeDataManager.i.dogeList[PlayerPrefs.GetInt("Party_" + i, 0)].GetName());
                 break;
 			}
 		}

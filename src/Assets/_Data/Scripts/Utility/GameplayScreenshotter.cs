@@ -51,7 +51,7 @@ public class GameplayScreenshotter : MonoBehaviour
         Screenshot(false);
     }
 
-    private void Screenshot(int goalIndex, int daysLeftInArea, int coinsLeftInArea)
+    private void Screenshot(int step, int islandPrefab, int subIsland)
     {
         Screenshot(false);
     }
