@@ -38,7 +38,7 @@ public class APICaller : MonoBehaviour
     private int dailyPhotoShareRewardAmount = 20;
     public GameObject photoSharingBonusInfo;
     public GameObject dailyPhotoSharingBonusInfo;
-    private int PlayAdsInt;
+    private int gamesSincePopupAd;
 
     private void Awake()
     {
@@ -187,15 +187,15 @@ public class APICaller : MonoBehaviour
         {
             return;
         }
-        if (PlayAdsInt < 5)
+        if (gamesSincePopupAd < 5)
         {
-            PlayAdsInt++;
+            gamesSincePopupAd++;
         }
         else
         {
-            PlayAdsInt = 0;
+            gamesSincePopupAd = 0;
             ShowOptions options = new ShowOptions();
-            options.resultCallback = PopUpads;
+            options.resultCallback = PopupAds;
             Advertisement.Show("video", options);
         }
     }
@@ -237,7 +237,7 @@ public class APICaller : MonoBehaviour
         }
     }
 
-    void PopUpads(ShowResult result)
+    void PopupAds(ShowResult result)
     {
         switch (result)
         {
