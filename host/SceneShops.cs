@@ -9,7 +9,7 @@ public partial class SceneBuilder {
 	void BuildShops() {
 		GameStateManager gsm = gameScripts.GetComponent<GameStateManager>();
 		Camera cam = mainCamera.GetComponent<Camera>();
-		// A state shown as a labelled image, a panel, a button with a component, a coin price.
+		// A state shown as a labelled image, a panel, a menu tab (a button kept off for a moment after a menu switch).
 		Image Tag(string name, Transform p, string label) { Image i = Img(name, p, name); Text(name + " Text", i.transform, label); return i; }
 		Transform Panel(string name, Transform p) { return UI(name, p).transform; }
 		Button Tab(string name, Transform p, params UnityAction[] clicks) { Button b = Btn(name, p, name, clicks); Add<MenuChangeBtnDisable>(b.gameObject); return b; }
@@ -118,8 +118,8 @@ public partial class SceneBuilder {
 		Click(gsm.start.transform.Find("Stats").GetComponent<Button>(), () => gsm.StatsMenu("Missions"), missionsUI.Prepare);
 
 		// Higher or lower: its own camera, cards and canvas, asleep until ToHigherLower (a start-menu button) wakes it.
-		Transform area0 = gameScripts.GetComponent<AreaManager>().areaBackground.transform;
-		while (area0.GetComponent<Canvas>() == null) area0 = area0.parent;
+		Transform backgroundCanvas = gameScripts.GetComponent<AreaManager>().areaBackground.transform;
+		while (backgroundCanvas.GetComponent<Canvas>() == null) backgroundCanvas = backgroundCanvas.parent;
 		GameObject hl = Obj("Higher Lower", (Transform)null, typeof(HigherLowerGameController), typeof(HigherLowerGameTween));
 		hl.SetActive(false);
 		Camera hlCam = Obj("Higher Lower Camera", hl, typeof(Camera)).GetComponent<Camera>(); hlCam.enabled = false;
@@ -139,13 +139,13 @@ public partial class SceneBuilder {
 		Text("Other Card", hc, "Other card"); tween.enemyCardNumber = Arr(Text("Other Card Number Top", hc), Text("Other Card Number Bottom", hc));
 		Button bet = Btn("Start Betting", hc, "Bet 20", () => game.StartHigherLowerGame(true));
 		ButtonCoinRequirement req = Add<ButtonCoinRequirement>(bet.gameObject);
-		req.coinReq = 20; req.affectedByTries = true; req.alphaChange = Arr(Img("Start Betting Coin", bet.transform, "Coin"));
+		req.coinReq = game.startingBet; req.affectedByTries = true; req.alphaChange = Arr(Img("Start Betting Coin", bet.transform, "Coin"));
 		Btn("Bet Again", hc, "Keep going", () => game.StartHigherLowerGame(false));	// the streak goes on, nothing paid
 		Btn("Higher", hc, "Higher", () => game.PlayerBet(true)); Btn("Lower", hc, "Lower", () => game.PlayerBet(false));
 		Btn("Claim Winnings", hc, "Claim", game.ClaimWinnings); Btn("Claim Losses", hc, "Watch an ad: a quarter back", () => game.ClaimLosses(true)); Btn("Give Up", hc, "Back", game.GoBackYouLoser);
 		Button exitBtn = Btn("Exit Higher Lower", hc, "Back to game");
 		BackToGame exit = Add<BackToGame>(exitBtn.gameObject); Click(exitBtn, exit.ToGame);
-		exit.go = gsm.start.gameObject; exit.begin = Arr(hl); exit.offCam = hlCam; exit.onCam = cam; exit.bgCanvas = area0.GetComponent<Canvas>();
+		exit.go = gsm.start.gameObject; exit.begin = Arr(hl); exit.offCam = hlCam; exit.onCam = cam; exit.bgCanvas = backgroundCanvas.GetComponent<Canvas>();
 		game.loseBetUICloser = exit;
 		GameObject[] Buttons(params string[] names) { return names.Select(n => hc.Find(n).gameObject).ToArray(); }
 		tween.startButtons = Buttons("Start Betting", "Exit Higher Lower"); tween.betButtons = Buttons("Higher", "Lower");
