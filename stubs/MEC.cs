@@ -29,7 +29,7 @@ namespace MEC
 			public bool done, running;
 		}
 
-		static readonly List<Routine>[] lists = { new List<Routine>(), new List<Routine>(), new List<Routine>(), new List<Routine>() };
+		static readonly List<Routine>[] segmentRoutines = { new List<Routine>(), new List<Routine>(), new List<Routine>(), new List<Routine>() };
 		static readonly float[] localTimes = new float[4];
 		static readonly int[] ticks = new int[4];
 		static readonly Dictionary<int, Routine> live = new Dictionary<int, Routine>();
@@ -53,7 +53,7 @@ namespace MEC
 			Routine r = new Routine { id = ++nextId, it = coroutine, segment = segment, tag = string.IsNullOrEmpty(tag) ? null : tag };
 			r.heldUntilTick = ticks[(int)segment];
 			live[r.id] = r;
-			lists[(int)segment].Add(r);
+			segmentRoutines[(int)segment].Add(r);
 			Step(r);
 			return new CoroutineHandle(r.id);
 		}
@@ -92,13 +92,13 @@ namespace MEC
 			ticking = s;
 			try
 			{
-				foreach (Routine r in lists[s].ToArray())
+				foreach (Routine r in segmentRoutines[s].ToArray())
 				{
 					if (gen != generation) return;
 					if (r.done || r.waitingOn != null || r.heldUntilTick >= ticks[s] || r.resumeAt > localTimes[s]) continue;
 					Step(r);
 				}
-				lists[s].RemoveAll(r => r.done);
+				segmentRoutines[s].RemoveAll(r => r.done);
 			}
 			finally { ticking = -1; }
 		}
@@ -113,7 +113,7 @@ namespace MEC
 				if (!r.running) r.it.Dispose();
 			}
 			live.Clear();
-			for (int s = 0; s < 4; s++) { lists[s].Clear(); localTimes[s] = 0f; ticks[s] = 0; }
+			for (int s = 0; s < 4; s++) { segmentRoutines[s].Clear(); localTimes[s] = 0f; ticks[s] = 0; }
 			DeltaTime = 0f;
 		}
 

@@ -77,7 +77,7 @@ namespace UnityEngine
 	{
 		public static Vector2 gravity = new Vector2(0f, -9.81f);
 		const float Eps = 1e-4f;
-		static HashSet<(Collider2D, Collider2D)> overlapping = new HashSet<(Collider2D, Collider2D)>(PairComparer.I);
+		static HashSet<(Collider2D, Collider2D)> overlapping = new HashSet<(Collider2D, Collider2D)>(PairComparer.Instance);
 
 		// A collider in world space: its axis-aligned box, and the circle for circle colliders.
 		struct Shape { public bool circle; public float cx, cy, r, minX, minY, maxX, maxY; }
@@ -123,7 +123,7 @@ namespace UnityEngine
 
 			var shapes = new Shape[cols.Count];
 			for (int i = 0; i < cols.Count; i++) shapes[i] = ShapeOf(cols[i]);
-			var now = new HashSet<(Collider2D, Collider2D)>(PairComparer.I);
+			var now = new HashSet<(Collider2D, Collider2D)>(PairComparer.Instance);
 			var entered = new List<(Collider2D, Collider2D)>();
 			for (int i = 0; i < cols.Count; i++)
 				for (int j = i + 1; j < cols.Count; j++)
@@ -281,7 +281,7 @@ namespace UnityEngine
 		// Pairs are keyed by identity (Unity's == treats every destroyed object as equal).
 		sealed class PairComparer : IEqualityComparer<(Collider2D, Collider2D)>
 		{
-			public static readonly PairComparer I = new PairComparer();
+			public static readonly PairComparer Instance = new PairComparer();
 			public bool Equals((Collider2D, Collider2D) a, (Collider2D, Collider2D) b) { return ReferenceEquals(a.Item1, b.Item1) && ReferenceEquals(a.Item2, b.Item2); }
 			public int GetHashCode((Collider2D, Collider2D) p) { return RuntimeHelpers.GetHashCode(p.Item1) * 31 + RuntimeHelpers.GetHashCode(p.Item2); }
 		}
