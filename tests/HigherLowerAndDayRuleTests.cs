@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.Advertisements;
 using Xunit;
 
-public class MenuRuleTests2 : Play {
+public class HigherLowerAndDayRuleTests : Play {
 	static int Pref(string key) { return PlayerPrefs.GetInt(key, -1); }
 
 	[Fact]

@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class RunRuleTests2 : Play {
+public class HighScoreAndCheckpointRuleTests : Play {
 	// Saves a score made by a party of two (characters a and b) into Spring's top 10, as the end screen does.
 	void Save(int score, int a, int b) {
 		PlayerPrefs.SetInt("Score", score); PlayerPrefs.SetInt("Party_0", a); PlayerPrefs.SetInt("Party_1", b);

@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class MenuJobTests2 : Play {
+public class MenuExtrasJobTests : Play {
 	// The scene with a first character on the start menu; the reports so far cleared.
 	protected void Menu(int seed = 1) { Load(seed); FirstChar(); Do("wait 1", "show"); }
 

@@ -4,7 +4,7 @@ using UnityEngine;
 using TMPro;
 using Xunit;
 
-public class RunJobTests2 : RunPlay {
+public class RunExtrasJobTests : RunPlay {
 	// Hops towards the step, each time onto the furthest sub-island in reach that holds nothing to touch (the step itself may).
 	protected void RunTo(int step) { for (int hops = 0; landedStep < step && hops < 12; hops++) Hop(step); }
 	protected void Hop(int step = int.MaxValue) {
@@ -83,9 +83,9 @@ public class RunJobTests2 : RunPlay {
 		FallInPit();
 		GameStateManager gsm = Get<GameStateManager>();
 		// The marks along the bar: the lost member where it fell, the checkpoint (step 10) and the goal at the end.
-		float[] x = new[] { gsm.memberDogeProgressIcon[0], gsm.mainDogeProgressIcon, gsm.checkpointProgressIcon[0], gsm.goalProgressIcon }.Select(i => i.transform.localPosition.x).ToArray();
-		Assert.Equal(new[] { fell, 5 / 20f, 10 / 20f, 1 }.Select(v => v * ((RectTransform)gsm.progressBar.transform).sizeDelta.x), x);
-		Assert.True(fell > 0 && x[0] < x[3]);
+		float[] iconX = new[] { gsm.memberDogeProgressIcon[0], gsm.mainDogeProgressIcon, gsm.checkpointProgressIcon[0], gsm.goalProgressIcon }.Select(icon => icon.transform.localPosition.x).ToArray();
+		Assert.Equal(new[] { fell, 5 / 20f, 10 / 20f, 1 }.Select(v => v * ((RectTransform)gsm.progressBar.transform).sizeDelta.x), iconX);
+		Assert.True(fell > 0 && iconX[0] < iconX[3]);
 		Assert.True(gsm.end.enabled);
 		Assert.Equal("Game Over!", Text("Game State Text"));
 		Assert.Equal(score.ToString(), Text("Score Text"));
