@@ -46,16 +46,16 @@ public class MenuRuleTests : Play {
 	public void AreaShop_ShowsLockedBuyableBoughtSelectedEndlessAndEventStates() {
 		Load();
 		FirstChar();
-		AreaShopUIManager s = Get<AreaShopUIManager>();
+		AreaShopUIManager shop = Get<AreaShopUIManager>();
 		string State() {
-			return string.Join(", ", new Component[] { s.lockedButton, s.buyButton, s.selectButton, s.selectedButton, s.selectEndlessButton, s.selectedEndlessButton,
-				s.lockedEndlessButton, s.selectEventButton, s.selectedEventButton }.Where(c => c.gameObject.activeSelf).Select(c => c.name));
+			return string.Join(", ", new Component[] { shop.lockedButton, shop.buyButton, shop.selectButton, shop.selectedButton, shop.selectEndlessButton, shop.selectedEndlessButton,
+				shop.lockedEndlessButton, shop.selectEventButton, shop.selectedEventButton }.Where(c => c.gameObject.activeSelf).Select(c => c.name));
 		}
 		Do("call GameStateManager ShopMenu Areas", "call AreaShopUIManager Prepare");
 		Assert.Equal("Area Selected, Endless Locked", State());
 		Do("call AreaShopUIManager Navigate 1");
 		Assert.Equal("Locked", State());
-		Assert.Contains("Spring", s.lockedText.text);
+		Assert.Contains("Spring", shop.lockedText.text);
 		PlayerPrefs.SetInt("Summer_Unlocked", 0);
 		PlayerPrefs.SetInt("Coins", 99);
 		Do("call AreaShopUIManager Navigate 0");

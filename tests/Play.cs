@@ -23,7 +23,7 @@ public abstract class Play : IDisposable {
 	// The T components on t's object and on every object under it, depth first.
 	protected static T[] Under<T>(Transform t) { return t.gameObject.GetComponents<T>().Concat(t.Cast<Transform>().SelectMany(c => Under<T>(c))).ToArray(); }
 
-	// J2: the first character picked with the Dog button and the menu shown, in three frames (as the seeded runs were laid out).
+	// J2: the first character picked with the Dog button and the menu shown, in three frames (as the README's seeded runs start).
 	protected void FirstChar() { Do("click Dog", "wait 0.04"); }
 
 	// The test's prefs file goes with it.

@@ -41,10 +41,10 @@ public abstract class RunPlay : Play {
 	// Charges to strength s (press, hold s seconds, release); taps (spin) tapAt seconds after take-off if given;
 	// then waits until the next jump is allowed (at most `wait` seconds). Returns what the commands printed.
 	protected string Jump(float s, float tapAt = -1, float wait = 4) {
-		string F(float t) { return t.ToString(CultureInfo.InvariantCulture); }
+		string Invariant(float t) { return t.ToString(CultureInfo.InvariantCulture); }
 		canJump = false;
-		string shown = Do("press", "wait " + F((float)Math.Round(s / 0.02f) * 0.02f), "release");
-		if (tapAt >= 0) shown += Do("wait " + F(tapAt), "tap");
+		string shown = Do("press", "wait " + Invariant((float)Math.Round(s / Engine.FrameTime) * Engine.FrameTime), "release");
+		if (tapAt >= 0) shown += Do("wait " + Invariant(tapAt), "tap");
 		for (float t = 0; t < wait && !canJump; t += 0.1f) shown += Do("wait 0.1");
 		return shown;
 	}

@@ -1,4 +1,4 @@
-// Rules of the run: the landing score (ScoreCounter.ApplyScore), losing party members (DogeParty.DogeHit) and the spin's landing angle (SpinMotor).
+// Rules of the run: the landing score (ScoreCounter.ApplyScore), losing party members (DogeParty.DogeHit), the spin's landing angle (SpinMotor), and destroyed components letting go of the game's static events.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
