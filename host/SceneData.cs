@@ -66,7 +66,7 @@ public partial class SceneBuilder {
 		firecrackerPrefab.GetComponent<NewYearFirecracker>().firecrackerPoof = firecrackerPoofPrefab;
 
 		// Areas: Spring (free, its goal gives Golden Doge), Summer (bought), and the seasonal event areas. A goal pays its end coins
-		// once the area's character reward is unlocked (CoinCounter.GetGoalCoins).
+		// when the area has no character reward or it is already unlocked (CoinCounter.GetGoalCoins).
 		AreaData spring = DataArea("Spring", 0, 20, 10);
 		spring.charaUnlockReward = doges[7]; spring.endCoinReward = 50;
 		AreaData summer = DataArea("Summer", 100, 30, 10, 20);

@@ -70,6 +70,15 @@ public class RunExtrasJobTests : RunPlay {
 		Do("wait 1.5");
 		RunTo(5);
 		Assert.Equal((5, coins + 50 + PlayerPrefs.GetInt("Run_CoinCollect")), (landedStep, PlayerPrefs.GetInt("Coins")));
+		// Summer (nothing in the way) gives no character: its goal pays its 100 end coins.
+		coins = PlayerPrefs.GetInt("Coins");
+		scene.areas[1].steps = 5;
+		scene.areas[1].enemyChance = scene.areas[1].hazardChance = 0;
+		Assert.Equal("", Do("wait 3", "call AreaManager SetArea 1", "wait 1", "click Play Again"));
+		landedStep = -1;
+		Do("wait 1.5");
+		RunTo(5);
+		Assert.Equal((5, coins + 100 + PlayerPrefs.GetInt("Run_CoinCollect")), (landedStep, PlayerPrefs.GetInt("Coins")));
 	}
 
 	[Fact]

@@ -50,12 +50,9 @@ public class CoinCounter : MonoBehaviour
 
     void GetGoalCoins()
     {
-        if(area.charaUnlockReward != null)
+        if(area.charaUnlockReward == null || PlayerPrefs.HasKey(area.charaUnlockReward.name + "_Unlocked"))
         {
-            if(PlayerPrefs.HasKey(area.charaUnlockReward.name + "_Unlocked"))
-            {
-                UpdateText(area.endCoinReward);
-            }
+            UpdateText(area.endCoinReward);
         }
     }
 
